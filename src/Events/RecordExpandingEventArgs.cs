@@ -1,0 +1,42 @@
+using System.Windows;
+using Infragistics.Windows.Controls.Events;
+
+namespace Infragistics.Windows.DataPresenter.Events
+{	/// <summary>
+	/// Provides information about the <see cref="XamDataGrid.RecordExpanding"/> event.
+	/// </summary>
+	public class RecordExpandingEventArgs : CancelableRoutedEventArgs
+	{
+		#region Member Variables
+
+		private Record _record = null;
+
+		#endregion // Member Variables
+	
+		#region Constructor
+
+		internal RecordExpandingEventArgs(Record record) 		
+		{
+			this._record = record;
+		} 
+		#endregion //Constructor
+
+		#region Properties
+
+		#region Public Properties
+
+		#region Record
+		/// <summary>
+		/// Gets the record being expanded.
+		/// </summary>
+		public Record Record
+		{
+			get { return this._record; }
+		} 
+		#endregion //Record
+
+		#endregion //Public Properties
+
+		#endregion //Properties	
+	}
+}
