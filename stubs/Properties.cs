@@ -1,0 +1,4 @@
+// Stand-in for the maker's shared libraries: a small working replacement written from this project's callers.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("InfragisticsWPF.DataPresenter")]
