@@ -281,7 +281,7 @@ namespace Infragistics.Windows.DataPresenter
 			// first pass thru either update or mark a field for deletion.
 			foreach (Field fld in fields)
 			{
-				if (fld.BindingType != FieldBindingType.PropertyDescriptor)
+				if (fld.BindingType != BindingType.UseNameBinding)
 					continue;
 
 				// see if the property still exists under the source we are dirtying

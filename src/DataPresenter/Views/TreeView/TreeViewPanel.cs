@@ -176,9 +176,9 @@ namespace Infragistics.Windows.DataPresenter
                     if (null == _treeLineVisibilityTracker)
 						_treeLineVisibilityTracker = new PropertyValueTracker(this, "ViewSettings.TreeLineVisibility", this.OnLineSettingsChanged, true);
 
-                    TreeLineVisibility treeLineVisibility = settings.TreeLineVisibility;
+                    Visibility treeLineVisibility = settings.TreeLineVisibility;
 
-                    if (treeLineVisibility == TreeLineVisibility.Visible)
+                    if (treeLineVisibility == Visibility.Visible)
                     {
                         // get the layer we'll be buffering our renderers into
                         AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer(this);

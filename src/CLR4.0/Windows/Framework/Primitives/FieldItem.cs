@@ -3794,7 +3794,7 @@ namespace Infragistics.Windows.DataPresenter
 						isFixed = false;
 					else if (this.AllowFixingResolved != AllowFieldFixing.No)
 					{
-						FixedFieldUITypes fixedUIType = layout.GetFixedFieldUITypeResolved(isFixed, true);
+						FixedFieldUIType fixedUIType = layout.GetFixedFieldUITypeResolved(isFixed, true);
 						if (GridUtilities.IncludesFixedButton(fixedUIType))
 							showFixedButton = true;
 					}

@@ -1066,7 +1066,7 @@ namespace Infragistics.Windows.DataPresenter
                 ViewBase view = dp.CurrentViewInternal;
 
                 if (view == null ||
-                    view.SupportedDataDisplayMode == DisplayMode.Disabled)
+                    view.SupportedDataDisplayMode == DataDisplayMode.Disabled)
                     return false;
 
                 return true;
@@ -2974,7 +2974,7 @@ namespace Infragistics.Windows.DataPresenter
                 if (null != dp &&
                     dp.IsNestedDataDisplayEnabled &&
                     // We only want to apply logic below if the view supports nested records.
-                    dp.CurrentViewInternal.SupportedDataDisplayMode != DisplayMode.Disabled &&
+                    dp.CurrentViewInternal.SupportedDataDisplayMode != DataDisplayMode.Disabled &&
                     this.HasVisibleChildren)
                 {
                     IViewPanelInfo viewPanelInfo = dp;

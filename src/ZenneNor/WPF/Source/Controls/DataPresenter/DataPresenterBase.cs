@@ -562,7 +562,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			// Only allow auto sizing of fields whose auto size options are not None
 			Field field = commandInfo.Parameter as Field;
-			if (field != null && field.AutoSizeOptionsResolved != AutoSizeOptions.None)
+			if (field != null && field.AutoSizeOptionsResolved != FieldAutoSizeOptions.None)
 				return true;
 
 			return false;
@@ -960,7 +960,7 @@ namespace Infragistics.Windows.DataPresenter
 					continue;
 
 				// Ignore fields with AutoSizeOptions.None if we are doing autosize
-				if (autoSize && loopField.AutoSizeOptionsResolved == AutoSizeOptions.None)
+				if (autoSize && loopField.AutoSizeOptionsResolved == FieldAutoSizeOptions.None)
 					continue;
 
 				Field loopField2 = loopField as Field;
