@@ -1418,7 +1418,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="MaxFieldsToAutoGenerate"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty MaxFieldsToAutoGenerateProperty = DependencyProperty.Register("MaxFieldsToAutoGenerate",
-			typeof(int), typeof(FieldLayoutSettings), new FrameworkPropertyMetadata(0, new PropertyChangedCallback(OnSettingChanged));
+			typeof(int), typeof(FieldLayoutSettings), new FrameworkPropertyMetadata(0, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The maximum number of fields that are generated automatically. Zero means not set.
@@ -1600,7 +1600,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="RecordSelectorExtent"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty RecordSelectorExtentProperty = DependencyProperty.Register("RecordSelectorExtent",
-			typeof(double), typeof(FieldLayoutSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldLayoutSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The width (or height, in a horizontal layout) of the record selectors. NaN means not set.

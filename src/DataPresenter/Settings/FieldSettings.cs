@@ -431,7 +431,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="CellHeight"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty CellHeightProperty = DependencyProperty.Register("CellHeight",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The height of the cells of the field. NaN means not set.
@@ -457,7 +457,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="CellMaxHeight"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty CellMaxHeightProperty = DependencyProperty.Register("CellMaxHeight",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The maximum height of the cells of the field. NaN means not set.
@@ -483,7 +483,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="CellMaxWidth"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty CellMaxWidthProperty = DependencyProperty.Register("CellMaxWidth",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The maximum width of the cells of the field. NaN means not set.
@@ -509,7 +509,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="CellMinHeight"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty CellMinHeightProperty = DependencyProperty.Register("CellMinHeight",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The minimum height of the cells of the field. NaN means not set.
@@ -665,7 +665,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="CellWidth"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty CellWidthProperty = DependencyProperty.Register("CellWidth",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The width of the cells of the field. NaN means not set.
@@ -1731,7 +1731,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="LabelHeight"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty LabelHeightProperty = DependencyProperty.Register("LabelHeight",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The height of the label of the field. NaN means not set.
@@ -1757,7 +1757,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="LabelMaxHeight"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty LabelMaxHeightProperty = DependencyProperty.Register("LabelMaxHeight",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The maximum height of the label of the field. NaN means not set.
@@ -1783,7 +1783,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="LabelMaxWidth"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty LabelMaxWidthProperty = DependencyProperty.Register("LabelMaxWidth",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The maximum width of the label of the field. NaN means not set.
@@ -1809,7 +1809,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="LabelMinHeight"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty LabelMinHeightProperty = DependencyProperty.Register("LabelMinHeight",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The minimum height of the label of the field. NaN means not set.
@@ -1835,7 +1835,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="LabelMinWidth"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty LabelMinWidthProperty = DependencyProperty.Register("LabelMinWidth",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The minimum width of the label of the field. NaN means not set.
@@ -1991,7 +1991,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// Identifies the <see cref="LabelWidth"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty LabelWidthProperty = DependencyProperty.Register("LabelWidth",
-			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged));
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
 
 		/// <summary>
 		/// The width of the label of the field. NaN means not set.
