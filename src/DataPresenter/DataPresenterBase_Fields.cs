@@ -11,6 +11,9 @@ using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.DataPresenter.Internal;
 using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Resizing;
+using Infragistics.Shared;
+using Infragistics.Windows.Controls;
+using Infragistics.Windows.Selection;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -116,6 +119,77 @@ namespace Infragistics.Windows.DataPresenter
 		internal FieldSettings _x_FieldSettings;
 
 		#endregion //Member Variables
+
+		#region Member Variables (pieces)
+
+		// Order and render bookkeeping
+		private int _alternateIndexOrderVersion;
+		private int _renderVersion;
+		private int _commandsBeingExecuted;
+		private DispatcherOperation _bumpRecordNumberVersionPending;
+		private DispatcherOperation _bumpScrollCountOperation;
+
+		// Paging, scrolling and selection
+		private AsyncPageCommand _asyncCommand;
+		private bool _isInPageUpDown;
+		private double? _cachedHorizValue;
+		private double? _cachedVertValue;
+		private FixedAreaScrollHelper _fixedScrollHelper;
+		private Point? _selectionPoint;
+		private bool _snaking;
+		private SelectedItemHolder _selectionSnapshot;
+		private Type _selectedItemsChangePending;
+		private ISelectionStrategyFilter _selectionStrategyFilter;
+
+		// Editing, clipboard, export and customizations
+		private Cell _cellRaisedDataValueChanged;
+		private ClipboardOperationInfo _clipboardOperationInfo;
+		private CustomizationsManager _customizationsManager;
+		private EditModeHelper _editHelper;
+		private ExportHelper _exportHelper;
+		private bool _isLoadingCustomizations;
+		private DataRecord _recordWhoseChangesAreBeingDiscarded;
+		private bool _suppressExportingDataSourceException;
+
+		// View and data source
+		private ViewBase _currentViewInternal;
+		private ViewBase.EventProxy _viewEventProxy;
+		private IEqualityComparer<object> _dataItemEqualityComparerResolved;
+		private bool _hadApplicationCurrent;
+		private bool _initialResizeIsPending;
+		private bool _isRecordManagerDataSourceInitialized;
+		private int _fieldLayoutAutoSizeRecordsInViewCount;
+		private int _fieldLayoutAutoSizeViewableCount;
+
+		// Filtering of records whose unbound formula cells are not all set yet
+		private DataRecord _lastTimerRecordProcessed;
+		private bool _repopulateFilterDropDown;
+
+		// Records and field chooser
+		private RecordPresenter _pendingActiveRecordPresenter;
+		private DynamicResourceString _recordNumberSeparator;
+		private DynamicResourceTracker _recordNumberSeparatorTracker;
+		private ToolWindow _retainedFieldChooserWindow;
+
+		// Style selectors created on first use
+		private StyleSelector _internalCellPresenterStyleSelector;
+		private StyleSelector _internalCellValuePresenterStyleSelector;
+		private StyleSelector _internalEditorStyleSelector;
+		private StyleSelector _internalExpandedCellStyleSelector;
+		private StyleSelector _internalHeaderLabelAreaStyleSelector;
+		private StyleSelector _internalHeaderPrefixAreaStyleSelector;
+		private StyleSelector _internalHeaderPresenterStyleSelector;
+		private StyleSelector _internalLabelPresenterStyleSelector;
+		private StyleSelector _internalMergedCellPresenterStyleSelector;
+		private StyleSelector _internalRecordCellAreaStyleSelector;
+		private StyleSelector _internalRecordSelectorNumberStyleSelector;
+		private StyleSelector _internalRecordSelectorStyleSelector;
+		private StyleSelector _internalRecordStyleSelector;
+
+		// The extent used for a record when none is displayed yet, and for records smaller than 10 pixels.
+		internal const double DEFAULT_RECORD_HEIGHT = 20d;
+
+		#endregion //Member Variables (pieces)
 
 		#region Static Fields
 

@@ -26,7 +26,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	[DesignTimeVisible(false)]
 	[TemplatePart(Name="PART_FilterMenu",	Type = typeof(System.Windows.Controls.MenuItem))]
-	public class ExcelStyleFilterButton : FilterButtonBase
+	public partial class ExcelStyleFilterButton : FilterButtonBase
 	{
 		#region Private Members
 

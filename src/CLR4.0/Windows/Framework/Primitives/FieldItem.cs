@@ -60,7 +60,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// methods that are common to both.
 	/// </para>
 	/// </remarks>
-	public abstract class FieldItem : DependencyObjectNotifier
+	public abstract partial class FieldItem : DependencyObjectNotifier
 	{
 
 

@@ -427,7 +427,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region AsyncDataPendingWatcher class
 
-		private class AsyncDataPendingWatcher: IDisposable, System.Windows.IWeakEventListener
+		private partial class AsyncDataPendingWatcher: IDisposable, System.Windows.IWeakEventListener
 		{
 			DataPresenterBase				_dataPresenter;
 			List<WeakReference> _recordsWithPendingData;

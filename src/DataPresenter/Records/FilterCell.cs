@@ -1,0 +1,273 @@
+using System;
+using Infragistics.Windows.Controls;
+
+namespace Infragistics.Windows.DataPresenter
+{
+	#region FilterCell Class
+
+	/// <summary>
+	/// The cell of a <see cref="FilterRecord"/>: the user enters the operand (and picks the operator) of the record
+	/// filter of its field in it.
+	/// </summary>
+	/// <seealso cref="FilterRecord"/>
+	/// <seealso cref="RecordFilter"/>
+	public class FilterCell : Cell
+	{
+		#region Member Variables
+
+		private ComparisonOperator _operator;
+		private bool _isOperatorSet;
+
+		#endregion //Member Variables
+
+		#region Constructor
+
+		internal FilterCell( FilterRecord record, Field field )
+			: base( record, field )
+		{
+		}
+
+		#endregion //Constructor
+
+		#region Properties
+
+		#region Public Properties
+
+		#region HasActiveFilters
+
+		/// <summary>
+		/// Returns true if the record filter of the cell's field has conditions.
+		/// </summary>
+		public bool HasActiveFilters
+		{
+			get
+			{
+				RecordManager rm = this.Record.RecordManager;
+
+				return null != rm && rm.RecordFiltersResolved.HasActiveFilter( this.Field );
+			}
+		}
+
+		#endregion //HasActiveFilters
+
+		#region Operator
+
+		/// <summary>
+		/// Returns or sets the comparison operator used with the value entered in the cell; by default the field's
+		/// <see cref="Field.FilterOperatorDefaultValueResolved"/>.
+		/// </summary>
+		public ComparisonOperator Operator
+		{
+			get
+			{
+				if ( this._isOperatorSet )
+					return this._operator;
+
+				ComparisonCondition condition = this.GetComparisonCondition( );
+
+				if ( null != condition )
+					return condition.Operator;
+
+				return this.Field.FilterOperatorDefaultValueResolved;
+			}
+			set
+			{
+				if ( this._isOperatorSet && this._operator == value )
+					return;
+
+				this._operator = value;
+				this._isOperatorSet = true;
+
+				this.RaisePropertyChangedEvent( "Operator" );
+
+				// re-apply the operand with the new operator
+				object operand = this.GetOperand( );
+
+				if ( !GridUtilities.IsNullOrEmpty( operand ) )
+					this.ApplyOperand( operand, false );
+			}
+		}
+
+		#endregion //Operator
+
+		#region RecordFilter
+
+		/// <summary>
+		/// Returns the record filter of the cell's field in the filters that apply to the filter record.
+		/// </summary>
+		public RecordFilter RecordFilter
+		{
+			get
+			{
+				RecordFilterCollection filters = this.GetRecordFilters( );
+
+				return null != filters ? filters[this.Field] : null;
+			}
+		}
+
+		#endregion //RecordFilter
+
+		#endregion //Public Properties
+
+		#region Internal Properties
+
+		#region EditAsTypeResolved
+
+		// The operand of a filter is edited as the field's filter type.
+		internal override Type EditAsTypeResolved
+		{
+			get { return this.Field.FilterEditAsTypeResolved; }
+		}
+
+		#endregion //EditAsTypeResolved
+
+		#region IsSelectable
+
+		// filter cells are activated, not selected
+		internal override bool IsSelectable
+		{
+			get { return false; }
+		}
+
+		#endregion //IsSelectable
+
+		#endregion //Internal Properties
+
+		#endregion //Properties
+
+		#region Methods
+
+		#region ClearActiveFilters
+
+		/// <summary>
+		/// Removes the conditions of the record filter of the cell's field.
+		/// </summary>
+		/// <param name="addToUndo">True to make the change undoable.</param>
+		public void ClearActiveFilters( bool addToUndo )
+		{
+			RecordFilter filter = this.RecordFilter;
+
+			if ( null == filter || !filter.HasConditions )
+				return;
+
+			this._isOperatorSet = false;
+
+			this.ChangeFilter( filter, null, addToUndo );
+		}
+
+		#endregion //ClearActiveFilters
+
+		#region ApplyOperand
+
+		// Replaces the conditions of the field's record filter by one comparison of the current operator with the
+		// operand (or clears them for an empty operand).
+		internal void ApplyOperand( object operand, bool addToUndo )
+		{
+			RecordFilterCollection filters = this.GetRecordFilters( );
+
+			if ( null == filters )
+				return;
+
+			RecordFilter filter = filters[this.Field];
+
+			if ( null == filter )
+				return;
+
+			ComparisonCondition condition = null;
+
+			if ( !GridUtilities.IsNullOrEmpty( operand ) )
+			{
+				condition = new ComparisonCondition( );
+				condition.Operator = this.Operator;
+				condition.Value = operand;
+			}
+
+			this.ChangeFilter( filter, condition, addToUndo );
+		}
+
+		#endregion //ApplyOperand
+
+		#region GetOperand
+
+		// The operand shown in the cell: the value of the comparison condition of the field's record filter.
+		internal object GetOperand( )
+		{
+			ComparisonCondition condition = this.GetComparisonCondition( );
+
+			return null != condition ? condition.Value : null;
+		}
+
+		#endregion //GetOperand
+
+		#region ChangeFilter
+
+		private void ChangeFilter( RecordFilter filter, ComparisonCondition newCondition, bool addToUndo )
+		{
+			DataPresenterBase dp = this.DataPresenter;
+
+			if ( addToUndo && null != dp && dp.IsUndoEnabled )
+			{
+				// the action applies the new filter state and records the old one for undo
+				RecordFilter clone = filter.Clone( true, filter.ParentCollection, true );
+				clone.Conditions.Clear( );
+
+				if ( null != newCondition )
+					clone.Conditions.Add( newCondition );
+
+				RecordFilterCollection filters = filter.ParentCollection;
+				object owner = null != filters ? filters.Owner : null;
+
+				dp.History.PerformAction( new RecordFiltersAction( new RecordFilter[] { clone }, owner, this, dp ), null );
+			}
+			else
+			{
+				filter.Conditions.Clear( );
+
+				if ( null != newCondition )
+					filter.Conditions.Add( newCondition );
+			}
+
+			this.OnDataChanged( true );
+			this.RaisePropertyChangedEvent( "HasActiveFilters" );
+		}
+
+		#endregion //ChangeFilter
+
+		#region GetComparisonCondition
+
+		private ComparisonCondition GetComparisonCondition( )
+		{
+			RecordFilter filter = this.RecordFilter;
+
+			if ( null == filter || !filter.HasConditions )
+				return null;
+
+			foreach ( object condition in filter.Conditions )
+			{
+				ComparisonCondition comparison = condition as ComparisonCondition;
+
+				if ( null != comparison )
+					return comparison;
+			}
+
+			return null;
+		}
+
+		#endregion //GetComparisonCondition
+
+		#region GetRecordFilters
+
+		private RecordFilterCollection GetRecordFilters( )
+		{
+			RecordManager rm = this.Record.RecordManager;
+
+			return null != rm ? rm.GetRecordFiltersResolved( this.Record.FieldLayout ) : null;
+		}
+
+		#endregion //GetRecordFilters
+
+		#endregion //Methods
+	}
+
+	#endregion //FilterCell Class
+}

@@ -1,0 +1,351 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+
+namespace Infragistics.Windows.DataPresenter
+{
+	/// <summary>
+	/// The records of a <see cref="RecordManager"/> and all their expanded descendants as one flat list, in scroll
+	/// order: the item at index i is the record at overall scroll position i. Flat views show this list.
+	/// </summary>
+	internal class FlatScrollRecordsCollection : IList<Record>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+	{
+		#region Member Variables
+
+		private RecordManager _recordManager;
+		private ViewableRecordCollection _viewableRecords;
+		private NotifyCollectionChangedEventHandler _collectionChanged;
+		private PropertyChangedEventHandler _propertyChanged;
+		private int _lastCount = -1;
+
+		#endregion //Member Variables
+
+		#region Constructor
+
+		internal FlatScrollRecordsCollection( RecordManager recordManager )
+		{
+			if ( null == recordManager )
+				throw new ArgumentNullException( "recordManager" );
+
+			this._recordManager = recordManager;
+		}
+
+		#endregion //Constructor
+
+		#region Events
+
+		/// <summary>
+		/// Occurs when the records change; always a reset since one change moves all the following scroll positions.
+		/// </summary>
+		public event NotifyCollectionChangedEventHandler CollectionChanged
+		{
+			add
+			{
+				this._collectionChanged += value;
+				this.HookUnhook( );
+			}
+			remove
+			{
+				this._collectionChanged -= value;
+				this.HookUnhook( );
+			}
+		}
+
+		/// <summary>
+		/// Occurs when Count changes.
+		/// </summary>
+		public event PropertyChangedEventHandler PropertyChanged
+		{
+			add
+			{
+				this._propertyChanged += value;
+				this.HookUnhook( );
+			}
+			remove
+			{
+				this._propertyChanged -= value;
+				this.HookUnhook( );
+			}
+		}
+
+		#endregion //Events
+
+		#region Properties
+
+		/// <summary>
+		/// Returns the number of scroll positions of the record manager's records.
+		/// </summary>
+		public int Count
+		{
+			get
+			{
+				ViewableRecordCollection records = this._recordManager.ViewableRecords;
+
+				return null != records ? records.ScrollCount : 0;
+			}
+		}
+
+		/// <summary>
+		/// Returns the record at the specified scroll position.
+		/// </summary>
+		public Record this[int index]
+		{
+			get
+			{
+				if ( index < 0 || index >= this.Count )
+					throw new ArgumentOutOfRangeException( "index" );
+
+				return this._recordManager.ViewableRecords.GetRecordAtScrollPosition( index );
+			}
+			set { throw new NotSupportedException( ); }
+		}
+
+		/// <summary>
+		/// Returns the record manager whose records are listed.
+		/// </summary>
+		internal RecordManager RecordManager
+		{
+			get { return this._recordManager; }
+		}
+
+		object IList.this[int index]
+		{
+			get { return this[index]; }
+			set { throw new NotSupportedException( ); }
+		}
+
+		bool ICollection<Record>.IsReadOnly
+		{
+			get { return true; }
+		}
+
+		bool IList.IsReadOnly
+		{
+			get { return true; }
+		}
+
+		bool IList.IsFixedSize
+		{
+			get { return false; }
+		}
+
+		bool ICollection.IsSynchronized
+		{
+			get { return false; }
+		}
+
+		object ICollection.SyncRoot
+		{
+			get { return this; }
+		}
+
+		#endregion //Properties
+
+		#region Methods
+
+		/// <summary>
+		/// Returns true if the record occupies a scroll position of the list.
+		/// </summary>
+		public bool Contains( Record item )
+		{
+			return this.IndexOf( item ) >= 0;
+		}
+
+		/// <summary>
+		/// Copies the records to an array.
+		/// </summary>
+		public void CopyTo( Record[] array, int arrayIndex )
+		{
+			for ( int i = 0, count = this.Count; i < count; i++ )
+				array[arrayIndex + i] = this[i];
+		}
+
+		/// <summary>
+		/// Enumerates the records in scroll order.
+		/// </summary>
+		public IEnumerator<Record> GetEnumerator( )
+		{
+			ViewableRecordCollection records = this._recordManager.ViewableRecords;
+
+			if ( null == records )
+				yield break;
+
+			for ( int i = 0, count = records.ScrollCount; i < count; i++ )
+				yield return records.GetRecordAtScrollPosition( i );
+		}
+
+		/// <summary>
+		/// Returns the overall scroll position of the record, or -1.
+		/// </summary>
+		public int IndexOf( Record item )
+		{
+			if ( null == item || item.RecordManager == null )
+				return -1;
+
+			// the record must belong to this record manager or one of its descendants
+			RecordManager rm = item.RecordManager;
+
+			while ( null != rm && rm != this._recordManager )
+			{
+				Record parent = rm.ParentRecord;
+				rm = null != parent ? parent.RecordManager : null;
+			}
+
+			if ( null == rm )
+				return -1;
+
+			int position = item.OverallScrollPosition;
+
+			return position >= 0 && position < this.Count && this[position] == item ? position : -1;
+		}
+
+		private void HookUnhook( )
+		{
+			bool hook = null != this._collectionChanged || null != this._propertyChanged;
+			ViewableRecordCollection records = hook ? this._recordManager.ViewableRecords : null;
+			INotifyPropertyChanged rm = this._recordManager as INotifyPropertyChanged;
+
+			if ( records == this._viewableRecords )
+				return;
+
+			if ( null != this._viewableRecords )
+			{
+				this._viewableRecords.CollectionChanged -= this.OnViewableRecordsCollectionChanged;
+				this._viewableRecords.PropertyChanged -= this.OnViewableRecordsPropertyChanged;
+
+				if ( null != rm && !hook )
+					rm.PropertyChanged -= this.OnRecordManagerPropertyChanged;
+			}
+
+			if ( null != records )
+			{
+				records.CollectionChanged += this.OnViewableRecordsCollectionChanged;
+				records.PropertyChanged += this.OnViewableRecordsPropertyChanged;
+
+				if ( null != rm && null == this._viewableRecords )
+					rm.PropertyChanged += this.OnRecordManagerPropertyChanged;
+			}
+
+			this._viewableRecords = records;
+		}
+
+		private void OnRecordManagerPropertyChanged( object sender, PropertyChangedEventArgs e )
+		{
+			// the records shown switch between the sorted records and the groups
+			if ( e.PropertyName == "Current" || e.PropertyName == "Sorted" || e.PropertyName == "Groups" || string.IsNullOrEmpty( e.PropertyName ) )
+			{
+				this.HookUnhook( );
+				this.RaiseReset( );
+			}
+		}
+
+		private void OnViewableRecordsCollectionChanged( object sender, NotifyCollectionChangedEventArgs e )
+		{
+			this.RaiseReset( );
+		}
+
+		private void OnViewableRecordsPropertyChanged( object sender, PropertyChangedEventArgs e )
+		{
+			if ( e.PropertyName == "ScrollCount" )
+				this.RaiseReset( );
+		}
+
+		private void RaiseReset( )
+		{
+			NotifyCollectionChangedEventHandler handler = this._collectionChanged;
+
+			if ( null != handler )
+				handler( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Reset ) );
+
+			int count = this.Count;
+
+			if ( count != this._lastCount )
+			{
+				this._lastCount = count;
+
+				PropertyChangedEventHandler propertyHandler = this._propertyChanged;
+
+				if ( null != propertyHandler )
+				{
+					propertyHandler( this, new PropertyChangedEventArgs( "Count" ) );
+					propertyHandler( this, new PropertyChangedEventArgs( "Item[]" ) );
+				}
+			}
+		}
+
+		void ICollection<Record>.Add( Record item )
+		{
+			throw new NotSupportedException( );
+		}
+
+		int IList.Add( object value )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void ICollection<Record>.Clear( )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void IList.Clear( )
+		{
+			throw new NotSupportedException( );
+		}
+
+		bool IList.Contains( object value )
+		{
+			return this.Contains( value as Record );
+		}
+
+		int IList.IndexOf( object value )
+		{
+			return this.IndexOf( value as Record );
+		}
+
+		void IList<Record>.Insert( int index, Record item )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void IList.Insert( int index, object value )
+		{
+			throw new NotSupportedException( );
+		}
+
+		bool ICollection<Record>.Remove( Record item )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void IList.Remove( object value )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void IList<Record>.RemoveAt( int index )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void IList.RemoveAt( int index )
+		{
+			throw new NotSupportedException( );
+		}
+
+		void ICollection.CopyTo( Array array, int index )
+		{
+			for ( int i = 0, count = this.Count; i < count; i++ )
+				array.SetValue( this[i], index + i );
+		}
+
+		IEnumerator IEnumerable.GetEnumerator( )
+		{
+			return this.GetEnumerator( );
+		}
+
+		#endregion //Methods
+	}
+}

@@ -1,0 +1,69 @@
+// Stand-in for the maker's editors library (Infragistics.Windows.Editors): a small working replacement written from this project's callers.
+using System;
+using System.Windows;
+
+namespace Infragistics.Windows.Editors.Events.Internal
+{
+	#region EditorValidationErrorEventArgs
+
+	/// <summary>
+	/// Information about a value that kept a <see cref="ValueEditor"/> from leaving edit mode (its EditModeValidationError routed event),
+	/// for a host that shows the error to the user.
+	/// </summary>
+	public class EditorValidationErrorEventArgs : RoutedEventArgs
+	{
+		#region Member Variables
+
+		private ValueEditor _editor;
+		private Exception _error;
+		private string _errorMessage;
+
+		#endregion //Member Variables
+
+		#region Constructor
+
+		/// <summary>
+		/// Creates the arguments for the editor's validation error event.
+		/// </summary>
+		public EditorValidationErrorEventArgs(RoutedEvent routedEvent, ValueEditor editor, Exception error)
+			: base(routedEvent, editor)
+		{
+			this._editor = editor;
+			this._error = error;
+			this._errorMessage = error != null ? error.Message : string.Empty;
+		}
+
+		#endregion //Constructor
+
+		#region Properties
+
+		/// <summary>
+		/// The editor whose value is invalid.
+		/// </summary>
+		public ValueEditor Editor
+		{
+			get { return this._editor; }
+		}
+
+		/// <summary>
+		/// The conversion or validation error, or null.
+		/// </summary>
+		public Exception Exception
+		{
+			get { return this._error; }
+		}
+
+		/// <summary>
+		/// The message to show; a handler may change it.
+		/// </summary>
+		public string ErrorMessage
+		{
+			get { return this._errorMessage; }
+			set { this._errorMessage = value; }
+		}
+
+		#endregion //Properties
+	}
+
+	#endregion //EditorValidationErrorEventArgs
+}
