@@ -23,7 +23,7 @@ namespace Infragistics.Windows.DataPresenter.Events
 		int						_listIndex;
 		DataPresenterBase		_dataPresenter;
 		RecordCollectionBase	_parentCollection;
-		Internal.PropertyDescriptorProvider _propertyDescProvider;
+		Infragistics.Windows.Internal.PropertyDescriptorProvider _propertyDescProvider;
 		bool					_isFieldLayoutExplicitlySet;
 		#endregion //Member Variables	
 
@@ -45,7 +45,7 @@ namespace Infragistics.Windows.DataPresenter.Events
 		}
 
 		internal AssigningFieldLayoutToItemEventArgs(object item, IEnumerable containingList, FieldLayout fieldLayout, bool isAddRecord,
-			DataPresenterBase dataPresenter, RecordCollectionBase parentCollection, Internal.PropertyDescriptorProvider propertyDescProvider,
+			DataPresenterBase dataPresenter, RecordCollectionBase parentCollection, Infragistics.Windows.Internal.PropertyDescriptorProvider propertyDescProvider,
 			int listIndex) : this(item, containingList, fieldLayout, isAddRecord)
 		{
 			_dataPresenter = dataPresenter;

@@ -27,7 +27,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (command == null)
 				throw new System.ArgumentNullException("command");
 
-			if (false == Commands.Commands<DataPresenterBase>.IsMinimumStatePresentForCommand(this, command))
+			if (false == Infragistics.Windows.Commands.Commands<DataPresenterBase>.IsMinimumStatePresentForCommand(this, command))
 				return false;
 
             if (raiseEvents)

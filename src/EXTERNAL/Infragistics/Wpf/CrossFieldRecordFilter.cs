@@ -511,20 +511,20 @@ namespace Infragistics.Windows.DataPresenter
 
 		internal class SerializationInfo : Infragistics.Windows.Internal.ObjectSerializationInfo
 		{
-			private Internal.PropertySerializationInfo[] _props;
+			private Infragistics.Windows.Internal.PropertySerializationInfo[] _props;
 
-			public override IEnumerable<Internal.PropertySerializationInfo> SerializedProperties
+			public override IEnumerable<Infragistics.Windows.Internal.PropertySerializationInfo> SerializedProperties
 			{
 				get
 				{
 					if ( _props == null )
 					{
-						_props = new Internal.PropertySerializationInfo[]
+						_props = new Infragistics.Windows.Internal.PropertySerializationInfo[]
 						{
-							new Internal.PropertySerializationInfo( typeof( string ), "FieldName" ),
-                            new Internal.PropertySerializationInfo( typeof( int ), "FieldId" ),
-                            new Internal.PropertySerializationInfo( typeof( ComparisonOperator ), "Operator" ),
-                            new Internal.PropertySerializationInfo( typeof( object ), "Operand" ),	// No TypeConverter
+							new Infragistics.Windows.Internal.PropertySerializationInfo( typeof( string ), "FieldName" ),
+                            new Infragistics.Windows.Internal.PropertySerializationInfo( typeof( int ), "FieldId" ),
+                            new Infragistics.Windows.Internal.PropertySerializationInfo( typeof( ComparisonOperator ), "Operator" ),
+                            new Infragistics.Windows.Internal.PropertySerializationInfo( typeof( object ), "Operand" ),	// No TypeConverter
 						};
 					}
 
@@ -913,18 +913,18 @@ namespace Infragistics.Windows.DataPresenter
 
 		internal class SerializationInfo : Infragistics.Windows.Internal.ObjectSerializationInfo
 		{
-			private Internal.PropertySerializationInfo[] _props;
+			private Infragistics.Windows.Internal.PropertySerializationInfo[] _props;
 
-			public override IEnumerable<Internal.PropertySerializationInfo> SerializedProperties
+			public override IEnumerable<Infragistics.Windows.Internal.PropertySerializationInfo> SerializedProperties
 			{
 				get
 				{
 					if ( _props == null )
 					{
-						_props = new Internal.PropertySerializationInfo[]
+						_props = new Infragistics.Windows.Internal.PropertySerializationInfo[]
 						{
-							new Internal.PropertySerializationInfo( typeof( Infragistics.Windows.Controls.LogicalOperator ), "LogicalOperator" ),
-							new Internal.PropertySerializationInfo( typeof( CrossFieldRecordFilterBase ), "[]" ),
+							new Infragistics.Windows.Internal.PropertySerializationInfo( typeof( Infragistics.Windows.Controls.LogicalOperator ), "LogicalOperator" ),
+							new Infragistics.Windows.Internal.PropertySerializationInfo( typeof( CrossFieldRecordFilterBase ), "[]" ),
 						};
 					}
 
