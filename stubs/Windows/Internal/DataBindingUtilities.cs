@@ -96,19 +96,19 @@ namespace Infragistics.Windows.Internal
 		#region GetUnderlyingItemSource
 
 		/// <summary>
-		/// Returns the list that a data source stands for, unwrapping collection views, collection view sources, data
+		/// Returns the list that a data source stands for (null if it is not enumerable), unwrapping collection views, collection view sources, data
 		/// source providers and list sources.
 		/// </summary>
-		public static object GetUnderlyingItemSource(object source)
+		public static IEnumerable GetUnderlyingItemSource(object source)
 		{
 			return DataBindingUtilities.GetUnderlyingItemSource(source, true);
 		}
 
 		/// <summary>
-		/// Returns the list that a data source stands for, unwrapping collection view sources, data source providers and
+		/// Returns the list that a data source stands for (null if it is not enumerable), unwrapping collection view sources, data source providers and
 		/// list sources, and collection views when <paramref name="unwrapCollectionViews"/> is true.
 		/// </summary>
-		public static object GetUnderlyingItemSource(object source, bool unwrapCollectionViews)
+		public static IEnumerable GetUnderlyingItemSource(object source, bool unwrapCollectionViews)
 		{
 			// guard against sources that wrap each other in a cycle
 			for (int depth = 0; null != source && depth < 16; depth++)
@@ -148,7 +148,7 @@ namespace Infragistics.Windows.Internal
 				break;
 			}
 
-			return source;
+			return source as IEnumerable;
 		}
 
 		#endregion //GetUnderlyingItemSource

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Infragistics.Shared;
-using Infragistics.CoreUtilities;
+using static Infragistics.CoreUtilities;
 using Infragistics.Windows.Licensing;
 using Infragistics.Windows.Internal;
 using Infragistics.Windows.Helpers;

@@ -1,5 +1,5 @@
-// Stand-in for the maker's InfragisticsWPF (Infragistics.Windows.Internal): a small working replacement written from this project's callers.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 
@@ -15,6 +15,9 @@ namespace Infragistics.Windows.Internal
 
 		private DataView _view;
 		private PropertyDescriptorCollection _lastProperties;
+
+		// the descriptors handed out for the columns, reused as long as the view describes the column the same way
+		private Dictionary<DataColumn, DataColumnPropertyDescriptor> _columnDescriptors = new Dictionary<DataColumn, DataColumnPropertyDescriptor>( );
 
 		#endregion //Member Variables
 
@@ -85,7 +88,37 @@ namespace Infragistics.Windows.Internal
 		/// </summary>
 		public override PropertyDescriptorCollection GetProperties( )
 		{
-			this._lastProperties = ( (ITypedList)this._view ).GetItemProperties( null ) ?? new PropertyDescriptorCollection( null );
+			PropertyDescriptorCollection viewProperties = ( (ITypedList)this._view ).GetItemProperties( null ) ?? new PropertyDescriptorCollection( null );
+			DataTable table = this._view.Table;
+
+			PropertyDescriptor[] properties = new PropertyDescriptor[viewProperties.Count];
+			Dictionary<DataColumn, DataColumnPropertyDescriptor> columnDescriptors = new Dictionary<DataColumn, DataColumnPropertyDescriptor>( );
+
+			for ( int i = 0; i < viewProperties.Count; i++ )
+			{
+				PropertyDescriptor pd = viewProperties[i];
+				int columnIndex = null != table ? table.Columns.IndexOf( pd.Name ) : -1;
+
+				// relations (child views) keep the view's descriptor
+				if ( columnIndex < 0 )
+				{
+					properties[i] = pd;
+					continue;
+				}
+
+				DataColumn column = table.Columns[columnIndex];
+				DataColumnPropertyDescriptor columnDescriptor;
+
+				if ( !this._columnDescriptors.TryGetValue( column, out columnDescriptor ) ||
+					columnDescriptor.InnerDescriptor != pd && columnDescriptor.PropertyType != pd.PropertyType )
+					columnDescriptor = new DataColumnPropertyDescriptor( pd, column );
+
+				columnDescriptors[column] = columnDescriptor;
+				properties[i] = columnDescriptor;
+			}
+
+			this._columnDescriptors = columnDescriptors;
+			this._lastProperties = new PropertyDescriptorCollection( properties, true );
 
 			return this._lastProperties;
 		}

@@ -1,4 +1,3 @@
-// Stand-in for the maker's InfragisticsWPF (Infragistics.Windows.Internal): a small working replacement written from this project's callers.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
