@@ -47,14 +47,6 @@ namespace Infragistics
 		}
 
 		/// <summary>
-		/// Returns the shared box of the nullable bool (null for null).
-		/// </summary>
-		public static object FromValue(bool? value)
-		{
-			return value.HasValue ? KnownBoxes.FromValue(value.Value) : null;
-		}
-
-		/// <summary>
 		/// Returns the shared box of the visibility.
 		/// </summary>
 		public static object FromValue(Visibility value)

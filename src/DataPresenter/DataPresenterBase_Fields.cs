@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Infragistics.Collections;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.DataPresenter.Internal;
 using Infragistics.Windows.Helpers;
@@ -85,7 +86,7 @@ namespace Infragistics.Windows.DataPresenter
 		private double _lastScrollDimensionExtent;
 		internal DependencyProperty _lastSelectedDataItemPropertySet;
 		internal List<VisibleDataBlock.VisibleDataBlockCache> _lastVisibleDataBlocks;
-		private Infragistics.Collections.HashSet _layoutUpdatedCallbacks;
+		private System.Collections.Generic.HashSet<GridUtilities.MethodDelegate> _layoutUpdatedCallbacks;
 		private WeakList<RecordManager> _nonRootCurrencyTrackingManagers;
 		internal int _overallScrollPosition;
 		private object _pendingActiveDataItem;

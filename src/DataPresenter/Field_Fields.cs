@@ -7,6 +7,7 @@ using System.Windows.Data;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.DataPresenter.Internal;
 using Infragistics.Windows.Helpers;
+using Infragistics.Windows.Internal;
 
 namespace Infragistics.Windows.DataPresenter
 {

@@ -1,60 +1,38 @@
 // Stand-in for the maker's Infragistics collections library: a small working replacement written from this project's callers.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Infragistics.Collections
 {
 	/// <summary>
-	/// A dictionary whose keys are referenced weakly: an entry whose key is garbage collected is dropped.
+	/// A dictionary whose keys and/or values can be referenced weakly: an entry whose weakly held key or value was
+	/// garbage collected counts as removed (and is dropped by <see cref="Compact"/>).
 	/// </summary>
 	/// <typeparam name="TKey">The type of the keys.</typeparam>
 	/// <typeparam name="TValue">The type of the values.</typeparam>
-	public class WeakDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>> where TKey : class
+	public class WeakDictionary<TKey, TValue> where TKey : class where TValue : class
 	{
 		#region Nested Types
 
-		private abstract class KeyHolder
+		private sealed class KeyHolder
 		{
 			internal readonly int _hashCode;
+			private readonly object _key;
 
-			protected KeyHolder(int hashCode)
+			internal KeyHolder(TKey key, int hashCode, bool isWeak)
 			{
 				this._hashCode = hashCode;
+				this._key = isWeak ? (object)new WeakReference(key) : key;
 			}
 
-			internal abstract TKey Key { get; }
-		}
-
-		private sealed class WeakKeyHolder : KeyHolder
-		{
-			private WeakReference _key;
-
-			internal WeakKeyHolder(TKey key, int hashCode)
-				: base(hashCode)
+			internal TKey Key
 			{
-				this._key = new WeakReference(key);
-			}
+				get
+				{
+					WeakReference wr = this._key as WeakReference;
 
-			internal override TKey Key
-			{
-				get { return CoreUtilities.GetWeakReferenceTargetSafe(this._key) as TKey; }
-			}
-		}
-
-		private sealed class LookupKeyHolder : KeyHolder
-		{
-			private TKey _key;
-
-			internal LookupKeyHolder(TKey key, int hashCode)
-				: base(hashCode)
-			{
-				this._key = key;
-			}
-
-			internal override TKey Key
-			{
-				get { return this._key; }
+					return null != wr ? CoreUtilities.GetWeakReferenceTargetSafe(wr) as TKey : (TKey)this._key;
+				}
 			}
 		}
 
@@ -95,28 +73,45 @@ namespace Infragistics.Collections
 
 		#region Member Variables
 
+		private bool _weakKeys;
+		private bool _weakValues;
 		private IEqualityComparer<TKey> _keyComparer;
-		private Dictionary<KeyHolder, TValue> _table;
+		private Dictionary<KeyHolder, object> _table;
 
 		#endregion //Member Variables
 
-		#region Constructor
+		#region Constructors
 
 		/// <summary>
-		/// Initializes a new empty <see cref="WeakDictionary{TKey, TValue}"/> that compares keys with the default comparer.
+		/// Initializes a new empty dictionary that compares keys with their own Equals and GetHashCode.
 		/// </summary>
-		public WeakDictionary()
+		/// <param name="weakKeys">True to reference the keys weakly.</param>
+		/// <param name="weakValues">True to reference the values weakly.</param>
+		public WeakDictionary(bool weakKeys, bool weakValues)
+			: this(weakKeys, weakValues, null)
 		{
-			this._keyComparer = EqualityComparer<TKey>.Default;
-			this._table = new Dictionary<KeyHolder, TValue>(new KeyHolderComparer(this._keyComparer));
 		}
 
-		#endregion //Constructor
+		/// <summary>
+		/// Initializes a new empty dictionary.
+		/// </summary>
+		/// <param name="weakKeys">True to reference the keys weakly.</param>
+		/// <param name="weakValues">True to reference the values weakly.</param>
+		/// <param name="keyComparer">Compares the keys; null for their own Equals and GetHashCode.</param>
+		public WeakDictionary(bool weakKeys, bool weakValues, IEqualityComparer<TKey> keyComparer)
+		{
+			this._weakKeys = weakKeys;
+			this._weakValues = weakValues;
+			this._keyComparer = keyComparer ?? EqualityComparer<TKey>.Default;
+			this._table = new Dictionary<KeyHolder, object>(new KeyHolderComparer(this._keyComparer));
+		}
+
+		#endregion //Constructors
 
 		#region Properties
 
 		/// <summary>
-		/// Returns the number of entries (entries whose key was collected count until <see cref="Compact"/> runs).
+		/// Returns the number of entries (entries whose key or value was collected count until <see cref="Compact"/> runs).
 		/// </summary>
 		public int Count
 		{
@@ -124,7 +119,7 @@ namespace Infragistics.Collections
 		}
 
 		/// <summary>
-		/// Returns the keys that are alive.
+		/// Returns the keys of the live entries.
 		/// </summary>
 		public ICollection<TKey> Keys
 		{
@@ -132,11 +127,12 @@ namespace Infragistics.Collections
 			{
 				List<TKey> keys = new List<TKey>(this._table.Count);
 
-				foreach (KeyHolder holder in this._table.Keys)
+				foreach (KeyValuePair<KeyHolder, object> entry in this._table)
 				{
-					TKey key = holder.Key;
+					TKey key = entry.Key.Key;
+					TValue value;
 
-					if (null != key)
+					if (null != key && this.TryGetLiveValue(entry.Value, out value))
 						keys.Add(key);
 				}
 
@@ -145,7 +141,7 @@ namespace Infragistics.Collections
 		}
 
 		/// <summary>
-		/// Returns the values of the entries whose key is alive.
+		/// Returns the values of the live entries.
 		/// </summary>
 		public ICollection<TValue> Values
 		{
@@ -153,13 +149,39 @@ namespace Infragistics.Collections
 			{
 				List<TValue> values = new List<TValue>(this._table.Count);
 
-				foreach (KeyValuePair<KeyHolder, TValue> entry in this._table)
+				foreach (KeyValuePair<KeyHolder, object> entry in this._table)
 				{
-					if (null != entry.Key.Key)
-						values.Add(entry.Value);
+					TValue value;
+
+					if (null != entry.Key.Key && this.TryGetLiveValue(entry.Value, out value))
+						values.Add(value);
 				}
 
 				return values;
+			}
+		}
+
+		/// <summary>
+		/// Returns the value of the key (throws <see cref="KeyNotFoundException"/> if there is no live entry for it), or
+		/// sets it, adding or replacing the entry.
+		/// </summary>
+		public TValue this[TKey key]
+		{
+			get
+			{
+				TValue value;
+
+				if (!this.TryGetValue(key, out value))
+					throw new KeyNotFoundException();
+
+				return value;
+			}
+			set
+			{
+				KeyHolder lookup = this.CreateLookupKey(key);
+
+				this._table.Remove(lookup);
+				this._table.Add(new KeyHolder(key, lookup._hashCode, this._weakKeys), this.CreateStoredValue(value));
 			}
 		}
 
@@ -170,16 +192,24 @@ namespace Infragistics.Collections
 		#region Add
 
 		/// <summary>
-		/// Adds an entry; throws if the key is already there.
+		/// Adds an entry; throws if a live entry with the key is already there.
 		/// </summary>
 		public void Add(TKey key, TValue value)
 		{
 			KeyHolder lookup = this.CreateLookupKey(key);
+			object stored;
 
-			if (this._table.ContainsKey(lookup))
-				throw new ArgumentException("An entry with the same key already exists.", "key");
+			if (this._table.TryGetValue(lookup, out stored))
+			{
+				TValue existing;
 
-			this._table.Add(new WeakKeyHolder(key, lookup._hashCode), value);
+				if (this.TryGetLiveValue(stored, out existing))
+					throw new ArgumentException("An entry with the same key already exists.", "key");
+
+				this._table.Remove(lookup);
+			}
+
+			this._table.Add(new KeyHolder(key, lookup._hashCode, this._weakKeys), this.CreateStoredValue(value));
 		}
 
 		#endregion //Add
@@ -199,32 +229,34 @@ namespace Infragistics.Collections
 		#region Compact
 
 		/// <summary>
-		/// Removes the entries whose key was collected.
+		/// Removes the entries whose key or value was collected.
 		/// </summary>
 		/// <param name="trimExcess">True to also release the storage that the removed entries used.</param>
 		public void Compact(bool trimExcess)
 		{
-			List<KeyHolder> collected = null;
+			List<KeyHolder> dead = null;
 
-			foreach (KeyHolder holder in this._table.Keys)
+			foreach (KeyValuePair<KeyHolder, object> entry in this._table)
 			{
-				if (null == holder.Key)
-				{
-					if (null == collected)
-						collected = new List<KeyHolder>();
+				TValue value;
 
-					collected.Add(holder);
+				if (null == entry.Key.Key || !this.TryGetLiveValue(entry.Value, out value))
+				{
+					if (null == dead)
+						dead = new List<KeyHolder>();
+
+					dead.Add(entry.Key);
 				}
 			}
 
-			if (null != collected)
+			if (null != dead)
 			{
-				foreach (KeyHolder holder in collected)
+				foreach (KeyHolder holder in dead)
 					this._table.Remove(holder);
 			}
 
 			if (trimExcess)
-				this._table = new Dictionary<KeyHolder, TValue>(this._table, new KeyHolderComparer(this._keyComparer));
+				this._table = new Dictionary<KeyHolder, object>(this._table, new KeyHolderComparer(this._keyComparer));
 		}
 
 		#endregion //Compact
@@ -232,14 +264,25 @@ namespace Infragistics.Collections
 		#region ContainsKey
 
 		/// <summary>
-		/// Returns true if there is an entry for the key.
+		/// Returns true if there is a live entry for the key.
 		/// </summary>
 		public bool ContainsKey(TKey key)
 		{
-			return this._table.ContainsKey(this.CreateLookupKey(key));
+			TValue value;
+
+			return this.TryGetValue(key, out value);
 		}
 
 		#endregion //ContainsKey
+
+		#region CreateStoredValue
+
+		private object CreateStoredValue(TValue value)
+		{
+			return this._weakValues && null != value ? (object)new WeakReference(value) : value;
+		}
+
+		#endregion //CreateStoredValue
 
 		#region CreateLookupKey
 
@@ -248,37 +291,10 @@ namespace Infragistics.Collections
 			if (null == key)
 				throw new ArgumentNullException("key");
 
-			return new LookupKeyHolder(key, this._keyComparer.GetHashCode(key));
+			return new KeyHolder(key, this._keyComparer.GetHashCode(key), false);
 		}
 
 		#endregion //CreateLookupKey
-
-		#region GetEnumerator
-
-		/// <summary>
-		/// Enumerates the entries whose key is alive.
-		/// </summary>
-		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
-		{
-			List<KeyValuePair<TKey, TValue>> entries = new List<KeyValuePair<TKey, TValue>>(this._table.Count);
-
-			foreach (KeyValuePair<KeyHolder, TValue> entry in this._table)
-			{
-				TKey key = entry.Key.Key;
-
-				if (null != key)
-					entries.Add(new KeyValuePair<TKey, TValue>(key, entry.Value));
-			}
-
-			return entries.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return this.GetEnumerator();
-		}
-
-		#endregion //GetEnumerator
 
 		#region Remove
 
@@ -292,14 +308,38 @@ namespace Infragistics.Collections
 
 		#endregion //Remove
 
+		#region TryGetLiveValue
+
+		private bool TryGetLiveValue(object stored, out TValue value)
+		{
+			WeakReference wr = this._weakValues ? stored as WeakReference : null;
+
+			if (null == wr)
+			{
+				value = (TValue)stored;
+				return true;
+			}
+
+			value = CoreUtilities.GetWeakReferenceTargetSafe(wr) as TValue;
+			return null != value;
+		}
+
+		#endregion //TryGetLiveValue
+
 		#region TryGetValue
 
 		/// <summary>
-		/// Gets the value of the key; returns false if there is no entry for it.
+		/// Gets the value of the key; returns false if there is no live entry for it.
 		/// </summary>
 		public bool TryGetValue(TKey key, out TValue value)
 		{
-			return this._table.TryGetValue(this.CreateLookupKey(key), out value);
+			object stored;
+
+			if (this._table.TryGetValue(this.CreateLookupKey(key), out stored) && this.TryGetLiveValue(stored, out value))
+				return true;
+
+			value = null;
+			return false;
 		}
 
 		#endregion //TryGetValue

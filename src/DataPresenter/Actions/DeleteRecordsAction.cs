@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Text;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Helpers.ActionHistory;
-using Infragistics.Windows.Utilities;
 
 namespace Infragistics.Windows.DataPresenter
 {

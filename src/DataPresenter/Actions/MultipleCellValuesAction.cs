@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Helpers.ActionHistory;
 using Infragistics.Windows.Internal;
-using Infragistics.Windows.Utilities;
 
 namespace Infragistics.Windows.DataPresenter
 {

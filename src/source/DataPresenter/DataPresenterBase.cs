@@ -675,7 +675,7 @@ namespace Infragistics.Windows.DataPresenter
 				window.Title = windowCaption;
 			else
 			{
-				DynamicResourceString resString = Resources.GetDynamicResourceString("FieldChooser_Title", null, null);
+				DynamicResourceString resString = Infragistics.Windows.DataPresenter.Resources.GetDynamicResourceString("FieldChooser_Title", null, null);
 				window.SetBinding(ToolWindow.TitleProperty, Utilities.CreateBindingObject("Value", BindingMode.OneWay, resString));
 			}
 

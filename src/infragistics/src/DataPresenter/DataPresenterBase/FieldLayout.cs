@@ -15,7 +15,6 @@ using Infragistics;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Internal;
-using Infragistics.Windows.Utilities;
 using Infragistics.Windows.Editors;
 
 namespace Infragistics.Windows.DataPresenter

@@ -132,7 +132,7 @@ namespace Infragistics.Windows.DataPresenter
         internal void WireLayoutUpdated(GridUtilities.MethodDelegate callback)
         {
             if (_layoutUpdatedCallbacks == null)
-                _layoutUpdatedCallbacks = new HashSet();
+                _layoutUpdatedCallbacks = new HashSet<GridUtilities.MethodDelegate>();
 
             int oldCount = _layoutUpdatedCallbacks.Count;
 
