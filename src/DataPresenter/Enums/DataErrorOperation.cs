@@ -13,6 +13,21 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Deleting a record.
 		/// </summary>
-		RecordDelete
+		RecordDelete,
+
+		/// <summary>
+		/// Setting the value of a cell.
+		/// </summary>
+		CellValueSet,
+
+		/// <summary>
+		/// Committing the changes of a record to its data item.
+		/// </summary>
+		RecordUpdate,
+
+		/// <summary>
+		/// Canceling the uncommitted changes of a record.
+		/// </summary>
+		RecordCancelUpdate
 	}
 }

@@ -83,41 +83,6 @@ namespace Infragistics.Windows.DataPresenter
 			}
 		}
 
-		/// <summary>
-		/// Returns the cell of the field at the specified index in the field layout's <see cref="FieldLayout.Fields"/>.
-		/// </summary>
-		/// <param name="index">The index of the field.</param>
-		public Cell this[int index]
-		{
-			get
-			{
-				FieldLayout fl = this._record.FieldLayout;
-
-				if ( index < 0 || index >= this.Count )
-					throw new ArgumentOutOfRangeException( "index" );
-
-				return this[fl.Fields[index]];
-			}
-		}
-
-		/// <summary>
-		/// Returns the cell of the field with the specified name.
-		/// </summary>
-		/// <param name="fieldName">The name of the field.</param>
-		public Cell this[string fieldName]
-		{
-			get
-			{
-				FieldLayout fl = this._record.FieldLayout;
-				int index = null != fl ? fl.Fields.IndexOf( fieldName ) : -1;
-
-				if ( index < 0 )
-					throw new ArgumentException( DataPresenterBase.GetString( "LE_ArgumentException_FieldNameNotFound", fieldName ), "fieldName" );
-
-				return this[index];
-			}
-		}
-
 		#endregion //Indexers
 
 		#region Record

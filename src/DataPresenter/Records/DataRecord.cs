@@ -55,6 +55,7 @@ namespace Infragistics.Windows.DataPresenter
 		private Dictionary<Field, object> _originalValues;
 		private INotifyPropertyChanged _hookedNotifier;
 		private object _dataError;
+		private bool _areAllUnboundFormulaCellsSet;
 
 		internal RecordManager.SameFieldRecordsSortComparer.CellInfo _cachedSortCellInfo;
 
@@ -1093,30 +1094,36 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region GetAreAllUnboundFormulaCellsSet
 
-		// Returns true once the calculation engine has set the values of all the unbound cells that have formulas
-		// (only those of visible fields when onlyVisibleFields is true).
-		internal bool GetAreAllUnboundFormulaCellsSet( bool onlyVisibleFields )
+		// Returns true once the calculation engine has set the values of all the unbound cells that have formulas.
+		// A positive answer is remembered (see ResetAreAllUnboundFormulaCellsSetFlag) unless ignoreCachedFlag is true.
+		internal bool GetAreAllUnboundFormulaCellsSet( bool ignoreCachedFlag )
 		{
-			FieldLayout fl = this.FieldLayout;
-
-			if ( null == fl || fl.Fields.UnboundFieldsWithFormulasCount == 0 )
+			if ( this._areAllUnboundFormulaCellsSet && !ignoreCachedFlag )
 				return true;
 
-			foreach ( Field field in fl.Fields )
+			FieldLayout fl = this.FieldLayout;
+			bool allSet = true;
+
+			if ( null != fl && fl.Fields.UnboundFieldsWithFormulasCount > 0 )
 			{
-				if ( !field.HasFormula || !IsFieldUnbound( field ) )
-					continue;
+				foreach ( Field field in fl.Fields )
+				{
+					if ( !field.HasFormula || !IsFieldUnbound( field ) )
+						continue;
 
-				if ( onlyVisibleFields && field.VisibilityResolved != Visibility.Visible )
-					continue;
+					UnboundCell cell = this.GetCellIfAllocated( field ) as UnboundCell;
 
-				UnboundCell cell = this.GetCellIfAllocated( field ) as UnboundCell;
-
-				if ( null == cell || !cell.HasValue )
-					return false;
+					if ( null == cell || !cell.HasValue )
+					{
+						allSet = false;
+						break;
+					}
+				}
 			}
 
-			return true;
+			this._areAllUnboundFormulaCellsSet = allSet;
+
+			return allSet;
 		}
 
 		#endregion //GetAreAllUnboundFormulaCellsSet
@@ -1624,6 +1631,17 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //ResetDataValueHistory
+
+		#region ResetAreAllUnboundFormulaCellsSetFlag
+
+		// Forgets that all the formula cells were found set, so the next check enumerates them again (the values
+		// of unbound cells can change without a notification).
+		internal void ResetAreAllUnboundFormulaCellsSetFlag( )
+		{
+			this._areAllUnboundFormulaCellsSet = false;
+		}
+
+		#endregion //ResetAreAllUnboundFormulaCellsSetFlag
 
 		#region SetCellValue
 

@@ -13,7 +13,6 @@ namespace Infragistics.Windows.DataPresenter
 		#region Member Variables
 
 		private object _value;
-		private DateTime _timeStamp;
 
 		#endregion //Member Variables
 
@@ -22,24 +21,11 @@ namespace Infragistics.Windows.DataPresenter
 		internal DataValueInfo( object value )
 		{
 			this._value = value;
-			this._timeStamp = DateTime.Now;
 		}
 
 		#endregion //Constructor
 
 		#region Properties
-
-		#region TimeStamp
-
-		/// <summary>
-		/// Returns the time at which the value was recorded.
-		/// </summary>
-		public DateTime TimeStamp
-		{
-			get { return this._timeStamp; }
-		}
-
-		#endregion //TimeStamp
 
 		#region Value
 

@@ -28,24 +28,6 @@ namespace Infragistics.Windows.DataPresenter
 			get { return (FilterCell)base[field]; }
 		}
 
-		/// <summary>
-		/// Returns the filter cell of the field at the specified index.
-		/// </summary>
-		/// <param name="index">The index of the field in the field layout's fields.</param>
-		public new FilterCell this[int index]
-		{
-			get { return (FilterCell)base[index]; }
-		}
-
-		/// <summary>
-		/// Returns the filter cell of the field with the specified name.
-		/// </summary>
-		/// <param name="fieldName">The name of the field.</param>
-		public new FilterCell this[string fieldName]
-		{
-			get { return (FilterCell)base[fieldName]; }
-		}
-
 		#endregion //Indexers
 
 		#region Methods

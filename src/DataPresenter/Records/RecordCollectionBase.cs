@@ -40,6 +40,7 @@ namespace Infragistics.Windows.DataPresenter
 		private bool _changedDuringUpdate;
 		private int _collectionVersion;
 		private int _sortVersion = -1;
+		private bool _isChangingRecords;
 
 		#endregion //Member Variables
 
@@ -434,7 +435,16 @@ namespace Infragistics.Windows.DataPresenter
 			if ( null != this._viewableRecords )
 				this._viewableRecords.ClearFixedRecords( );
 
-			this.SparseArray.Clear( );
+			this._isChangingRecords = true;
+
+			try
+			{
+				this.SparseArray.Clear( );
+			}
+			finally
+			{
+				this._isChangingRecords = false;
+			}
 
 			this.RaiseChangeEvents( true );
 		}
@@ -640,7 +650,16 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		internal void InsertRecord( int index, Record record )
 		{
-			this.SparseArray.Insert( index, record );
+			this._isChangingRecords = true;
+
+			try
+			{
+				this.SparseArray.Insert( index, record );
+			}
+			finally
+			{
+				this._isChangingRecords = false;
+			}
 
 			if ( null != this._viewableRecords )
 				this._viewableRecords.OnRecordAdded( record );
@@ -721,6 +740,25 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //OnPropertyChanged
 
+		#region OnSparseArrayChanged
+
+		/// <summary>
+		/// Called after records were added to or removed from the sparse array. A synchronizer changes the array of the
+		/// collections it keeps in step with a list directly; those changes are passed on to the listeners here.
+		/// </summary>
+		internal void OnSparseArrayChanged( )
+		{
+			if ( this._isChangingRecords )
+				return;
+
+			if ( null == this._recordsSynchronizer && null == this._groupsSynchronizer )
+				return;
+
+			this.RaiseChangeEvents( true );
+		}
+
+		#endregion //OnSparseArrayChanged
+
 		#region OnSparseArrayAccessed
 
 		/// <summary>
@@ -765,7 +803,16 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			Record record = this.SparseArray.GetItem( index, false );
 
-			this.SparseArray.RemoveAt( index );
+			this._isChangingRecords = true;
+
+			try
+			{
+				this.SparseArray.RemoveAt( index );
+			}
+			finally
+			{
+				this._isChangingRecords = false;
+			}
 
 			if ( null != this._viewableRecords )
 				this._viewableRecords.OnRecordRemoved( record );

@@ -145,6 +145,17 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //GetOwnerData
 
+		#region OnItemsChanged
+
+		protected override void OnItemsChanged( )
+		{
+			base.OnItemsChanged( );
+
+			this._owner.OnSparseArrayChanged( );
+		}
+
+		#endregion //OnItemsChanged
+
 		#region OnScrollCountChanged
 
 		protected override void OnScrollCountChanged( )

@@ -59,6 +59,8 @@ internal static class SR
 		Dictionary<string, string> s = new Dictionary<string, string>( StringComparer.Ordinal );
 
 		// records
+		s["FieldChooser_Title"] = "Field Chooser";
+		s["RecordNumberSeparator"] = ".";
 		s["AddRecordDescription"] = "Add record";
 		s["FilterRecordDescription"] = "Filter record";
 		s["SummaryRecordDescription"] = "Summary record";
@@ -129,7 +131,6 @@ internal static class SR
 		s["LE_ArgumentException_15"] = "The field must be in the Fields collection of its field layout before it can be made the primary field.";
 		s["LE_ArgumentException_16"] = "The field must be in the Fields collection of its field layout before it can be made the scroll tip field.";
 		s["LE_ArgumentException_40"] = "The binding type of a placeholder field can only be Unbound.";
-		s["LE_ArgumentException_FieldNameNotFound"] = "The field layout has no field named '{0}'.";
 		s["LE_ArgumentException_FieldNotInRecordFieldLayout"] = "The field does not belong to the field layout of the record.";
 		s["LE_ArgumentNullException_2"] = "The data presenter can't be null.";
 		s["LE_ArgumentNullException_4"] = "The field of an expandable field record can't be null.";
