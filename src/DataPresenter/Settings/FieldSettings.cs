@@ -529,6 +529,32 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //CellMinHeight
 
+		#region CellMinWidth
+
+		/// <summary>
+		/// Identifies the <see cref="CellMinWidth"/> dependency property
+		/// </summary>
+		public static readonly DependencyProperty CellMinWidthProperty = DependencyProperty.Register("CellMinWidth",
+			typeof(double), typeof(FieldSettings), new FrameworkPropertyMetadata(double.NaN, new PropertyChangedCallback(OnSettingChanged)));
+
+		/// <summary>
+		/// The minimum width of the cells of the field. NaN means not set.
+		/// </summary>
+		/// <seealso cref="CellMinWidthProperty"/>
+		public double CellMinWidth
+		{
+			get
+			{
+				return (double)this.GetValue(FieldSettings.CellMinWidthProperty);
+			}
+			set
+			{
+				this.SetValue(FieldSettings.CellMinWidthProperty, value);
+			}
+		}
+
+		#endregion //CellMinWidth
+
 		#region CellPresenterStyle
 
 		/// <summary>
