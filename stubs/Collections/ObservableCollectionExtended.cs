@@ -1,4 +1,5 @@
 // Stand-in for the maker's Infragistics collections library: a small working replacement written from this project's callers.
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -32,7 +33,37 @@ namespace Infragistics.Collections
 		#endregion //Constructor
 
 
+		#region Properties
+
+		#region NotifyItemsChanged
+
+		/// <summary>
+		/// Returns whether <see cref="OnItemAdded"/> and <see cref="OnItemRemoved"/> are called for each item that is
+		/// added or removed. A derived class that tracks its items returns true.
+		/// </summary>
+		protected virtual bool NotifyItemsChanged
+		{
+			get { return false; }
+		}
+
+		#endregion //NotifyItemsChanged
+
+		#endregion //Properties
+
 		#region Methods
+
+		#region AddRange
+
+		/// <summary>
+		/// Adds the items to the end of the collection, raising one Reset notification.
+		/// </summary>
+		/// <param name="items">The items to add.</param>
+		public void AddRange(IEnumerable<T> items)
+		{
+			this.InsertRange(this.Count, items);
+		}
+
+		#endregion //AddRange
 
 		#region BeginUpdate
 
@@ -71,6 +102,33 @@ namespace Infragistics.Collections
 
 		#endregion //EndUpdate
 
+		#region InsertRange
+
+		/// <summary>
+		/// Inserts the items at the index, in their order, raising one Reset notification.
+		/// </summary>
+		/// <param name="index">Where the first item goes.</param>
+		/// <param name="items">The items to insert.</param>
+		public void InsertRange(int index, IEnumerable<T> items)
+		{
+			if (null == items)
+				throw new ArgumentNullException("items");
+
+			this.BeginUpdate();
+
+			try
+			{
+				foreach (T item in items)
+					this.InsertItem(index++, item);
+			}
+			finally
+			{
+				this.EndUpdate();
+			}
+		}
+
+		#endregion //InsertRange
+
 		#region OnItemAdded
 
 		/// <summary>
@@ -95,10 +153,38 @@ namespace Infragistics.Collections
 
 		#endregion //OnItemRemoved
 
+		#region ReInitialize
+
+		/// <summary>
+		/// Replaces the contents of the collection with the items, raising one Reset notification.
+		/// </summary>
+		/// <param name="items">The new contents.</param>
+		public void ReInitialize(IEnumerable<T> items)
+		{
+			if (null == items)
+				throw new ArgumentNullException("items");
+
+			this.BeginUpdate();
+
+			try
+			{
+				this.ClearItems();
+
+				foreach (T item in items)
+					this.InsertItem(this.Count, item);
+			}
+			finally
+			{
+				this.EndUpdate();
+			}
+		}
+
+		#endregion //ReInitialize
+
 		#region Base class overrides
 
 		/// <summary>
-		/// Removes all items, calling <see cref="OnItemRemoved"/> for each.
+		/// Removes all items, calling <see cref="OnItemRemoved"/> for each when <see cref="NotifyItemsChanged"/>.
 		/// </summary>
 		protected override void ClearItems()
 		{
@@ -106,28 +192,35 @@ namespace Infragistics.Collections
 
 			base.ClearItems();
 
-			foreach (T item in removed)
-				this.OnItemRemoved(item);
+			if (this.NotifyItemsChanged)
+			{
+				foreach (T item in removed)
+					this.OnItemRemoved(item);
+			}
 		}
 
 		/// <summary>
-		/// Inserts the item and calls <see cref="OnItemAdded"/>.
+		/// Inserts the item and, when <see cref="NotifyItemsChanged"/>, calls <see cref="OnItemAdded"/>.
 		/// </summary>
 		protected override void InsertItem(int index, T item)
 		{
 			base.InsertItem(index, item);
-			this.OnItemAdded(item);
+
+			if (this.NotifyItemsChanged)
+				this.OnItemAdded(item);
 		}
 
 		/// <summary>
-		/// Removes the item at the index and calls <see cref="OnItemRemoved"/>.
+		/// Removes the item at the index and, when <see cref="NotifyItemsChanged"/>, calls <see cref="OnItemRemoved"/>.
 		/// </summary>
 		protected override void RemoveItem(int index)
 		{
 			T item = this[index];
 
 			base.RemoveItem(index);
-			this.OnItemRemoved(item);
+
+			if (this.NotifyItemsChanged)
+				this.OnItemRemoved(item);
 		}
 
 		/// <summary>
@@ -139,8 +232,12 @@ namespace Infragistics.Collections
 			T oldItem = this[index];
 
 			base.SetItem(index, item);
-			this.OnItemRemoved(oldItem);
-			this.OnItemAdded(item);
+
+			if (this.NotifyItemsChanged)
+			{
+				this.OnItemRemoved(oldItem);
+				this.OnItemAdded(item);
+			}
 		}
 
 		/// <summary>
