@@ -4,14 +4,12 @@ using Infragistics.Windows.Helpers;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows;
-using Infragistics.Windows.Input;
 using System.Windows.Input;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.Internal;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.DataPresenter.Internal;
 using System.Windows.Threading;
-using Infragistics.Windows.Internal.AutoFilter;
 using System.Collections;
 
 namespace Infragistics.Windows.DataPresenter

@@ -3,7 +3,6 @@
 #endif
 using System.Windows;
 using Infragistics.Windows.Internal;
-using Infragistics.Windows.Primitives;
 using Infragistics.Windows.Virtualization;
 
 #endregion // Using directives

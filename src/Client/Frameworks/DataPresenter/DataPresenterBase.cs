@@ -19,7 +19,6 @@ using Infragistics.Windows.Scrolling;
 using System.Windows.Media.Media3D;
 using Infragistics.Windows.Resizing;
 using System.Windows.Threading;
-using Infragistics.Windows.DataSources.Events;
 using Infragistics.Windows.Themes;
 using Infragistics.Windows.Reporting;
 using System.ComponentModel.Design;

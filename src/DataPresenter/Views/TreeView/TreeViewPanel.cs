@@ -9,7 +9,6 @@ using Infragistics.Shared;
 using Infragistics.Windows.Helpers;
 using System.Windows.Documents;
 using Infragistics.Windows.Internal;
-using Infragistics.Windows.Events;
 
 
 

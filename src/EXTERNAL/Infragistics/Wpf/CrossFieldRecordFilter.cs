@@ -6,7 +6,6 @@ using Infragistics.Windows.Internal;
 using System.Collections.ObjectModel;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Resolvers;
 using System.Windows.Markup;
 using Infragistics.Windows.DataPresenter.Events;
 using System.ComponentModel.Design;

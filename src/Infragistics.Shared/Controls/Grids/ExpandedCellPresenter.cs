@@ -4,7 +4,6 @@ using System.Windows.Data;
 using System.ComponentModel;
 using Infragistics.Windows;
 using Infragistics.Windows.Controls;
-using Infragistics.Windows.Controls.Primitives;
 using System.Windows.Controls.Primitives;
 using Infragistics.Windows.Helpers;
 using Infragistics.Windows.DataPresenter.Internal;

@@ -10,7 +10,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Threading;
 using Infragistics.Controls.Editors.Primitives;
-using Infragistics.Controls.Grids.Primitives;
 using Infragistics.Shared;
 using Infragistics.Windows.Automation.Peers;
 using Infragistics.Windows.Automation.Peers.DataPresenter;

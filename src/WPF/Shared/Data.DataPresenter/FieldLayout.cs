@@ -48,7 +48,6 @@ namespace Infragistics.Windows.DataPresenter
 	using Infragistics.Windows.Helpers;
 	using Infragistics.AutomationPeers;
 	using Infragistics.Shared;
-	using Infragistics.Windows.Automation.Peers.DataPresenter.Primitives;
     	#endregion // Using directives
 
 	#region FieldLayout

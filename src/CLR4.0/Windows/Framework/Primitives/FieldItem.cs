@@ -24,7 +24,6 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Data;
 using Infragistics.Windows.Controls;
-using Infragistics.Windows.Controls.Primitives;
 using Infragistics.Windows.Automation;
 using Infragistics.Windows.Automation.Peers.DataPresenter;
 using Infragistics.Windows.Editors;

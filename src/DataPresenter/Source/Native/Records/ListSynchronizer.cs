@@ -8,7 +8,6 @@ using Infragistics.Shared;
 using Infragistics.Windows.Licensing;
 using Infragistics.Windows.Internal;
 using Infragistics.Windows.Helpers;
-using Infragistics.Windows.Primitives;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.DataPresenter.Internal;
 using Infragistics.Windows.DataPresenter.Events;

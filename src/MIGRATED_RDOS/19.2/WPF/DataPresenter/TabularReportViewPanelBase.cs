@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Collections;
 using Infragistics.Windows.Selection;
 using Infragistics.Windows.Internal;
-using Infragistics.Windows.Media;
 using System.Windows.Markup;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls.Primitives;

@@ -1,7 +1,6 @@
 #region Using directives
 
 using Infragistics.Windows.Helpers;
-using Infragistics.Windows.Primitives;
 using System.Windows;
 using Infragistics.Windows.Virtualization;
 

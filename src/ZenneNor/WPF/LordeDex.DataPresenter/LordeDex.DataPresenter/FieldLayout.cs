@@ -10,13 +10,10 @@ using System.Windows.Threading;
 using Infragistics.Windows.Editors;
 using System.ComponentModel;
 using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Windows.DataPresenter.Selection;
 using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Internal;
 using System.Windows.Automation.Peers;
-using Infragistics.DragDrop;
 using Infragistics.Collections;
-using Infragistics.Windows.Internal.Helpers.Hash;
 using System.Xml;
 using Infragistics.Windows.DataPresenter.Internal;
 

@@ -7,14 +7,12 @@ namespace Infragistics.Windows.DataPresenter
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Markup;
-    using Infragistics.Windows.Data;
     using System.Windows.Controls;
     using Infragistics.Windows.Controls;
     using System.Windows.Input;
     using Infragistics.Windows.Helpers;
     using Infragistics.Windows.Commands;
     using Infragistics.Windows.Scrolling;
-    using Infragistics.Assemblies;
     using Infragistics.Windows.Internal;
     using Infragistics.Windows.Selection;
     using Infragistics.Windows.Resizing;

@@ -11,14 +11,11 @@ using Infragistics.Windows.Commands;
 using Infragistics.Windows.Scrolling;
 using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Controls;
-using Infragistics.Windows.Layouts;
 using Infragistics.Windows.Reporting;
 using Infragistics.Windows.DataSources;
-using Infragistics.Windows.DataSources.Native;
 
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Editors.Events;
-using Infragistics.Windows.Primitives;
 using System.Windows.Media;
 using System.Windows.Controls;
 using Infragistics.Controls;

@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Helpers;
-using Infragistics.Windows.Primitives;
 
 namespace Infragistics.Windows.DataPresenter
 {
