@@ -478,7 +478,7 @@ namespace Infragistics.Windows.DataPresenter
 
                     // JJD 08/28/08 - Static Record support 
                     // Moved logic from outside of this method
-                    VirtualizingDataRecordCellPanel cellPanel = this.GetCellPanelForResize(resizableItem, record);
+                    VirtualizingDataRecordCellPanel cellPanel = DataPresenterBase.GetCellPanelForResize(resizableItem, record);
                     if ( null != cellPanel)
                     {
 
@@ -655,7 +655,7 @@ namespace Infragistics.Windows.DataPresenter
                     ? fl.IsHorizontal
                     : !fl.IsHorizontal;
 
-            VirtualizingDataRecordCellPanel cellPanel = this.GetCellPanelForResize(resizableItem, record);
+            VirtualizingDataRecordCellPanel cellPanel = DataPresenterBase.GetCellPanelForResize(resizableItem, record);
 
             if (null == cellPanel)
                 return;

@@ -204,7 +204,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-				if ( this.UnMappedField == this._mappedTreeField )
+				if ( Field.UnMappedField == this._mappedTreeField )
 					return false;
 
 				FieldItem fi = this.MappedTreeField_NoVerify;
@@ -468,7 +468,7 @@ namespace Infragistics.Windows.DataPresenter
         {
             get 
             {
-				if ( this._mappedTreeField == this.UnMappedField )
+				if ( this._mappedTreeField == Field.UnMappedField )
 					return Visibility.Collapsed;
 
 				Visibility visibilityResolved = base.VisibilityResolved;

@@ -142,6 +142,69 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //GetEnumerator
 
+		#region GetDataRecordFromDataItem
+
+		/// <summary>
+		/// Returns the data record of the data item, searching the child records too when <paramref name="recursive"/>
+		/// is true, or null if no record of this collection represents it.
+		/// </summary>
+		internal DataRecord GetDataRecordFromDataItem( object dataItem, bool recursive )
+		{
+			DataItemRecordMap map = new DataItemRecordMap( this.DataPresenter, new object[] { dataItem } );
+
+			this.LoadDataItemRecordMap( map, recursive );
+
+			return map._map[map._dataItemsForComparison[0]];
+		}
+
+		#endregion //GetDataRecordFromDataItem
+
+		#region LoadDataItemRecordMap
+
+		/// <summary>
+		/// Fills the map with the records of its data items, stopping as soon as every item is mapped; when
+		/// <paramref name="recursive"/> is true, the records of the expanded child record managers are searched too.
+		/// </summary>
+		internal void LoadDataItemRecordMap( DataItemRecordMap map, bool recursive )
+		{
+			foreach ( DataRecord record in this )
+			{
+				if ( 0 == map._itemsRemainingToBeMapped )
+					return;
+
+				if ( null == record )
+					continue;
+
+				DataRecord current = record;
+				map.CheckMap( record.DataItemForComparison, delegate { return current; } );
+			}
+
+			if ( !recursive )
+				return;
+
+			foreach ( DataRecord record in this )
+			{
+				ExpandableFieldRecordCollection children = null != record ? record.ChildRecordsIfAllocated : null;
+
+				if ( null == children )
+					continue;
+
+				for ( int i = 0; i < children.Count; i++ )
+				{
+					if ( 0 == map._itemsRemainingToBeMapped )
+						return;
+
+					ExpandableFieldRecord child = children[i] as ExpandableFieldRecord;
+					RecordManager childManager = null != child ? child.ChildRecordManagerIfAllocated : null;
+
+					if ( null != childManager )
+						childManager.UnsortedInternalVerify.LoadDataItemRecordMap( map, true );
+				}
+			}
+		}
+
+		#endregion //LoadDataItemRecordMap
+
 		#region InsertRecord
 
 		/// <summary>

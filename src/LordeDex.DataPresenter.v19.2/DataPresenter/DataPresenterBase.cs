@@ -1,9 +1,7 @@
 namespace Infragistics.Windows.DataPresenter
 {
-    [System.Windows.Markup.ContentProperty("DataItems")]
     [System.Windows.TemplatePart(Name = "PART_ContentSiteGrid", Type = typeof(global::System.Windows.Controls.Grid))]
     [System.Windows.StyleTypedProperty(Property = "GroupByAreaFieldLabelStyle", StyleTargetType = typeof(GroupByAreaFieldLabel))]
-    [global::System.ComponentModel.DesignTimeVisible(false)]
     public abstract partial class DataPresenterBase : Infragistics.Windows.Controls.IGControlBase, 
         Infragistics.Windows.Resizing.IResizeHost, 
         Infragistics.Windows.Selection.ISelectionHost,

@@ -93,7 +93,7 @@ namespace Infragistics.Windows.DataPresenter
 			if ( null == dataItem )
 				throw new ArgumentNullException("dataItem");
 
-			DataRecord dr = RecordManager.Unsorted.GetDataRecordFromDataItem( dataItem, recursive );
+			DataRecord dr = RecordManager.UnsortedInternalVerify.GetDataRecordFromDataItem( dataItem, recursive );
 
 			if ( null != dr && dr.DataPresenter != this )
 				throw new ArgumentException(DataPresenterBase.GetString("LE_ArgumentException_7"));
@@ -119,7 +119,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			// Load DataRecords for our desired data items.
 			//
-			RecordManager.Unsorted.LoadDataItemRecordMap( map, recursive );
+			RecordManager.UnsortedInternalVerify.LoadDataItemRecordMap( map, recursive );
 
 			// Create a new array containing DataRecords for the requested Data Items
 			//

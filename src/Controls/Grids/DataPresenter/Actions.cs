@@ -257,7 +257,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (record.FieldLayout.ReevaluateFiltersOnDataChangeResolved)
 				record.ResumeFiltering(!record.IsActive || record.InternalIsFilteredOut_NoVerify);
 			else
-				record.InternalSetFilterState((record._cachedFilterState & Record.FilterState.NeverFilter) | Record.FilterState.FilteredIn, true);
+				record.InternalSetFilterState((record._cachedFilterState & Infragistics.Windows.DataPresenter.Record.FilterState.NeverFilter) | Infragistics.Windows.DataPresenter.Record.FilterState.FilteredIn, true);
 
 			record.SuspendActiveRecordFiltering();
 		}

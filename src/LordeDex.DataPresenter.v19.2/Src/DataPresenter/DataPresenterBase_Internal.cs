@@ -1051,7 +1051,7 @@ namespace Infragistics.Windows.DataPresenter
 
 				if (ic != null)
 				{
-					panelSettings = this.GetPanelSettings(ic);
+					panelSettings = DataPresenterBase.GetPanelSettings(ic);
 
 					if (panelSettings == null || panelSettings.Panel == null)
 						this.CachePanelSettings(panel, ic);

@@ -2008,7 +2008,7 @@ namespace Infragistics.Windows.DataPresenter.Internal
 			if (placeholderPanel == null)
 				return;
 
-			IList<FieldItem> fieldItems = _fieldLayout.GetAllFieldItems(false, true, true);
+			IList<FieldItem> fieldItems = new List<FieldItem>(_fieldLayout.GetAllFieldItems(false, true, true));
 			for (int i = 0, count = fieldItems.Count; i < count; i++)
 			{
 				FieldItem field = fieldItems[i];
@@ -2213,7 +2213,7 @@ namespace Infragistics.Windows.DataPresenter.Internal
 			bool hideLabels = labelLocation == LabelLocation.Hidden;
 
 			// find out if there are any explicitly sized columns / rows
-			IList<FieldItem> fields = _fieldLayout.GetAllFieldItems(false, true, true);
+			IList<FieldItem> fields = new List<FieldItem>(_fieldLayout.GetAllFieldItems(false, true, true));
 			for (int i = 0, count = fields.Count; i < count; i++)
 			{
 				FieldItem f = fields[i];
@@ -2439,7 +2439,7 @@ namespace Infragistics.Windows.DataPresenter.Internal
 				}
 			}
 
-			IList<FieldItem> fields = _fieldLayout.GetAllFieldItems(true, true, true);
+			IList<FieldItem> fields = new List<FieldItem>(_fieldLayout.GetAllFieldItems(true, true, true));
 			for (int i = 0, count = fields.Count; i < count; i++)
 			{
 				FieldItem f = fields[i];

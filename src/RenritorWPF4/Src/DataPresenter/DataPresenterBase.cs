@@ -230,7 +230,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (args.Cancel)
 				return;
 
-			this.DisplayDataError(args.Message, this.GetString("DataErrorMessageTitle"), MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
+			this.DisplayDataError(args.Message, DataPresenterBase.GetString("DataErrorMessageTitle"), MessageBoxButton.OK, MessageBoxImage.Asterisk, true);
 		}
 
 		private void DisplayDataError(string message, string title, MessageBoxButton buttons, MessageBoxImage image, bool processAsyncOnException)

@@ -94,6 +94,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			// This flag is used to tell the filtering framework that it's an opportunity to evaluate filters.
 			ForceFilterEvaluation					= 0x0200,
+
+			// The bits that say a record still has to be evaluated against the filters.
+			ComputationNeeded						= NeedsToRefilter | ForceFilterEvaluation,
 		}
 
 		internal const Record.FilterState FILTERED_IN_OUT_FLAGS		= Record.FilterState.FilteredOut | Record.FilterState.FilteredIn;

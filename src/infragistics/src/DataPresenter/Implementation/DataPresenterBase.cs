@@ -74,7 +74,7 @@ namespace Infragistics.Windows.DataPresenter
                     return strategy;
             }
 
-            FieldLayout fl = this.GetFieldLayoutForSelectableItem(item);
+            FieldLayout fl = DataPresenterBase.GetFieldLayoutForSelectableItem(item);
 
             if (null != fl)
                 return fl.GetSelectionStrategyForItem(item);
@@ -608,13 +608,13 @@ namespace Infragistics.Windows.DataPresenter
                 else if (command == DataPresenterCommands.ClearCellContents)
                     return this.ClipboardOperationInfo.CanPerformOperation(ClipboardOperation.ClearContents);
                 else if (command == DataPresenterCommands.ToggleRecordIsExpanded)
-                    return this.CanToggleIsExpanded(commandInfo);
+                    return DataPresenterBase.CanToggleIsExpanded(commandInfo);
                 else if (command == DataPresenterCommands.AutoSizeField)
                     return this.CanAutoSizeField(commandInfo);
                 else if (command == DataPresenterCommands.ToggleCardCollapsedState)
-                    return this.CanToggleCardCollapsedState(commandInfo);
+                    return DataPresenterBase.CanToggleCardCollapsedState(commandInfo);
                 else if (command == DataPresenterCommands.ToggleEmptyCardCellsCollapsedState)
-                    return this.CanToggleEmptyCardCellsCollapsedState(commandInfo);
+                    return DataPresenterBase.CanToggleEmptyCardCellsCollapsedState(commandInfo);
                 else if (command == DataPresenterCommands.FlipOrientation)
                 {
                     return this.CurrentViewInternal is GridView || this.CurrentViewInternal is CardView;
@@ -944,7 +944,7 @@ namespace Infragistics.Windows.DataPresenter
             {
                 IScrollInfo scrollInfo = this.CurrentPanel as IScrollInfo;
                 if (scrollInfo != null)
-                    return this.GetScrollValueHelper(scrollInfo.HorizontalOffset, ref _cachedHorizValue);
+                    return DataPresenterBase.GetScrollValueHelper(scrollInfo.HorizontalOffset, ref _cachedHorizValue);
 
                 return 0.0;
             }

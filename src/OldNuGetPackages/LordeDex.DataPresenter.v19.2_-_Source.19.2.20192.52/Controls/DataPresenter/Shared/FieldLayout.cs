@@ -24,8 +24,6 @@ namespace Infragistics.Windows.DataPresenter
     /// <remarks>
     /// <para class="body">The <b>FieldLayout</b> class is used to control the information that is displayed in the data presenter (including the organization of the information, the types of controls that are used to display the information, the tile layout, how new records are added, etc.)</para>
     /// </remarks>
-    [ContentPropertyAttribute("FieldItems")]
-    [DefaultPropertyAttribute("FieldItems")]
     public partial class FieldLayout : Infragistics.DependencyObjectNotifier
     {
         #region Private Members

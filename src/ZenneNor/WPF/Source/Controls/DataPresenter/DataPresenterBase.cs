@@ -57,8 +57,8 @@ namespace Infragistics.Windows.DataPresenter
                 return true;
 
             string operationLocalized = "UIOperation_" + operation.ToString();
-            string message = this.GetString("ExportOperationDisabled_Message", this.GetString(operationLocalized));
-            string caption = this.GetString("ExportOperationDisabled_Title");
+            string message = DataPresenterBase.GetString("ExportOperationDisabled_Message", DataPresenterBase.GetString(operationLocalized));
+            string caption = DataPresenterBase.GetString("ExportOperationDisabled_Title");
 
             MessageBox.Show(message, caption, MessageBoxButton.OK, MessageBoxImage.Exclamation);
             return false;
