@@ -262,7 +262,7 @@ namespace Infragistics.Windows.Controls
 			if (typeof(bool) == underlyingType || underlyingType.IsEnum)
 				return EqualityOperators;
 
-			if (IsNumericType(underlyingType) || typeof(DateTime) == underlyingType || typeof(TimeSpan) == underlyingType
+			if (Utilities.IsNumericType(underlyingType) || typeof(DateTime) == underlyingType || typeof(TimeSpan) == underlyingType
 				|| typeof(DateTimeOffset) == underlyingType)
 				return EqualityOperators | QuantitativeOperators;
 
@@ -459,31 +459,6 @@ namespace Infragistics.Windows.Controls
 		}
 
 		#endregion //IsNull
-
-		#region IsNumericType
-
-		private static bool IsNumericType(Type type)
-		{
-			switch (Type.GetTypeCode(type))
-			{
-				case TypeCode.Byte:
-				case TypeCode.SByte:
-				case TypeCode.Int16:
-				case TypeCode.UInt16:
-				case TypeCode.Int32:
-				case TypeCode.UInt32:
-				case TypeCode.Int64:
-				case TypeCode.UInt64:
-				case TypeCode.Single:
-				case TypeCode.Double:
-				case TypeCode.Decimal:
-					return !type.IsEnum;
-			}
-
-			return false;
-		}
-
-		#endregion //IsNumericType
 
 		#region ToText
 

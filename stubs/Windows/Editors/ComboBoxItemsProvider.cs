@@ -196,7 +196,7 @@ namespace Infragistics.Windows.Editors
 
 		private static bool IsSameKind(object itemValue, object value)
 		{
-			return itemValue.GetType() == value.GetType() || ValueConversionHelper.IsNumericType(itemValue.GetType()) == ValueConversionHelper.IsNumericType(value.GetType());
+			return itemValue.GetType() == value.GetType() || Infragistics.Windows.Utilities.IsNumericType(itemValue.GetType()) == Infragistics.Windows.Utilities.IsNumericType(value.GetType());
 		}
 
 		/// <summary>

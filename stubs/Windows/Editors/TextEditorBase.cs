@@ -107,29 +107,7 @@ namespace Infragistics.Windows.Editors
 		/// </summary>
 		public virtual bool ConvertValueToDisplayText(object value, ref string displayText, out Exception error)
 		{
-			error = null;
-
-			try
-			{
-				object result = this.ValueToDisplayTextConverterResolved.Convert(value, typeof(string), this, this.Culture);
-
-				if (result == DependencyProperty.UnsetValue)
-				{
-					error = new FormatException("The value can't be converted to display text.");
-					return false;
-				}
-
-				displayText = result == null ? string.Empty : result as string ?? ValueConversionHelper.ToText(result, null, this.Culture);
-				return true;
-			}
-			catch (Exception e)
-			{
-				if (e is OutOfMemoryException || e is StackOverflowException)
-					throw;
-
-				error = e;
-				return false;
-			}
+			return this.ConvertToText(this.ValueToDisplayTextConverterResolved, value, ref displayText, out error);
 		}
 
 		#endregion //ConvertValueToDisplayText
@@ -142,30 +120,7 @@ namespace Infragistics.Windows.Editors
 		/// </summary>
 		public virtual bool ConvertDisplayTextToValue(string displayText, out object value, out Exception error)
 		{
-			value = null;
-			error = null;
-
-			try
-			{
-				object result = this.ValueToDisplayTextConverterResolved.ConvertBack(displayText, this.ValueType ?? typeof(object), this, this.Culture);
-
-				if (result == DependencyProperty.UnsetValue || result == Binding.DoNothing)
-				{
-					error = new FormatException(string.Format("'{0}' can't be converted to a value.", displayText));
-					return false;
-				}
-
-				value = result;
-				return true;
-			}
-			catch (Exception e)
-			{
-				if (e is OutOfMemoryException || e is StackOverflowException)
-					throw;
-
-				error = e;
-				return false;
-			}
+			return this.ConvertFromText(this.ValueToDisplayTextConverterResolved, displayText, out value, out error);
 		}
 
 		#endregion //ConvertDisplayTextToValue

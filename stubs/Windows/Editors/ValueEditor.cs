@@ -494,11 +494,18 @@ namespace Infragistics.Windows.Editors
 		public virtual bool ConvertValueToText(object value, out string text, out Exception error)
 		{
 			text = null;
+
+			return this.ConvertToText(this.ValueToTextConverterResolved, value, ref text, out error);
+		}
+
+		// Converts a value to text through the converter; returns false and the error if it can't.
+		internal bool ConvertToText(IValueConverter converter, object value, ref string text, out Exception error)
+		{
 			error = null;
 
 			try
 			{
-				object result = this.ValueToTextConverterResolved.Convert(value, typeof(string), this, this.Culture);
+				object result = converter.Convert(value, typeof(string), this, this.Culture);
 
 				if (result == DependencyProperty.UnsetValue)
 				{
@@ -529,12 +536,18 @@ namespace Infragistics.Windows.Editors
 		/// </summary>
 		public virtual bool ConvertTextToValue(string text, out object value, out Exception error)
 		{
+			return this.ConvertFromText(this.ValueToTextConverterResolved, text, out value, out error);
+		}
+
+		// Converts text to a value of ValueType through the converter; returns false and the error if it can't.
+		internal bool ConvertFromText(IValueConverter converter, string text, out object value, out Exception error)
+		{
 			value = null;
 			error = null;
 
 			try
 			{
-				object result = this.ValueToTextConverterResolved.ConvertBack(text, this.ValueType ?? typeof(object), this, this.Culture);
+				object result = converter.ConvertBack(text, this.ValueType ?? typeof(object), this, this.Culture);
 
 				if (result == DependencyProperty.UnsetValue || result == Binding.DoNothing)
 				{
@@ -617,7 +630,7 @@ namespace Infragistics.Windows.Editors
 			if (dataType == null)
 				return null;
 
-			Type type = ValueConversionHelper.GetUnderlyingType(dataType);
+			Type type = Infragistics.CoreUtilities.GetUnderlyingType(dataType);
 			Type editorType;
 
 			lock (_defaultEditors)

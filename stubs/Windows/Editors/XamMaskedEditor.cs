@@ -1164,9 +1164,9 @@ namespace Infragistics.Windows.Editors
 				return false;
 
 			// only numbers and dates spin
-			Type valueType = ValueConversionHelper.GetUnderlyingType(this.ValueType);
+			Type valueType = Infragistics.CoreUtilities.GetUnderlyingType(this.ValueType);
 			List<SectionBase> maskSections = this.CreateSections();
-			if (!ValueConversionHelper.IsNumericType(valueType) && valueType != typeof(DateTime)
+			if (!Infragistics.Windows.Utilities.IsNumericType(valueType) && valueType != typeof(DateTime)
 				&& !HasSection<NumberSection>(maskSections) && !HasSection<DateTimeSectionBase>(maskSections))
 				return false;
 
@@ -1181,7 +1181,7 @@ namespace Infragistics.Windows.Editors
 				return false;
 
 			object next;
-			Type type = ValueConversionHelper.GetUnderlyingType(this.ValueType);
+			Type type = Infragistics.CoreUtilities.GetUnderlyingType(this.ValueType);
 			List<SectionBase> sections = this.CreateSections();
 			bool isDate = type == typeof(DateTime) || current is DateTime || HasSection<DateTimeSectionBase>(sections);
 

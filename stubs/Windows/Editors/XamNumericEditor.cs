@@ -51,7 +51,7 @@ namespace Infragistics.Windows.Editors
 				return null;
 
 			IFormatProvider provider = this.FormatProvider ?? culture;
-			Type type = Internal.ValueConversionHelper.GetUnderlyingType(targetType);
+			Type type = Infragistics.CoreUtilities.GetUnderlyingType(targetType);
 			object number;
 
 			if (type == typeof(double) || type == typeof(float))

@@ -13,21 +13,6 @@ namespace Infragistics.Windows.Editors.Internal
 	/// </summary>
 	public static class ValueConversionHelper
 	{
-		#region GetUnderlyingType
-
-		/// <summary>
-		/// Returns the type a nullable type wraps, or the type itself.
-		/// </summary>
-		public static Type GetUnderlyingType(Type type)
-		{
-			if (type == null)
-				return null;
-
-			return Nullable.GetUnderlyingType(type) ?? type;
-		}
-
-		#endregion //GetUnderlyingType
-
 		#region IsNullOrEmpty
 
 		/// <summary>
@@ -39,39 +24,6 @@ namespace Infragistics.Windows.Editors.Internal
 		}
 
 		#endregion //IsNullOrEmpty
-
-		#region IsNumericType
-
-		/// <summary>
-		/// Returns true if the type (or the type a nullable wraps) is one of the numeric primitive types or decimal.
-		/// </summary>
-		public static bool IsNumericType(Type type)
-		{
-			type = GetUnderlyingType(type);
-
-			if (type == null || type.IsEnum)
-				return false;
-
-			switch (Type.GetTypeCode(type))
-			{
-				case TypeCode.Byte:
-				case TypeCode.SByte:
-				case TypeCode.Int16:
-				case TypeCode.UInt16:
-				case TypeCode.Int32:
-				case TypeCode.UInt32:
-				case TypeCode.Int64:
-				case TypeCode.UInt64:
-				case TypeCode.Single:
-				case TypeCode.Double:
-				case TypeCode.Decimal:
-					return true;
-			}
-
-			return false;
-		}
-
-		#endregion //IsNumericType
 
 		#region GetCulture
 
@@ -143,7 +95,7 @@ namespace Infragistics.Windows.Editors.Internal
 				return true;
 			}
 
-			Type type = GetUnderlyingType(targetType);
+			Type type = Infragistics.CoreUtilities.GetUnderlyingType(targetType);
 
 			if (type.IsInstanceOfType(value))
 			{
@@ -221,7 +173,7 @@ namespace Infragistics.Windows.Editors.Internal
 					return text[0];
 				}
 
-				if (IsNumericType(type))
+				if (Infragistics.Windows.Utilities.IsNumericType(type))
 				{
 					NumberStyles styles = NumberStyles.Any;
 
