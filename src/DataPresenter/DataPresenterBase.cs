@@ -489,7 +489,7 @@ namespace Infragistics.Windows.DataPresenter
                         // JJD 08/28/08 - Static Record support 
                         // Get the field from the fglm if the record if on that is being resized
                         if ( null != record && null == fieldItem )
-                            fieldItem = this.GetFieldForRecordResize(fglm);
+                            fieldItem = GetFieldForRecordResize(fglm);
 
                         // get the layout item that they need resizing on
                         FieldLayoutItemBase resizableItemBase = null != fieldItem 

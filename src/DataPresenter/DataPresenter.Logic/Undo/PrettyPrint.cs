@@ -74,7 +74,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			List<Field.FieldResizeInfo> resizeInfos = new List<Field.FieldResizeInfo>();
 
-			foreach ( Infragistics.Windows.DataPresenter.Internal.FieldItem fi in fieldLayout.FieldItems.GetFieldItems(true, true, true) )
+			foreach ( FieldItem fi in fieldLayout.FieldItems.GetFieldItems(true, true, true) )
 				resizeInfos.Add( fi.ExplicitResizeInfo.Clone() );
 
 			TemplateDataRecordCache lt = fieldLayout.TemplateDataRecordCache;

@@ -21,6 +21,7 @@ using Infragistics.Windows.Commands;
 using Infragistics.Windows.Scrolling;
 using Infragistics.Windows.DataSources;
 using Infragistics;
+using Infragistics.Windows.DataPresenter.Internal;
 
 
 namespace Infragistics.Windows.DataPresenter
