@@ -452,7 +452,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			try
 			{
-				ResolvedRecordFilterCollection filters = rm.RecordFiltersResolvedIfAllocated;
+				ResolvedRecordFilterCollection filters = rm.RecordFiltersResolved;
 				int version = GetFilterVersion( filters );
 				bool refilterAll = filters != this._filterVersionSource || version != this._filterVersion;
 
@@ -1171,12 +1171,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				foreach ( RecordFilter filter in recordFilters )
 				{
-					if ( null == filter || !filter.HasConditions || null == filter.Field )
-						continue;
-
-					object value = record.GetCellValue( filter.Field, CellValueType.EditAsType );
-
-					if ( !filter.Conditions.IsMet( value ) )
+					if ( null != filter && !filter.MeetsCriteria( record ) )
 						return false;
 				}
 			}

@@ -921,7 +921,7 @@ namespace Infragistics.Windows.DataPresenter
 						this.UpdateLayout();
 
 						FilterCellValuePresenter filterCellValuePresenter = filterCell.AssociatedCellValuePresenter as FilterCellValuePresenter;
-						if (filterCellValuePresenter != null && filterCellValuePresenter.Field != null && filterCellValuePresenter.Field.FilterOperatorVisibilityResolved == FilterOperatorVisibility.Visible)
+						if (filterCellValuePresenter != null && filterCellValuePresenter.Field != null && filterCellValuePresenter.Field.FilterOperatorVisibilityResolved == System.Windows.Visibility.Visible)
 						{
 							filterCellValuePresenter.IsOperatorDropDownOpen = !filterCellValuePresenter.IsOperatorDropDownOpen;
 							success = true;
