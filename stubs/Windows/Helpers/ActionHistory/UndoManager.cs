@@ -135,6 +135,34 @@ namespace Infragistics.Windows.Helpers.ActionHistory
 
 		#endregion //IsUndoRedoContext
 
+		#region ReplaceActions
+
+		/// <summary>
+		/// Passes each action of the undo and redo histories to <paramref name="replace"/> and keeps what it returns in
+		/// the action's place (null removes the action).
+		/// </summary>
+		/// <param name="replace">Returns the action to keep.</param>
+		public void ReplaceActions(Func<ActionBase, ActionBase> replace)
+		{
+			foreach (LinkedList<ActionBase> stack in new LinkedList<ActionBase>[] { this._undoStack, this._redoStack })
+			{
+				for (LinkedListNode<ActionBase> node = stack.First; null != node; )
+				{
+					LinkedListNode<ActionBase> next = node.Next;
+					ActionBase action = replace(node.Value);
+
+					if (null == action)
+						stack.Remove(node);
+					else
+						node.Value = action;
+
+					node = next;
+				}
+			}
+		}
+
+		#endregion //ReplaceActions
+
 		#region Redo
 
 		/// <summary>
