@@ -1,0 +1,241 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using Infragistics.Windows.Controls;
+using Infragistics.Windows.Editors;
+
+namespace Infragistics.Windows.DataPresenter
+{
+	#region FilterCellValuePresenter Class
+
+	/// <summary>
+	/// Presents a <see cref="FilterCell"/> of a <see cref="FilterRecord"/>: the filter <see cref="Operator"/> (chosen from a
+	/// drop down) and an editor in which the operand of the field's record filter is entered.
+	/// </summary>
+	/// <seealso cref="FilterCell"/>
+	/// <seealso cref="FilterRecord"/>
+	[TemplatePart(Name = "PART_OperatorDropDown", Type = typeof(FrameworkElement))]
+	public class FilterCellValuePresenter : CellValuePresenter
+	{
+		#region Constructor
+
+		static FilterCellValuePresenter()
+		{
+			FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(FilterCellValuePresenter), new FrameworkPropertyMetadata(typeof(FilterCellValuePresenter)));
+		}
+
+		/// <summary>
+		/// Initializes a new <see cref="FilterCellValuePresenter"/>
+		/// </summary>
+		public FilterCellValuePresenter()
+		{
+		}
+
+		#endregion //Constructor
+
+		#region Properties
+
+		#region IsOperatorDropDownOpen
+
+		/// <summary>
+		/// Identifies the <see cref="IsOperatorDropDownOpen"/> dependency property
+		/// </summary>
+		public static readonly DependencyProperty IsOperatorDropDownOpenProperty = DependencyProperty.Register("IsOperatorDropDownOpen",
+			typeof(bool), typeof(FilterCellValuePresenter), new FrameworkPropertyMetadata(KnownBoxes.FalseBox, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+		/// <summary>
+		/// Returns or sets whether the drop down that lists the filter operators is open.
+		/// </summary>
+		public bool IsOperatorDropDownOpen
+		{
+			get { return (bool)this.GetValue(FilterCellValuePresenter.IsOperatorDropDownOpenProperty); }
+			set { this.SetValue(FilterCellValuePresenter.IsOperatorDropDownOpenProperty, KnownBoxes.FromValue(value)); }
+		}
+
+		#endregion //IsOperatorDropDownOpen
+
+		#region Operator
+
+		/// <summary>
+		/// Identifies the <see cref="Operator"/> dependency property
+		/// </summary>
+		public static readonly DependencyProperty OperatorProperty = DependencyProperty.Register("Operator",
+			typeof(ComparisonOperator), typeof(FilterCellValuePresenter), new FrameworkPropertyMetadata(ComparisonOperator.Equals, new PropertyChangedCallback(OnOperatorChanged)));
+
+		private static void OnOperatorChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+		{
+			FilterCellValuePresenter fcvp = (FilterCellValuePresenter)target;
+			FilterCell cell = fcvp.Cell as FilterCell;
+
+			if (null != cell && !fcvp._isSynchronizingOperator && cell.Operator != (ComparisonOperator)e.NewValue)
+				cell.Operator = (ComparisonOperator)e.NewValue;
+
+			fcvp.IsOperatorDropDownOpen = false;
+		}
+
+		private bool _isSynchronizingOperator;
+
+		/// <summary>
+		/// Returns or sets the operator the operand of the filter cell is compared with.
+		/// </summary>
+		public ComparisonOperator Operator
+		{
+			get { return (ComparisonOperator)this.GetValue(FilterCellValuePresenter.OperatorProperty); }
+			set { this.SetValue(FilterCellValuePresenter.OperatorProperty, value); }
+		}
+
+		#endregion //Operator
+
+		#region IsInFilterCell
+
+		internal override bool IsInFilterCell
+		{
+			get { return true; }
+		}
+
+		#endregion //IsInFilterCell
+
+		#endregion //Properties
+
+		#region Methods
+
+		#region CommitEditValue
+
+		// The entered operand becomes the operand of the field's record filter.
+		internal override void CommitEditValue(object value)
+		{
+			FilterCell cell = this.Cell as FilterCell;
+
+			if (null == cell)
+				return;
+
+			cell.ApplyOperand(value, true);
+
+			this.SetValueInternal(cell.GetOperand(), false);
+		}
+
+		#endregion //CommitEditValue
+
+		#region GetCellValue
+
+		internal override object GetCellValue()
+		{
+			FilterCell cell = this.Cell as FilterCell;
+
+			return null != cell ? cell.GetOperand() : null;
+		}
+
+		#endregion //GetCellValue
+
+		#region GetEditorType
+
+		internal override Type GetEditorType(Field field)
+		{
+			return field.FilterEditorTypeResolved;
+		}
+
+		#endregion //GetEditorType
+
+		#region InitializeEditor
+
+		internal override void InitializeEditor(ValueEditor editor, Field field)
+		{
+			editor.ValueType = field.FilterEditAsTypeResolved;
+
+			field.InitializeEditorProperties(editor, true);
+			field.InitializeFilterCellEditor(editor);
+		}
+
+		#endregion //InitializeEditor
+
+		#region OnDataSourceChanging
+
+		// Called before the data source of the data presenter changes while the filter cell is edited: the entered operand
+		// may refer to an item of the old source, so the edit is committed now and the editor let go of it.
+		internal void OnDataSourceChanging()
+		{
+			if (!this.IsInEditMode)
+				return;
+
+			this.EndEditMode(true, true);
+
+			if (null != this.Editor)
+				this.Editor.ClearValue(ValueEditor.ValueProperty);
+		}
+
+		#endregion //OnDataSourceChanging
+
+		#region OnRecordPropertyChanged
+
+		/// <summary>
+		/// Called when the filter record raises PropertyChanged: keeps the operator and the operand in step with the cell.
+		/// </summary>
+		/// <param name="e">The arguments of the event</param>
+		protected override void OnRecordPropertyChanged(PropertyChangedEventArgs e)
+		{
+			base.OnRecordPropertyChanged(e);
+
+			this.SynchronizeOperator();
+
+			if (!this.IsInEditMode)
+				this.SetValueInternal(this.GetCellValue(), false);
+		}
+
+		#endregion //OnRecordPropertyChanged
+
+		#region OnCellPropertyChanged
+
+		// The filter cell reports the changes of its operator.
+		internal override void OnCellPropertyChanged(PropertyChangedEventArgs e)
+		{
+			base.OnCellPropertyChanged(e);
+
+			if (e.PropertyName == "Operator")
+				this.SynchronizeOperator();
+		}
+
+		#endregion //OnCellPropertyChanged
+
+		#region OnPropertyChanged
+
+		/// <summary>
+		/// Called when a dependency property changed: takes the operator of a new cell.
+		/// </summary>
+		/// <param name="e">The event arguments</param>
+		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+		{
+			base.OnPropertyChanged(e);
+
+			if (e.Property == FrameworkElement.DataContextProperty || e.Property == DataItemPresenter.FieldProperty)
+				this.SynchronizeOperator();
+		}
+
+		#endregion //OnPropertyChanged
+
+		#region SynchronizeOperator
+
+		private void SynchronizeOperator()
+		{
+			FilterCell cell = this.Cell as FilterCell;
+
+			if (null == cell)
+				return;
+
+			this._isSynchronizingOperator = true;
+			try
+			{
+				this.SetCurrentValue(OperatorProperty, cell.Operator);
+			}
+			finally
+			{
+				this._isSynchronizingOperator = false;
+			}
+		}
+
+		#endregion //SynchronizeOperator
+
+		#endregion //Methods
+	}
+
+	#endregion //FilterCellValuePresenter Class
+}
