@@ -95,7 +95,7 @@ namespace Infragistics.Windows.DataPresenter
         /// <summary>
         /// Gets whether the current view is the TreeView view, or a subclass of the TreeView class.
         /// </summary>
-        internal virtual bool IsTreeView { get { return false; } }
+        internal virtual bool IsTreeView { get { return null != this.CurrentViewInternal && this.CurrentViewInternal.IsTreeView; } }
 
         /// <summary>
         /// Returns true if the DataSource implements the <see cref="Infragistics.Windows.DataSources.IAsyncPagingDataSource"/> interface.
