@@ -44,7 +44,7 @@ namespace Infragistics.Windows.DataPresenter
 		internal SortStatus _cachedSortStatusGroupBy;
 		internal Dictionary<string, string> _cachedSummaryStringFormats;
 		internal PropertyValueTracker _calcSettingsPropertyTracker;
-		internal FieldCalculationSettings _calculationSettings;
+		internal Calculations.FieldCalculationSettings _calculationSettings;
 		private CellBindingCollection _cellBindings;
 		private Binding _cellContentAlignmentBinding;
 		internal FieldPosition? _cellOverallPosition;

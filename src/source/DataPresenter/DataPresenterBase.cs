@@ -1252,7 +1252,7 @@ namespace Infragistics.Windows.DataPresenter
 		internal void ClearItemsHost()
 		{
 			if ( null != _currentRecordListControl )
-				this.SetPanelSettings( _currentRecordListControl, null );
+				DataPresenterBase.SetPanelSettings( _currentRecordListControl, null );
 		}		
 		#endregion // ClearItemsHost
 		

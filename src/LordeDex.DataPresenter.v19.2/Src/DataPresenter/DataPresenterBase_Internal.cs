@@ -448,7 +448,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != cachedPanel)
 			{
 				cachedPanel.InvalidateMeasure();
-				this.SetPanelSettings(_currentRecordListControl, null);
+				DataPresenterBase.SetPanelSettings(_currentRecordListControl, null);
 			}
 
 			if (null != this.DefaultFieldLayout)

@@ -1318,7 +1318,7 @@ namespace Infragistics.Windows.DataPresenter
             {
                 if (null == _cachedAssumeFilteredOutUntilInitialCalculationsComplete)
                 {
-                    _cachedAssumeFilteredOutUntilInitialCalculationsComplete = CalculationScopeResolved != CalculationScope.FilteredSortedList
+                    _cachedAssumeFilteredOutUntilInitialCalculationsComplete = CalculationScopeResolved != Events.CalculationScope.FilteredSortedList
                         && this.AssumeFilteredOutUntilInitialCalculationsComplete_Helper;
                 }
 

@@ -1991,7 +1991,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			bool summaryValueChanged = false;
 			if ( null != fieldlayout &&
-				CalculationScope.FilteredSortedList == fieldlayout.CalculationScopeResolved )
+				Events.CalculationScope.FilteredSortedList == fieldlayout.CalculationScopeResolved )
 			{
 				RecordManager.DirtySummaryResults(this, null, null, null);
 				summaryValueChanged = true;
