@@ -116,6 +116,14 @@ internal static class SR
 		// filters
 		s["CrossFieldRecordFilter_Description"] = "Cross field record filter";
 		s["CrossFieldRecordFilter_InvalidField_Description"] = "Cross field record filter (the field can't be found in the field layout)";
+		s["ExcelStyleFilter_ClearFilter"] = "Clear Filter From \"{0}\"";
+		s["ExcelStyleFilter_CustomFilter"] = "Custom Filter...";
+		s["ExcelStyleFilter_SelectAll"] = "(Select All)";
+		s["FilterDropDown_Blanks"] = "(Blanks)";
+		s["CustomFilterSelectionControl_Title"] = "Custom Filter: {0}";
+		s["CustomFilterSelectionControl_CancelMessageText"] = "Discard the changes made to the filter conditions?";
+		s["CustomFilterSelectionControl_CancelMessageTitle"] = "Custom Filter";
+		s["LE_MismatchedFieldLayoutInRecordFilter"] = "The field '{0}' does not belong to the field layout of the record filters.";
 
 		// exceptions
 		s["LE_ArgumentException_3"] = "The field layout must belong to the FieldLayouts collection of the data presenter.";
