@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace Example
+{
+	/// <summary>
+	/// The example program: one window that hosts a XamDataGrid.
+	/// </summary>
+	public partial class App : Application
+	{
+	}
+}
