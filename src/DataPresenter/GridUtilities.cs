@@ -27,14 +27,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //Constants
 
-		#region Constructor
-
-		private GridUtilities()
-		{
-		}
-
-		#endregion //Constructor
-
 		#region Nested Types
 
 		#region InvalidateStylesAsyncInfo
@@ -740,6 +732,29 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GetView
+
+		#region HasLocalSettings
+
+		/// <summary>
+		/// Returns true if any writable dependency property of a settings object other than the DataContext (which its
+		/// owner pushes to it) has a local value.
+		/// </summary>
+		internal static bool HasLocalSettings(DependencyObject settings)
+		{
+			LocalValueEnumerator enumerator = settings.GetLocalValueEnumerator();
+
+			while (enumerator.MoveNext())
+			{
+				DependencyProperty property = enumerator.Current.Property;
+
+				if (property != FrameworkElement.DataContextProperty && !property.ReadOnly)
+					return true;
+			}
+
+			return false;
+		}
+
+		#endregion //HasLocalSettings
 
 		#region HasItems
 

@@ -40,14 +40,6 @@ namespace Infragistics.Windows.Automation.Peers.DataPresenter
 
 		#region Properties
 
-		/// <summary>
-		/// Returns the record this peer exposes.
-		/// </summary>
-		public Record Record
-		{
-			get { return this._record; }
-		}
-
 		// The peer of the element showing the record, or null.
 		private AutomationPeer PresenterPeer
 		{

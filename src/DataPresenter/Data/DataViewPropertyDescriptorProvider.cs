@@ -138,15 +138,7 @@ namespace Infragistics.Windows.Internal
 
 		private void OnViewListChanged( object sender, ListChangedEventArgs e )
 		{
-			switch ( e.ListChangedType )
-			{
-				case ListChangedType.PropertyDescriptorAdded:
-				case ListChangedType.PropertyDescriptorDeleted:
-				case ListChangedType.PropertyDescriptorChanged:
-					PropertyDescriptorCollection oldProperties = this._lastProperties;
-					this.OnPropertyDescriptorsChanged( oldProperties, this.GetProperties( ) );
-					break;
-			}
+			this.OnListMetadataChanged( e, this._lastProperties );
 		}
 
 		#endregion //Methods

@@ -272,6 +272,29 @@ namespace Infragistics.Windows.Internal
 
 		#endregion //Protected Methods
 
+		#region Internal Methods
+
+		#region OnListMetadataChanged
+
+		// Called by the providers that listen to the ListChanged event of their list: when the list reports that the
+		// properties of its items were added, removed or changed, raises PropertyDescriptorsChanged with the differences
+		// between the properties last returned (oldProperties) and the current ones.
+		internal void OnListMetadataChanged( ListChangedEventArgs e, PropertyDescriptorCollection oldProperties )
+		{
+			switch ( e.ListChangedType )
+			{
+				case ListChangedType.PropertyDescriptorAdded:
+				case ListChangedType.PropertyDescriptorDeleted:
+				case ListChangedType.PropertyDescriptorChanged:
+					this.OnPropertyDescriptorsChanged( oldProperties, this.GetProperties( ) );
+					break;
+			}
+		}
+
+		#endregion //OnListMetadataChanged
+
+		#endregion //Internal Methods
+
 		#region Private Methods
 
 		#region CreateTypeProvider
@@ -419,15 +442,7 @@ namespace Infragistics.Windows.Internal
 
 			private void OnListChanged( object sender, ListChangedEventArgs e )
 			{
-				switch ( e.ListChangedType )
-				{
-					case ListChangedType.PropertyDescriptorAdded:
-					case ListChangedType.PropertyDescriptorDeleted:
-					case ListChangedType.PropertyDescriptorChanged:
-						PropertyDescriptorCollection oldProperties = this._lastProperties;
-						this.OnPropertyDescriptorsChanged( oldProperties, this.GetProperties( ) );
-						break;
-				}
+				this.OnListMetadataChanged( e, this._lastProperties );
 			}
 		}
 

@@ -11,11 +11,6 @@ namespace Infragistics.Windows.DataPresenter
 		Disabled,
 
 		/// <summary>
-		/// Child records are nested inside their parents.
-		/// </summary>
-		Hierarchical,
-
-		/// <summary>
 		/// Child records are shown in one flat list with their parents (e.g. the tree view).
 		/// </summary>
 		FlattenedHierarchical

@@ -11,16 +11,6 @@ namespace Infragistics.Windows.DataPresenter
 		Default,
 
 		/// <summary>
-		/// The value contains the text.
-		/// </summary>
-		Contains,
-
-		/// <summary>
-		/// The value starts with the text.
-		/// </summary>
-		StartsWith,
-
-		/// <summary>
 		/// The value matches the text as a Like pattern (? and * wildcards).
 		/// </summary>
 		Like

@@ -13,11 +13,6 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// As soon as the value of the filter cell changes.
 		/// </summary>
-		OnCellValueChange,
-
-		/// <summary>
-		/// When the filter cell is left.
-		/// </summary>
-		OnLeaveCell
+		OnCellValueChange
 	}
 }

@@ -13,11 +13,6 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// One value (or operator entry) is picked; the drop down closes.
 		/// </summary>
-		SingleSelect,
-
-		/// <summary>
-		/// Several values are checked, as in Excel.
-		/// </summary>
-		MultiSelect
+		SingleSelect
 	}
 }

@@ -11,11 +11,6 @@ namespace Infragistics.Windows.DataPresenter
 		Default,
 
 		/// <summary>
-		/// Above the records; scrolls with them.
-		/// </summary>
-		OnTop,
-
-		/// <summary>
 		/// Above the records; does not scroll.
 		/// </summary>
 		OnTopFixed,

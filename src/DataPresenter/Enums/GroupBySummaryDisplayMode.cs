@@ -16,11 +16,6 @@ namespace Infragistics.Windows.DataPresenter
 		Text,
 
 		/// <summary>
-		/// In summary cells aligned with the fields, beside the description.
-		/// </summary>
-		SummaryCells,
-
-		/// <summary>
 		/// In summary cells aligned with the fields, below the description.
 		/// </summary>
 		SummaryCellsAlwaysBelowDescription

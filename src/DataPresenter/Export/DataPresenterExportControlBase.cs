@@ -97,18 +97,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //BypassInitializeRecordEvent
 
-		#region ExportOptions
-
-		/// <summary>
-		/// Returns the options the copy was made with, or null.
-		/// </summary>
-		public IExportOptions ExportOptions
-		{
-			get { return this._exportOptions; }
-		}
-
-		#endregion //ExportOptions
-
 		#region FieldLayoutBeingCloned
 
 		/// <summary>

@@ -43,28 +43,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //Constructor
 
-		#region Indexer
-
-		/// <summary>
-		/// Returns the field with the specified name.
-		/// </summary>
-		/// <param name="name">The <see cref="FieldItem.Name"/> of the field.</param>
-		/// <exception cref="ArgumentException">No field in the collection has this name.</exception>
-		public Field this[string name]
-		{
-			get
-			{
-				int index = this.IndexOf(name);
-
-				if (index < 0)
-					throw new ArgumentException(string.Format("There is no field named '{0}' in the collection.", name), "name");
-
-				return this[index];
-			}
-		}
-
-		#endregion //Indexer
-
 		#region Properties
 
 		#region ExpandableFieldsCount

@@ -13,7 +13,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		private object _value;
 		private string _displayText;
-		private bool _isCellValue;
 
 		#endregion //Member Variables
 
@@ -24,12 +23,10 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		/// <param name="value">The operand the item stands for (a value, a special operand or a command).</param>
 		/// <param name="displayText">The text shown for the item.</param>
-		/// <param name="isCellValue">True if the value is a value of a record.</param>
-		public FilterDropDownItem( object value, string displayText, bool isCellValue )
+		public FilterDropDownItem( object value, string displayText )
 		{
 			this._value = value;
 			this._displayText = displayText;
-			this._isCellValue = isCellValue;
 		}
 
 		#endregion //Constructor
@@ -55,18 +52,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //DisplayText
-
-		#region IsCellValue
-
-		/// <summary>
-		/// Returns true if the item is a value of a record, false for special operands and commands.
-		/// </summary>
-		public bool IsCellValue
-		{
-			get { return this._isCellValue; }
-		}
-
-		#endregion //IsCellValue
 
 		#region Value
 

@@ -352,7 +352,7 @@ namespace Infragistics.Windows.DataPresenter
 						menuItem.Command = new MenuCommand( this, false );
 					}
 					else
-						dropDownItem = new FilterDropDownItem( cellValue, text, true );
+						dropDownItem = new FilterDropDownItem( cellValue, text );
 
 					if ( null != dp )
 					{

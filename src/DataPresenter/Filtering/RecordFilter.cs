@@ -29,7 +29,6 @@ namespace Infragistics.Windows.DataPresenter
 		private ConditionGroup _conditions = new ConditionGroup( );
 		private RecordFilterCollection _parentCollection;
 		private bool _isInParentCollection;
-		private int _version;
 		private bool _isInitializing;
 
 		#endregion //Member Variables
@@ -158,15 +157,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //ParentCollection
 
-		#region Version
-
-		internal int Version
-		{
-			get { return this._version; }
-		}
-
-		#endregion //Version
-
 		#region DataPresenter
 
 		private DataPresenterBase DataPresenter
@@ -258,10 +248,6 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			if ( this._isInitializing )
 				return;
-
-			this._version++;
-
-			this.RaisePropertyChangedEvent( "Version" );
 
 			if ( this._isInParentCollection )
 				this._parentCollection.BumpVersion( );

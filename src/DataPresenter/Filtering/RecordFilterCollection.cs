@@ -156,8 +156,11 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Version
 
-		// Changes whenever the criteria of a filter of the collection change.
-		internal int Version
+		/// <summary>
+		/// Returns a number that changes whenever the criteria of a filter of the collection change (the field layout
+		/// tracks it by name to filter its records again).
+		/// </summary>
+		public int Version
 		{
 			get { return this._version; }
 		}

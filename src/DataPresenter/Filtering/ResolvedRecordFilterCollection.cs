@@ -312,11 +312,6 @@ namespace Infragistics.Windows.DataPresenter
 				get { return this._field; }
 			}
 
-			internal ResolvedRecordFilterCollection Filters
-			{
-				get { return this._filters; }
-			}
-
 			// The filter of the field in the filters that apply now (created if needed).
 			internal RecordFilter RecordFilter
 			{
@@ -359,13 +354,6 @@ namespace Infragistics.Windows.DataPresenter
 				holder.DataContext = dataItem;
 
 				return holder;
-			}
-
-			// The data item the binding is evaluated against.
-			internal object DataItem
-			{
-				get { return this.DataContext; }
-				set { this.DataContext = value; }
 			}
 
 			// The value of the binding for the data item.

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 
@@ -16,8 +15,6 @@ namespace Infragistics.Windows.DataPresenter
 		#region Member Variables
 
 		private Field _field;
-		private List<CellBinding> _addedBindings;
-		private List<CellBinding> _removedBindings;
 		private int _cvpBindingCount;
 		private int _editorBindingCount;
 
@@ -35,16 +32,6 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //Constructor
 
 		#region Properties
-
-		#region AddedBindings
-
-		// The bindings added since the field last notified its cells.
-		internal IList<CellBinding> AddedBindings
-		{
-			get { return null != this._addedBindings ? (IList<CellBinding>)this._addedBindings : new CellBinding[0]; }
-		}
-
-		#endregion //AddedBindings
 
 		#region CvpBindingCount
 
@@ -64,26 +51,16 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //EditorBindingCount
 
-		#region RemovedBindings
-
-		// The bindings removed since the field last notified its cells.
-		internal IList<CellBinding> RemovedBindings
-		{
-			get { return null != this._removedBindings ? (IList<CellBinding>)this._removedBindings : new CellBinding[0]; }
-		}
-
-		#endregion //RemovedBindings
-
 		#endregion //Properties
 
 		#region Methods
 
 		#region ClearAddedAndRemovedLists
 
+		// The field calls this after it has notified its cells of a change. The collection keeps no lists of added
+		// and removed bindings, so there is nothing to clear.
 		internal void ClearAddedAndRemovedLists( )
 		{
-			this._addedBindings = null;
-			this._removedBindings = null;
 		}
 
 		#endregion //ClearAddedAndRemovedLists
@@ -106,47 +83,10 @@ namespace Infragistics.Windows.DataPresenter
 		#region OnCollectionChanged
 
 		/// <summary>
-		/// Keeps the counts and the added and removed lists up to date and lets the field notify its cells.
+		/// Keeps the counts up to date and lets the field notify its cells.
 		/// </summary>
 		protected override void OnCollectionChanged( NotifyCollectionChangedEventArgs e )
 		{
-			if ( e.Action == NotifyCollectionChangedAction.Reset )
-			{
-				// the removed items are not reported by a reset
-				if ( null == this._removedBindings )
-					this._removedBindings = new List<CellBinding>( );
-
-				if ( null != this._addedBindings )
-					this._removedBindings.AddRange( this._addedBindings );
-
-				this._addedBindings = new List<CellBinding>( this );
-			}
-			else
-			{
-				if ( null != e.OldItems )
-				{
-					if ( null == this._removedBindings )
-						this._removedBindings = new List<CellBinding>( );
-
-					foreach ( CellBinding binding in e.OldItems )
-					{
-						if ( null != this._addedBindings && this._addedBindings.Remove( binding ) )
-							continue;
-
-						this._removedBindings.Add( binding );
-					}
-				}
-
-				if ( null != e.NewItems )
-				{
-					if ( null == this._addedBindings )
-						this._addedBindings = new List<CellBinding>( );
-
-					foreach ( CellBinding binding in e.NewItems )
-						this._addedBindings.Add( binding );
-				}
-			}
-
 			this.UpdateCounts( );
 
 			base.OnCollectionChanged( e );

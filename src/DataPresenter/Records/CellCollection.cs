@@ -35,23 +35,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Properties
 
-		#region Count
-
-		/// <summary>
-		/// Returns the number of cells, which is the number of fields of the record's field layout.
-		/// </summary>
-		public int Count
-		{
-			get
-			{
-				FieldLayout fl = this._record.FieldLayout;
-
-				return null != fl ? fl.Fields.Count : 0;
-			}
-		}
-
-		#endregion //Count
-
 		#region Indexers
 
 		/// <summary>

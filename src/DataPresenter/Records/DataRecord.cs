@@ -54,7 +54,6 @@ namespace Infragistics.Windows.DataPresenter
 		private ExpandableFieldRecordCollection _childRecords;
 		private Dictionary<Field, object> _originalValues;
 		private INotifyPropertyChanged _hookedNotifier;
-		private object _dataError;
 		private bool _areAllUnboundFormulaCellsSet;
 
 		internal RecordManager.SameFieldRecordsSortComparer.CellInfo _cachedSortCellInfo;
@@ -340,25 +339,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //ChildRecords
 
-		#region DataError
-
-		/// <summary>
-		/// Returns the error of the data item reported through <see cref="IDataErrorInfo.Error"/>, if the field layout
-		/// supports record data errors; otherwise null.
-		/// </summary>
-		/// <seealso cref="FieldLayoutSettings.SupportDataErrorInfo"/>
-		public object DataError
-		{
-			get
-			{
-				this.VerifyDataError( );
-
-				return this._dataError;
-			}
-		}
-
-		#endregion //DataError
-
 		#region DataItem
 
 		/// <summary>
@@ -402,35 +382,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //DataItemIndex
-
-		#region HasDataError
-
-		/// <summary>
-		/// Returns true if the data item reports a record error or an error for one of the fields through
-		/// <see cref="IDataErrorInfo"/> and the field layout supports data errors.
-		/// </summary>
-		public bool HasDataError
-		{
-			get
-			{
-				if ( null != this.DataError )
-					return true;
-
-				if ( !( this._dataItem is IDataErrorInfo ) )
-					return false;
-
-				// each field resolves whether its cells show data errors
-				foreach ( Field field in this.FieldLayout.Fields )
-				{
-					if ( null != this.GetCellDataError( field ) )
-						return true;
-				}
-
-				return false;
-			}
-		}
-
-		#endregion //HasDataError
 
 		#region IsAddRecord
 
@@ -518,12 +469,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		internal Cell FirstDisplayedCell
 		{
-			get
-			{
-				Field field = this.GetDisplayedField( true );
-
-				return null != field && null != this.Cells ? this.Cells[field] : null;
-			}
+			get { return this.GetDisplayedCell( true ); }
 		}
 
 		#endregion //FirstDisplayedCell
@@ -562,12 +508,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		internal Cell LastDisplayedCell
 		{
-			get
-			{
-				Field field = this.GetDisplayedField( false );
-
-				return null != field && null != this.Cells ? this.Cells[field] : null;
-			}
+			get { return this.GetDisplayedCell( false ); }
 		}
 
 		#endregion //LastDisplayedCell
@@ -739,41 +680,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GetCellValue
-
-		#region GetCellDataError
-
-		/// <summary>
-		/// Returns the error that the data item reports for the specified field through <see cref="IDataErrorInfo"/>,
-		/// if cell data errors are supported; otherwise null.
-		/// </summary>
-		/// <param name="field">A field of the record's field layout.</param>
-		public object GetCellDataError( Field field )
-		{
-			this.ValidateField( field );
-
-			IDataErrorInfo errorInfo = this._dataItem as IDataErrorInfo;
-
-			if ( null == errorInfo || !field.SupportDataErrorInfoResolved )
-				return null;
-
-			string propertyName = this.GetPropertyNameForDataError( field );
-
-			if ( string.IsNullOrEmpty( propertyName ) )
-				return null;
-
-			try
-			{
-				string error = errorInfo[propertyName];
-
-				return string.IsNullOrEmpty( error ) ? null : error;
-			}
-			catch ( Exception )
-			{
-				return null;
-			}
-		}
-
-		#endregion //GetCellDataError
 
 		#region SetCellValue
 
@@ -1493,17 +1399,11 @@ namespace Infragistics.Windows.DataPresenter
 					this.Update( );
 			}
 
-			if ( !recursive || null == this._childRecords )
+			if ( !recursive )
 				return;
 
-			foreach ( Record child in this._childRecords.SparseArray.NonNullItems )
-			{
-				ExpandableFieldRecord expandableFieldRecord = child as ExpandableFieldRecord;
-				RecordManager childRm = null != expandableFieldRecord ? expandableFieldRecord.ChildRecordManagerIfNeeded : null;
-
-				if ( null != childRm )
-					childRm.UpdateRecordsWithPendingChanges( discardChanges, true );
-			}
+			foreach ( RecordManager childRm in this.GetChildRecordManagers( ) )
+				childRm.UpdateRecordsWithPendingChanges( discardChanges, true );
 		}
 
 		#endregion //ProcessPendingChanges
@@ -1535,8 +1435,6 @@ namespace Infragistics.Windows.DataPresenter
 				if ( field.BindingType == BindingType.UseAlternateBinding && field != unboundField && null != field.AlternateBinding )
 					this.RefreshCellValue( field, notifyDataChanged, isPresenterDeactivated );
 			}
-
-			this.RefreshDataError( );
 		}
 
 		internal void RefreshCellValue( Field field, bool notifyDataChanged, bool isPresenterDeactivated )
@@ -1588,8 +1486,6 @@ namespace Infragistics.Windows.DataPresenter
 				this.DirtyScrollCount( );
 			}
 
-			this.RefreshDataError( );
-
 			if ( refreshRecordPresenter )
 				this.RaisePropertyChangedEvent( "DataItem" );
 		}
@@ -1617,17 +1513,11 @@ namespace Infragistics.Windows.DataPresenter
 					cell.ClearValueHistory( );
 			}
 
-			if ( !recursive || null == this._childRecords )
+			if ( !recursive )
 				return;
 
-			foreach ( Record child in this._childRecords.SparseArray.NonNullItems )
-			{
-				ExpandableFieldRecord expandableFieldRecord = child as ExpandableFieldRecord;
-				RecordManager childRm = null != expandableFieldRecord ? expandableFieldRecord.ChildRecordManagerIfNeeded : null;
-
-				if ( null != childRm )
-					childRm.ResetDataValueHistory( true );
-			}
+			foreach ( RecordManager childRm in this.GetChildRecordManagers( ) )
+				childRm.ResetDataValueHistory( true );
 		}
 
 		#endregion //ResetDataValueHistory
@@ -1718,7 +1608,6 @@ namespace Infragistics.Windows.DataPresenter
 				this.InternalSetDataChanged( true, true );
 
 			this.RefreshCellValueHelper( field, true, true );
-			this.RefreshDataError( );
 
 			if ( null != dp )
 				dp.RaiseCellUpdated( new CellUpdatedEventArgs( this, field ) );
@@ -1765,7 +1654,6 @@ namespace Infragistics.Windows.DataPresenter
 		internal void SetDataItemForExternalGroupingTemplate( object dataItem )
 		{
 			this._dataItem = dataItem;
-			this._dataError = null;
 		}
 
 		#endregion //SetDataItemForExternalGroupingTemplate
@@ -1783,7 +1671,6 @@ namespace Infragistics.Windows.DataPresenter
 			object oldDataItem = this._dataItem;
 
 			this._dataItem = dataItem;
-			this._dataError = null;
 			this._wasBeginEditCalled = false;
 			this._cachedSortCellInfo = null;
 
@@ -1882,8 +1769,6 @@ namespace Infragistics.Windows.DataPresenter
 
 				this.RaisePropertyChangedEvent( "IsAddRecord" );
 			}
-
-			this.RefreshDataError( );
 
 			if ( null != dp )
 				dp.RaiseRecordUpdated( new RecordUpdatedEventArgs( this ) );
@@ -2023,6 +1908,26 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //GetCellValueRaw
 
+		#region GetChildRecordManagers
+
+		// The record managers of the child records of the expandable field records created so far.
+		private IEnumerable<RecordManager> GetChildRecordManagers( )
+		{
+			if ( null == this._childRecords )
+				yield break;
+
+			foreach ( Record child in this._childRecords.SparseArray.NonNullItems )
+			{
+				ExpandableFieldRecord expandableFieldRecord = child as ExpandableFieldRecord;
+				RecordManager childRm = null != expandableFieldRecord ? expandableFieldRecord.ChildRecordManagerIfNeeded : null;
+
+				if ( null != childRm )
+					yield return childRm;
+			}
+		}
+
+		#endregion //GetChildRecordManagers
+
 		#region GetContainingList
 
 		private IEnumerable GetContainingList( )
@@ -2033,6 +1938,18 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GetContainingList
+
+		#region GetDisplayedCell
+
+		// The cell of the first (or last) field displayed, or null.
+		private Cell GetDisplayedCell( bool first )
+		{
+			Field field = this.GetDisplayedField( first );
+
+			return null != field && null != this.Cells ? this.Cells[field] : null;
+		}
+
+		#endregion //GetDisplayedCell
 
 		#region GetDisplayedField
 
@@ -2061,30 +1978,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GetDisplayedField
-
-		#region GetPropertyNameForDataError
-
-		private string GetPropertyNameForDataError( Field field )
-		{
-			PropertyDescriptor pd = this.GetPropertyDescriptor( field );
-
-			if ( null != pd )
-				return pd.Name;
-
-			PropertyPath path = field.GetValue( UnboundField.BindingPathProperty ) as PropertyPath;
-
-			if ( null != path )
-				return path.Path;
-
-			Binding binding = field.AlternateBinding as Binding;
-
-			if ( null != binding && null != binding.Path )
-				return binding.Path.Path;
-
-			return field.Name;
-		}
-
-		#endregion //GetPropertyNameForDataError
 
 		#region OnDataItemPropertyChanged
 
@@ -2157,24 +2050,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //RefreshCellValueHelper
-
-		#region RefreshDataError
-
-		private void RefreshDataError( )
-		{
-			object oldError = this._dataError;
-
-			this._dataError = null;
-			this.VerifyDataError( );
-
-			if ( !object.Equals( oldError, this._dataError ) )
-			{
-				this.RaisePropertyChangedEvent( "DataError" );
-				this.RaisePropertyChangedEvent( "HasDataError" );
-			}
-		}
-
-		#endregion //RefreshDataError
 
 		#region RememberOriginalValue
 
@@ -2271,37 +2146,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //ValidateField
-
-		#region VerifyDataError
-
-		private void VerifyDataError( )
-		{
-			if ( null != this._dataError )
-				return;
-
-			SupportDataErrorInfo support = this.FieldLayout.SupportDataErrorInfoResolved;
-
-			if ( SupportDataErrorInfo.RecordsOnly != support && SupportDataErrorInfo.RecordsAndCells != support )
-				return;
-
-			IDataErrorInfo errorInfo = this._dataItem as IDataErrorInfo;
-
-			if ( null == errorInfo )
-				return;
-
-			try
-			{
-				string error = errorInfo.Error;
-
-				this._dataError = string.IsNullOrEmpty( error ) ? null : error;
-			}
-			catch ( Exception )
-			{
-				this._dataError = null;
-			}
-		}
-
-		#endregion //VerifyDataError
 
 		#endregion //Private Methods
 

@@ -45,18 +45,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //Indexer
 
-		#region IsUnsorted
-
-		/// <summary>
-		/// Returns true for the collection that keeps the records in the order of the data source.
-		/// </summary>
-		internal bool IsUnsorted
-		{
-			get { return this._isUnsorted; }
-		}
-
-		#endregion //IsUnsorted
-
 		#region RecordsType
 
 		/// <summary>

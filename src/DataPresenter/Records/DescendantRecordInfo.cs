@@ -9,8 +9,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	/// <remarks>
 	/// <para class="body">Each action reports the records it touched through <see cref="AddRecord"/>; a record counts
-	/// when it is one of the deleted records or one of their descendants. The action that is reporting is
-	/// <see cref="CurrentAction"/>.</para>
+	/// when it is one of the deleted records or one of their descendants.</para>
 	/// </remarks>
 	internal class DescendantRecordInfo
 	{
@@ -20,11 +19,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		// data records on the path from a touched record up to a deleted record
 		private System.Collections.Generic.HashSet<DataRecord> _involvedRecords = new System.Collections.Generic.HashSet<DataRecord>( );
-
-		// the actions that touched descendants, by deleted record
-		private Dictionary<DataRecord, List<DataPresenterAction>> _actions = new Dictionary<DataRecord, List<DataPresenterAction>>( );
-
-		private DataPresenterAction _currentAction;
 
 		#endregion //Member Variables
 
@@ -49,41 +43,12 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //Constructor
 
-		#region Properties
-
-		#region CurrentAction
-
-		/// <summary>
-		/// The action that is reporting its records through <see cref="AddRecord"/>.
-		/// </summary>
-		internal DataPresenterAction CurrentAction
-		{
-			get { return this._currentAction; }
-			set { this._currentAction = value; }
-		}
-
-		#endregion //CurrentAction
-
-		#region HasDescendants
-
-		/// <summary>
-		/// Returns true if any action touched a deleted record or one of its descendants.
-		/// </summary>
-		internal bool HasDescendants
-		{
-			get { return this._involvedRecords.Count > 0; }
-		}
-
-		#endregion //HasDescendants
-
-		#endregion //Properties
-
 		#region Methods
 
 		#region AddRecord
 
 		/// <summary>
-		/// Notes that the current action touched the record, if the record is a deleted record or one of its descendants.
+		/// Notes that an action touched the record, if the record is a deleted record or one of its descendants.
 		/// </summary>
 		internal void AddRecord( Record record )
 		{
@@ -106,40 +71,12 @@ namespace Infragistics.Windows.DataPresenter
 					foreach ( DataRecord involved in path )
 						this._involvedRecords.Add( involved );
 
-					if ( null != this._currentAction )
-					{
-						List<DataPresenterAction> actions;
-
-						if ( !this._actions.TryGetValue( dr, out actions ) )
-							this._actions[dr] = actions = new List<DataPresenterAction>( );
-
-						if ( !actions.Contains( this._currentAction ) )
-							actions.Add( this._currentAction );
-					}
-
 					return;
 				}
 			}
 		}
 
 		#endregion //AddRecord
-
-		#region GetActions
-
-		/// <summary>
-		/// Returns the actions that touched the deleted record or its descendants, oldest first as they were reported.
-		/// </summary>
-		internal IList<DataPresenterAction> GetActions( DataRecord deletedRecord )
-		{
-			List<DataPresenterAction> actions;
-
-			if ( null != deletedRecord && this._actions.TryGetValue( deletedRecord, out actions ) )
-				return actions.AsReadOnly( );
-
-			return new DataPresenterAction[0];
-		}
-
-		#endregion //GetActions
 
 		#region IsInvolved
 

@@ -10,7 +10,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// The records of a <see cref="RecordManager"/> and all their expanded descendants as one flat list, in scroll
 	/// order: the item at index i is the record at overall scroll position i. Flat views show this list.
 	/// </summary>
-	internal class FlatScrollRecordsCollection : IList<Record>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+	internal class FlatScrollRecordsCollection : RecordListBase, INotifyCollectionChanged, INotifyPropertyChanged
 	{
 		#region Member Variables
 
@@ -77,7 +77,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the number of scroll positions of the record manager's records.
 		/// </summary>
-		public int Count
+		public override int Count
 		{
 			get
 			{
@@ -90,7 +90,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the record at the specified scroll position.
 		/// </summary>
-		public Record this[int index]
+		public override Record this[int index]
 		{
 			get
 			{
@@ -99,7 +99,6 @@ namespace Infragistics.Windows.DataPresenter
 
 				return this._recordManager.ViewableRecords.GetRecordAtScrollPosition( index );
 			}
-			set { throw new NotSupportedException( ); }
 		}
 
 		/// <summary>
@@ -110,62 +109,14 @@ namespace Infragistics.Windows.DataPresenter
 			get { return this._recordManager; }
 		}
 
-		object IList.this[int index]
-		{
-			get { return this[index]; }
-			set { throw new NotSupportedException( ); }
-		}
-
-		bool ICollection<Record>.IsReadOnly
-		{
-			get { return true; }
-		}
-
-		bool IList.IsReadOnly
-		{
-			get { return true; }
-		}
-
-		bool IList.IsFixedSize
-		{
-			get { return false; }
-		}
-
-		bool ICollection.IsSynchronized
-		{
-			get { return false; }
-		}
-
-		object ICollection.SyncRoot
-		{
-			get { return this; }
-		}
-
 		#endregion //Properties
 
 		#region Methods
 
 		/// <summary>
-		/// Returns true if the record occupies a scroll position of the list.
-		/// </summary>
-		public bool Contains( Record item )
-		{
-			return this.IndexOf( item ) >= 0;
-		}
-
-		/// <summary>
-		/// Copies the records to an array.
-		/// </summary>
-		public void CopyTo( Record[] array, int arrayIndex )
-		{
-			for ( int i = 0, count = this.Count; i < count; i++ )
-				array[arrayIndex + i] = this[i];
-		}
-
-		/// <summary>
 		/// Enumerates the records in scroll order.
 		/// </summary>
-		public IEnumerator<Record> GetEnumerator( )
+		public override IEnumerator<Record> GetEnumerator( )
 		{
 			ViewableRecordCollection records = this._recordManager.ViewableRecords;
 
@@ -179,7 +130,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the overall scroll position of the record, or -1.
 		/// </summary>
-		public int IndexOf( Record item )
+		public override int IndexOf( Record item )
 		{
 			if ( null == item || item.RecordManager == null )
 				return -1;
@@ -273,77 +224,6 @@ namespace Infragistics.Windows.DataPresenter
 					propertyHandler( this, new PropertyChangedEventArgs( "Item[]" ) );
 				}
 			}
-		}
-
-		void ICollection<Record>.Add( Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		int IList.Add( object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void ICollection<Record>.Clear( )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Clear( )
-		{
-			throw new NotSupportedException( );
-		}
-
-		bool IList.Contains( object value )
-		{
-			return this.Contains( value as Record );
-		}
-
-		int IList.IndexOf( object value )
-		{
-			return this.IndexOf( value as Record );
-		}
-
-		void IList<Record>.Insert( int index, Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Insert( int index, object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		bool ICollection<Record>.Remove( Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Remove( object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList<Record>.RemoveAt( int index )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.RemoveAt( int index )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void ICollection.CopyTo( Array array, int index )
-		{
-			for ( int i = 0, count = this.Count; i < count; i++ )
-				array.SetValue( this[i], index + i );
-		}
-
-		IEnumerator IEnumerable.GetEnumerator( )
-		{
-			return this.GetEnumerator( );
 		}
 
 		#endregion //Methods

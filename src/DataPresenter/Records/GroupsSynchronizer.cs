@@ -18,18 +18,17 @@ namespace Infragistics.Windows.DataPresenter
 
 		internal readonly Field _groupByField;
 
-		private readonly SortedFieldsToCollectionViewSynchronizer _collectionViewSynchronizer;
 		private readonly RecordCollectionBase _groupByRecordsColl;
 
 		#endregion //Member Variables
 
 		#region Constructor
 
+		// VUtils (first commit) passes the synchronizer that produced the groups; the records need nothing of it.
 		internal GroupsSynchronizer( SortedFieldsToCollectionViewSynchronizer collectionViewSynchronizer,
 			RecordCollectionBase groupByRecordsColl, IList<object> groupObjects, Disposable disposable )
 			: base( groupObjects, new CoreUtilities.TypedList<GroupByRecord>( groupByRecordsColl.SparseArray ), disposable )
 		{
-			this._collectionViewSynchronizer = collectionViewSynchronizer;
 			this._groupByRecordsColl = groupByRecordsColl;
 			this._groupByField = groupByRecordsColl.GroupByField;
 

@@ -19,7 +19,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// <seealso cref="DataRecordCollection"/>
 	/// <seealso cref="GroupByRecordCollection"/>
 	/// <seealso cref="ExpandableFieldRecordCollection"/>
-	public abstract class RecordCollectionBase : IList<Record>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+	public abstract class RecordCollectionBase : RecordListBase, INotifyCollectionChanged, INotifyPropertyChanged
 	{
 		#region Member Variables
 
@@ -91,7 +91,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the number of records in the collection.
 		/// </summary>
-		public int Count
+		public override int Count
 		{
 			get { return this.SparseArray.Count; }
 		}
@@ -140,7 +140,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the record at the specified index, creating it if it was not created yet.
 		/// </summary>
-		public Record this[int index]
+		public override Record this[int index]
 		{
 			get
 			{
@@ -339,37 +339,12 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Public Methods
 
-		#region Contains
-
-		/// <summary>
-		/// Returns true if the record is in the collection.
-		/// </summary>
-		public bool Contains( Record record )
-		{
-			return this.IndexOf( record ) >= 0;
-		}
-
-		#endregion //Contains
-
-		#region CopyTo
-
-		/// <summary>
-		/// Copies the records to an array.
-		/// </summary>
-		public void CopyTo( Record[] array, int arrayIndex )
-		{
-			for ( int i = 0, count = this.Count; i < count; i++ )
-				array[arrayIndex + i] = this[i];
-		}
-
-		#endregion //CopyTo
-
 		#region GetEnumerator
 
 		/// <summary>
 		/// Enumerates the records, creating those not created yet.
 		/// </summary>
-		public IEnumerator<Record> GetEnumerator( )
+		public override IEnumerator<Record> GetEnumerator( )
 		{
 			RecordSparseArrayBase sparseArray = this.SparseArray;
 
@@ -384,7 +359,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the index of the record in the collection, or -1.
 		/// </summary>
-		public int IndexOf( Record record )
+		public override int IndexOf( Record record )
 		{
 			if ( null == record )
 				return -1;
@@ -951,117 +926,5 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GroupAwareRecordComparer
-
-		#region IList<Record> / IList
-
-		Record IList<Record>.this[int index]
-		{
-			get { return this[index]; }
-			set { throw new NotSupportedException( ); }
-		}
-
-		object IList.this[int index]
-		{
-			get { return this[index]; }
-			set { throw new NotSupportedException( ); }
-		}
-
-		bool ICollection<Record>.IsReadOnly
-		{
-			get { return true; }
-		}
-
-		bool IList.IsReadOnly
-		{
-			get { return true; }
-		}
-
-		bool IList.IsFixedSize
-		{
-			get { return false; }
-		}
-
-		bool ICollection.IsSynchronized
-		{
-			get { return false; }
-		}
-
-		object ICollection.SyncRoot
-		{
-			get { return this; }
-		}
-
-		void ICollection<Record>.Add( Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		int IList.Add( object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void ICollection<Record>.Clear( )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Clear( )
-		{
-			throw new NotSupportedException( );
-		}
-
-		bool IList.Contains( object value )
-		{
-			return this.Contains( value as Record );
-		}
-
-		int IList.IndexOf( object value )
-		{
-			return this.IndexOf( value as Record );
-		}
-
-		void IList<Record>.Insert( int index, Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Insert( int index, object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		bool ICollection<Record>.Remove( Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Remove( object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList<Record>.RemoveAt( int index )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.RemoveAt( int index )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void ICollection.CopyTo( Array array, int index )
-		{
-			for ( int i = 0, count = this.Count; i < count; i++ )
-				array.SetValue( this[i], index + i );
-		}
-
-		IEnumerator IEnumerable.GetEnumerator( )
-		{
-			return this.GetEnumerator( );
-		}
-
-		#endregion //IList<Record> / IList
 	}
 }

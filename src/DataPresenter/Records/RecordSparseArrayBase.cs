@@ -32,22 +32,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //Constructor
 
-		#region Properties
-
-		#region Owner
-
-		/// <summary>
-		/// Returns the record collection that owns the array.
-		/// </summary>
-		internal RecordCollectionBase Owner
-		{
-			get { return this._owner; }
-		}
-
-		#endregion //Owner
-
-		#endregion //Properties
-
 		#region Methods
 
 		#region GetItem
@@ -108,28 +92,6 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //Methods
 
 		#region Base Class Overrides
-
-		#region GetItemForScrollIndex
-
-		protected override object GetItemForScrollIndex( int index )
-		{
-			return this.GetItem( index, true );
-		}
-
-		#endregion //GetItemForScrollIndex
-
-		#region GetItemScrollCount
-
-		protected override int GetItemScrollCount( object item )
-		{
-			// an empty slot stands for a data record that is not created yet and takes one position
-			if ( null == item )
-				return 1;
-
-			return ( (ISparseArrayMultiItem)item ).ScrollCount;
-		}
-
-		#endregion //GetItemScrollCount
 
 		#region GetOwnerData
 

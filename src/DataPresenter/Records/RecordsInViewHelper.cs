@@ -13,7 +13,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		private DataPresenterBase _dataPresenter;
 		private Record[] _recordsInView;
-		private System.Collections.Generic.HashSet<Record> _recordsInViewSet;
 
 		#endregion //Member Variables
 
@@ -63,20 +62,6 @@ namespace Infragistics.Windows.DataPresenter
 			}
 
 			return records;
-		}
-
-		/// <summary>
-		/// Returns true if the record is in view.
-		/// </summary>
-		internal bool IsRecordInView( Record record )
-		{
-			if ( null == record )
-				return false;
-
-			if ( null == this._recordsInViewSet )
-				this._recordsInViewSet = new System.Collections.Generic.HashSet<Record>( this.RecordsInView );
-
-			return this._recordsInViewSet.Contains( record );
 		}
 
 		#endregion //Methods

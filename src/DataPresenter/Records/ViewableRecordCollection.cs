@@ -18,7 +18,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// the top or bottom follow/precede them, and the scrollable records come in between in the order of the underlying
 	/// collection. The collection raises <see cref="CollectionChanged"/> for the panels that show it.</para>
 	/// </remarks>
-	public class ViewableRecordCollection : IList<Record>, IList, INotifyCollectionChanged, INotifyPropertyChanged
+	public class ViewableRecordCollection : RecordListBase, INotifyCollectionChanged, INotifyPropertyChanged
 	{
 		#region Member Variables
 
@@ -94,7 +94,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the number of viewable records, special records included.
 		/// </summary>
-		public int Count
+		public override int Count
 		{
 			get { return this.EnsureList( true ).Count; }
 		}
@@ -170,24 +170,12 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the viewable record at the specified index.
 		/// </summary>
-		public Record this[int index]
+		public override Record this[int index]
 		{
 			get { return this.EnsureList( true )[index]; }
 		}
 
 		#endregion //Indexer
-
-		#region RecordCollection
-
-		/// <summary>
-		/// Returns the record collection whose records this collection shows.
-		/// </summary>
-		public RecordCollectionBase RecordCollection
-		{
-			get { return this._records; }
-		}
-
-		#endregion //RecordCollection
 
 		#region ScrollCount
 
@@ -299,36 +287,12 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Public Methods
 
-		#region Contains
-
-		/// <summary>
-		/// Returns true if the record is viewable.
-		/// </summary>
-		public bool Contains( Record record )
-		{
-			return this.IndexOf( record ) >= 0;
-		}
-
-		#endregion //Contains
-
-		#region CopyTo
-
-		/// <summary>
-		/// Copies the viewable records to an array.
-		/// </summary>
-		public void CopyTo( Record[] array, int arrayIndex )
-		{
-			this.EnsureList( true ).CopyTo( array, arrayIndex );
-		}
-
-		#endregion //CopyTo
-
 		#region GetEnumerator
 
 		/// <summary>
 		/// Enumerates the viewable records in display order.
 		/// </summary>
-		public IEnumerator<Record> GetEnumerator( )
+		public override IEnumerator<Record> GetEnumerator( )
 		{
 			return new List<Record>( this.EnsureList( true ) ).GetEnumerator( );
 		}
@@ -340,7 +304,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Returns the index of the record among the viewable records, or -1.
 		/// </summary>
-		public int IndexOf( Record record )
+		public override int IndexOf( Record record )
 		{
 			return this.GetIndexOf( record, true );
 		}
@@ -1711,119 +1675,5 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //Private Methods
 
 		#endregion //Methods
-
-		#region IList<Record> / IList
-
-		Record IList<Record>.this[int index]
-		{
-			get { return this[index]; }
-			set { throw new NotSupportedException( ); }
-		}
-
-		object IList.this[int index]
-		{
-			get { return this[index]; }
-			set { throw new NotSupportedException( ); }
-		}
-
-		bool ICollection<Record>.IsReadOnly
-		{
-			get { return true; }
-		}
-
-		bool IList.IsReadOnly
-		{
-			get { return true; }
-		}
-
-		bool IList.IsFixedSize
-		{
-			get { return false; }
-		}
-
-		bool ICollection.IsSynchronized
-		{
-			get { return false; }
-		}
-
-		object ICollection.SyncRoot
-		{
-			get { return this; }
-		}
-
-		void ICollection<Record>.Add( Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		int IList.Add( object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void ICollection<Record>.Clear( )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Clear( )
-		{
-			throw new NotSupportedException( );
-		}
-
-		bool IList.Contains( object value )
-		{
-			return this.Contains( value as Record );
-		}
-
-		int IList.IndexOf( object value )
-		{
-			return this.IndexOf( value as Record );
-		}
-
-		void IList<Record>.Insert( int index, Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Insert( int index, object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		bool ICollection<Record>.Remove( Record item )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.Remove( object value )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList<Record>.RemoveAt( int index )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void IList.RemoveAt( int index )
-		{
-			throw new NotSupportedException( );
-		}
-
-		void ICollection.CopyTo( Array array, int index )
-		{
-			List<Record> list = this.EnsureList( true );
-
-			for ( int i = 0; i < list.Count; i++ )
-				array.SetValue( list[i], index + i );
-		}
-
-		IEnumerator IEnumerable.GetEnumerator( )
-		{
-			return this.GetEnumerator( );
-		}
-
-		#endregion //IList<Record> / IList
 	}
 }

@@ -4,25 +4,11 @@ using Infragistics.Shared;
 namespace Infragistics.Windows.DataPresenter
 {
 	/// <summary>
-	/// Gives access to the data presenter's strings (see <see cref="SR"/>), as plain strings or as
-	/// <see cref="DynamicResourceString"/> objects that a binding can follow.
+	/// Gives access to the data presenter's strings (see <see cref="SR"/>) as <see cref="DynamicResourceString"/>
+	/// objects that a binding can follow.
 	/// </summary>
 	public static class Resources
 	{
-		#region GetString
-
-		/// <summary>
-		/// Returns the string with the specified name, with the arguments formatted into its placeholders.
-		/// </summary>
-		/// <param name="name">The name of the string.</param>
-		/// <param name="args">The values of the placeholders of the string.</param>
-		public static string GetString(string name, params object[] args)
-		{
-			return SR.GetString(name, args);
-		}
-
-		#endregion //GetString
-
 		#region GetDynamicResourceString
 
 		/// <summary>

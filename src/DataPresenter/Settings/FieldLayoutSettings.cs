@@ -2155,19 +2155,7 @@ namespace Infragistics.Windows.DataPresenter
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public bool ShouldSerialize()
 		{
-			LocalValueEnumerator enumerator = this.GetLocalValueEnumerator();
-
-			while (enumerator.MoveNext())
-			{
-				DependencyProperty property = enumerator.Current.Property;
-
-				if (property == FrameworkElement.DataContextProperty || property.ReadOnly)
-					continue;
-
-				return true;
-			}
-
-			return false;
+			return GridUtilities.HasLocalSettings(this);
 		}
 
 		#endregion //ShouldSerialize

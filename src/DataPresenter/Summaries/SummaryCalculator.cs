@@ -9,8 +9,8 @@ namespace Infragistics.Windows.DataPresenter
 	/// Calculates the value of a summary from the values of the cells of the records that the summary covers.
 	/// </summary>
 	/// <remarks>
-	/// <para class="body">The built-in calculators are <see cref="Sum"/>, <see cref="Average"/>, <see cref="Count"/>,
-	/// <see cref="Minimum"/> and <see cref="Maximum"/>; <see cref="RegisteredCalculators"/> lists them, in the order the
+	/// <para class="body">The built-in calculators are the sum, average, count, minimum and maximum;
+	/// <see cref="RegisteredCalculators"/> lists them, in the order the
 	/// <see cref="SummaryCalculatorSelectionControl"/> offers them. A calculator is shared by every
 	/// <see cref="SummaryDefinition"/> that uses it.</para>
 	/// </remarks>
@@ -43,38 +43,6 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //Constructor
 
 		#region Static Properties
-
-		/// <summary>
-		/// Returns the calculator of the average of the numeric values (null values are left out).
-		/// </summary>
-		public static SummaryCalculator Average
-		{
-			get { return _average; }
-		}
-
-		/// <summary>
-		/// Returns the calculator of the number of records.
-		/// </summary>
-		public static SummaryCalculator Count
-		{
-			get { return _count; }
-		}
-
-		/// <summary>
-		/// Returns the calculator of the largest value.
-		/// </summary>
-		public static SummaryCalculator Maximum
-		{
-			get { return _maximum; }
-		}
-
-		/// <summary>
-		/// Returns the calculator of the smallest value.
-		/// </summary>
-		public static SummaryCalculator Minimum
-		{
-			get { return _minimum; }
-		}
 
 		/// <summary>
 		/// Returns the built-in calculators, in the order they are offered to the user.

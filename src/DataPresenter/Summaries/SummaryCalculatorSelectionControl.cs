@@ -16,9 +16,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// <remarks>
 	/// <para class="body">With <see cref="SummaryUIType.SingleSelect"/> or <see cref="SummaryUIType.SingleSelectForNumericsOnly"/>
 	/// at most one calculator is checked. The template's PART_OkButton applies the choice and closes the control,
-	/// PART_CancelButton closes it without changes. Opened in a popup, the control raises
-	/// <see cref="DataPresenterBase.SummarySelectionControlOpening"/> (cancelable) and
-	/// <see cref="DataPresenterBase.SummarySelectionControlClosed"/>.</para>
+	/// PART_CancelButton closes the popup that holds it without changes.</para>
 	/// </remarks>
 	/// <seealso cref="Field.SummaryUITypeResolved"/>
 	/// <seealso cref="SummaryDefinition"/>
@@ -30,7 +28,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		private ButtonBase _okButton;
 		private ButtonBase _cancelButton;
-		private bool _summariesChanged;
 
 		#endregion //Member Variables
 
@@ -183,8 +180,6 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (changed)
 			{
-				this._summariesChanged = true;
-
 				DataPresenterBase dp = field.DataPresenter;
 				SummaryAction undo = SummaryAction.Create(field, oldDefinitions, removed, added, shown, new List<SummaryDefinition>());
 
@@ -296,48 +291,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //OnOkButtonClick / OnCancelButtonClick
-
-		#region Show
-
-		/// <summary>
-		/// Opens a selection control for the summaries of the field in a popup below the placement target, unless the
-		/// <see cref="DataPresenterBase.SummarySelectionControlOpening"/> event is canceled.
-		/// </summary>
-		/// <param name="field">The field whose summaries are chosen.</param>
-		/// <param name="placementTarget">The element (e.g. the field's label) below which the popup opens.</param>
-		/// <returns>True if the popup was opened.</returns>
-		public static bool Show(Field field, UIElement placementTarget)
-		{
-			DataPresenterBase dp = null != field ? field.DataPresenter : null;
-
-			if (null == dp || !field.AllowSummariesResolved)
-				return false;
-
-			SummaryCalculatorSelectionControl control = new SummaryCalculatorSelectionControl();
-			control.SetValue(FieldPropertyKey, field);
-
-			SummarySelectionControlOpeningEventArgs opening = new SummarySelectionControlOpeningEventArgs(field, control);
-			dp.RaiseSummarySelectionControlOpening(opening);
-
-			if (opening.Cancel)
-				return false;
-
-			Popup popup = new Popup();
-			popup.StaysOpen = false;
-			popup.PlacementTarget = placementTarget ?? dp;
-			popup.Placement = PlacementMode.Bottom;
-			popup.Child = control;
-			popup.Closed += delegate
-			{
-				popup.Child = null;
-				dp.RaiseSummarySelectionControlClosed(new SummarySelectionControlClosedEventArgs(field, control._summariesChanged));
-			};
-			popup.IsOpen = true;
-
-			return true;
-		}
-
-		#endregion //Show
 
 		#endregion //Methods
 

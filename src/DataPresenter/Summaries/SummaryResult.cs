@@ -92,18 +92,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //IsDirty
 
-		#region ParentCollection
-
-		/// <summary>
-		/// Returns the collection the result belongs to.
-		/// </summary>
-		public SummaryResultCollection ParentCollection
-		{
-			get { return this._parentCollection; }
-		}
-
-		#endregion //ParentCollection
-
 		#region PositionFieldResolved
 
 		/// <summary>

@@ -56,39 +56,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Properties
 
-		#region Count
-
-		/// <summary>
-		/// Returns the number of results.
-		/// </summary>
-		public int Count
-		{
-			get
-			{
-				this.VerifyResults();
-				return this._results.Count;
-			}
-		}
-
-		#endregion //Count
-
-		#region Indexer
-
-		/// <summary>
-		/// Returns the result at the specified index.
-		/// </summary>
-		/// <param name="index">The index of the result.</param>
-		public SummaryResult this[int index]
-		{
-			get
-			{
-				this.VerifyResults();
-				return this._results[index];
-			}
-		}
-
-		#endregion //Indexer
-
 		#region Records
 
 		/// <summary>

@@ -111,11 +111,8 @@ namespace Infragistics.Windows.DataPresenter
 
 			this.ForEachAction(delegate(DataPresenterAction action)
 			{
-				info.CurrentAction = action;
 				action.AddUndeleteDescendantInfo(info);
 			});
-
-			info.CurrentAction = null;
 
 			return info;
 		}
