@@ -104,13 +104,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		protected override bool GetCanCleanupItem(int itemIndex)
 		{
-			Record active = null != this._activeRecord ? this._activeRecord.Target as Record : null;
-			ItemsControl owner = ItemsControl.GetItemsOwner(this);
-
-			if (null != active && null != owner && itemIndex < owner.Items.Count && owner.Items[itemIndex] == active)
-				return false;
-
-			return base.GetCanCleanupItem(itemIndex);
+			return !GridViewPanel.IsActiveRecordItem(this, this._activeRecord, itemIndex) && base.GetCanCleanupItem(itemIndex);
 		}
 
 		#endregion //GetCanCleanupItem
@@ -129,14 +123,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (null == dp || null == generator)
 				return new Size();
 
-			if (availableSize != this._lastAvailableSize)
-			{
-				if (this._lastAvailableSize != new Size() &&
-					dp.RecordContainerRetentionMode == RecordContainerRetentionMode.RetainDeactivatedContainersUntilResize)
-					this.RemoveAllDeactivatedContainers();
-
-				this._lastAvailableSize = availableSize;
-			}
+			GridViewPanel.VerifyAvailableSize(this, dp, ref this._lastAvailableSize, availableSize);
 
 			CardViewSettings settings = this.ViewSettings;
 			bool rows = this.IsRows;
@@ -174,7 +161,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				for (int i = start; i < count; i++)
 				{
-					RecordPresenter rp = this.GenerateRecordPresenter(generator, items, i);
+					RecordPresenter rp = GridViewPanel.GenerateRecordPresenter(this, this.InsertInternalChild, generator, items, i);
 
 					if (null == rp)
 						continue;
@@ -211,7 +198,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != this._scrollOwner && scrollInfoChanged)
 				this._scrollOwner.InvalidateScrollInfo();
 
-			if (!AreSame(oldDisplayed, this._displayed))
+			if (!GridViewPanel.AreSame(oldDisplayed, this._displayed))
 				((IViewPanelInfo)dp).OnRecordsInViewChanged();
 
 			int linesInView = (this._displayed.Count + perLine - 1) / perLine;
@@ -298,20 +285,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Private Methods
 
-		private static bool AreSame(List<RecordPresenter> list1, List<RecordPresenter> list2)
-		{
-			if (list1.Count != list2.Count)
-				return false;
-
-			for (int i = 0; i < list1.Count; i++)
-			{
-				if (list1[i] != list2[i])
-					return false;
-			}
-
-			return true;
-		}
-
 		// the number of cards (or lines) that fit whole in the extent (at least one)
 		private static int CountInLine(double extent, double cardExtent, double spacing)
 		{
@@ -329,47 +302,6 @@ namespace Infragistics.Windows.DataPresenter
 			return cards > 0 ? cards * cardExtent + (cards - 1) * spacing : 0;
 		}
 
-		// generates (or finds) the container of the item, inserted among the children in item order
-		private RecordPresenter GenerateRecordPresenter(IItemContainerGenerator generator, ItemCollection items, int index)
-		{
-			Record record = items[index] as Record;
-
-			for (int attempt = 0; attempt < 10; attempt++)
-			{
-				GeneratorPosition position = generator.GeneratorPositionFromIndex(index);
-				int childIndex = position.Offset == 0 ? position.Index : position.Index + 1;
-				bool isNewlyRealized;
-				UIElement container;
-
-				using (generator.StartAt(position, GeneratorDirection.Forward, true))
-					container = generator.GenerateNext(out isNewlyRealized) as UIElement;
-
-				if (null == container)
-					return null;
-
-				RecordPresenter rp = RecordListControl.GetRecordPresenterFromContainer(container);
-
-				if (VisualTreeHelper.GetParent(container) != this)
-				{
-					// a recycled container of another kind of record: discard it and generate again
-					if (null != rp && null != record && rp.GetType() != GridViewPanel.GetPresenterType(record))
-					{
-						generator.Remove(generator.GeneratorPositionFromIndex(index), 1);
-						continue;
-					}
-
-					this.InsertInternalChild(Math.Max(0, Math.Min(childIndex, this.InternalChildren.Count)), container);
-					generator.PrepareItemContainer(container);
-				}
-				else if (isNewlyRealized)
-					generator.PrepareItemContainer(container);
-
-				return rp;
-			}
-
-			return null;
-		}
-
 		private Record GetItem(int index)
 		{
 			ItemsControl owner = ItemsControl.GetItemsOwner(this);
@@ -382,13 +314,6 @@ namespace Infragistics.Windows.DataPresenter
 			ItemsControl owner = ItemsControl.GetItemsOwner(this);
 
 			return null != owner && null != record ? owner.Items.IndexOf(record) : -1;
-		}
-
-		private static bool IsNavigable(Record record, Type recordType)
-		{
-			return null != record && !(record is HeaderRecord) &&
-				(null == recordType || recordType.IsInstanceOfType(record)) &&
-				record.VisibilityResolved == Visibility.Visible;
 		}
 
 		// scrolls to the line of cards (through the data presenter, which passes the position back)
@@ -466,7 +391,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			foreach (RecordPresenter rp in this._displayed)
 			{
-				if (IsNavigable(rp.Record, recordType))
+				if (GridViewPanel.IsNavigable(rp.Record, recordType))
 					return rp.Record;
 			}
 
@@ -475,24 +400,14 @@ namespace Infragistics.Windows.DataPresenter
 
 		Record IViewPanel.GetFirstOverallRecord(Type recordType)
 		{
-			ItemsControl owner = ItemsControl.GetItemsOwner(this);
-
-			for (int i = 0, count = null != owner ? owner.Items.Count : 0; i < count; i++)
-			{
-				Record record = owner.Items[i] as Record;
-
-				if (IsNavigable(record, recordType))
-					return record;
-			}
-
-			return null;
+			return GridViewPanel.GetFirstOrLastOverallRecord(this, recordType, false);
 		}
 
 		Record IViewPanel.GetLastDisplayedRecord(Type recordType)
 		{
 			for (int i = this._displayed.Count - 1; i >= 0; i--)
 			{
-				if (IsNavigable(this._displayed[i].Record, recordType))
+				if (GridViewPanel.IsNavigable(this._displayed[i].Record, recordType))
 					return this._displayed[i].Record;
 			}
 
@@ -501,17 +416,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		Record IViewPanel.GetLastOverallRecord(Type recordType)
 		{
-			ItemsControl owner = ItemsControl.GetItemsOwner(this);
-
-			for (int i = (null != owner ? owner.Items.Count : 0) - 1; i >= 0; i--)
-			{
-				Record record = owner.Items[i] as Record;
-
-				if (IsNavigable(record, recordType))
-					return record;
-			}
-
-			return null;
+			return GridViewPanel.GetFirstOrLastOverallRecord(this, recordType, true);
 		}
 
 		Record IViewPanel.GetNavigationTargetRecord(Record currentRecord, PanelNavigationDirection navigationDirection, ISelectionHost selectionHost,
@@ -551,7 +456,7 @@ namespace Infragistics.Windows.DataPresenter
 			Record target = this.GetItem(index + step);
 
 			// skip the records that can't be navigated to, one by one in the same direction
-			for (int i = index + step; null != target && !IsNavigable(target, restrictToRecordType); target = this.GetItem(i))
+			for (int i = index + step; null != target && !GridViewPanel.IsNavigable(target, restrictToRecordType); target = this.GetItem(i))
 				i += Math.Sign(step);
 
 			return target;
@@ -571,21 +476,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		void IViewPanel.Scroll(PanelNavigationScrollType scrollType)
 		{
-			switch (scrollType)
-			{
-				case PanelNavigationScrollType.PageAbove:
-					this.PageUp();
-					break;
-				case PanelNavigationScrollType.PageBelow:
-					this.PageDown();
-					break;
-				case PanelNavigationScrollType.PageLeft:
-					this.PageLeft();
-					break;
-				case PanelNavigationScrollType.PageRight:
-					this.PageRight();
-					break;
-			}
+			GridViewPanel.ScrollByPage(this, scrollType);
 		}
 
 		#endregion //IViewPanel Members

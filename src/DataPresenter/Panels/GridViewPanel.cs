@@ -128,13 +128,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		protected override bool GetCanCleanupItem(int itemIndex)
 		{
-			Record active = null != this._activeRecord ? this._activeRecord.Target as Record : null;
-			ItemsControl owner = ItemsControl.GetItemsOwner(this);
-
-			if (null != active && null != owner && itemIndex < owner.Items.Count && owner.Items[itemIndex] == active)
-				return false;
-
-			return base.GetCanCleanupItem(itemIndex);
+			return !IsActiveRecordItem(this, this._activeRecord, itemIndex) && base.GetCanCleanupItem(itemIndex);
 		}
 
 		#endregion //GetCanCleanupItem
@@ -179,14 +173,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (null == dp || null == generator)
 				return new Size();
 
-			if (availableSize != this._lastAvailableSize)
-			{
-				if (this._lastAvailableSize != new Size() &&
-					dp.RecordContainerRetentionMode == RecordContainerRetentionMode.RetainDeactivatedContainersUntilResize)
-					this.RemoveAllDeactivatedContainers();
-
-				this._lastAvailableSize = availableSize;
-			}
+			VerifyAvailableSize(this, dp, ref this._lastAvailableSize, availableSize);
 
 			bool vertical = this.IsVertical;
 			IViewPanelInfo info = dp;
@@ -519,7 +506,8 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region AreSame
 
-		private static bool AreSame(List<RecordPresenter> list1, List<RecordPresenter> list2)
+		// whether the two lists hold the same presenters showing the same records
+		internal static bool AreSame(List<RecordPresenter> list1, List<RecordPresenter> list2)
 		{
 			if (list1.Count != list2.Count)
 				return false;
@@ -570,7 +558,7 @@ namespace Infragistics.Windows.DataPresenter
 		private double GenerateAndMeasure(IItemContainerGenerator generator, ItemCollection items, int index, Size constraint,
 			bool vertical, ref double maxAcross, List<RecordPresenter> list)
 		{
-			RecordPresenter rp = this.GenerateRecordPresenter(generator, items, index);
+			RecordPresenter rp = GenerateRecordPresenter(this, this.InsertInternalChild, generator, items, index);
 
 			if (null == rp)
 				return 0;
@@ -596,8 +584,10 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region GenerateRecordPresenter
 
-		// generates (or finds) the container of the item, inserted among the children in item order
-		private RecordPresenter GenerateRecordPresenter(IItemContainerGenerator generator, ItemCollection items, int index)
+		// generates (or finds) the container of the item, inserted (by insertChild, the panel's InsertInternalChild) among the
+		// children of the panel in item order
+		internal static RecordPresenter GenerateRecordPresenter(Panel panel, Action<int, UIElement> insertChild,
+			IItemContainerGenerator generator, ItemCollection items, int index)
 		{
 			Record record = items[index] as Record;
 
@@ -616,7 +606,7 @@ namespace Infragistics.Windows.DataPresenter
 
 				RecordPresenter rp = RecordListControl.GetRecordPresenterFromContainer(container);
 
-				if (VisualTreeHelper.GetParent(container) != this)
+				if (VisualTreeHelper.GetParent(container) != panel)
 				{
 					// a recycled container of another kind of record: discard it and generate again
 					if (null != rp && null != record && rp.GetType() != GridViewPanel.GetPresenterType(record))
@@ -625,7 +615,7 @@ namespace Infragistics.Windows.DataPresenter
 						continue;
 					}
 
-					this.InsertInternalChild(Math.Max(0, Math.Min(childIndex, this.InternalChildren.Count)), container);
+					insertChild(Math.Max(0, Math.Min(childIndex, panel.Children.Count)), container);
 					generator.PrepareItemContainer(container);
 				}
 				else if (isNewlyRealized)
@@ -638,6 +628,27 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GenerateRecordPresenter
+
+		#region GetFirstOrLastOverallRecord
+
+		// the first (or last) navigable record among the items of the panel
+		internal static Record GetFirstOrLastOverallRecord(Panel panel, Type recordType, bool last)
+		{
+			ItemsControl owner = ItemsControl.GetItemsOwner(panel);
+			int count = null != owner ? owner.Items.Count : 0;
+
+			for (int i = 0; i < count; i++)
+			{
+				Record record = owner.Items[last ? count - 1 - i : i] as Record;
+
+				if (IsNavigable(record, recordType))
+					return record;
+			}
+
+			return null;
+		}
+
+		#endregion //GetFirstOrLastOverallRecord
 
 		#region GetPresenterType
 
@@ -677,6 +688,20 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //GetRecordsInView
 
+		#region IsActiveRecordItem
+
+		// whether the item is the active record, whose presenter (which may hold the keyboard focus) the panel keeps when
+		// it scrolls out of view
+		internal static bool IsActiveRecordItem(Panel panel, WeakReference activeRecord, int itemIndex)
+		{
+			Record active = null != activeRecord ? activeRecord.Target as Record : null;
+			ItemsControl owner = ItemsControl.GetItemsOwner(panel);
+
+			return null != active && null != owner && itemIndex < owner.Items.Count && owner.Items[itemIndex] == active;
+		}
+
+		#endregion //IsActiveRecordItem
+
 		#region IsFixedRootRecord
 
 		private static bool IsFixedRootRecord(Record record, bool onTop)
@@ -713,7 +738,8 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region IsNavigable
 
-		private static bool IsNavigable(Record record, Type recordType)
+		// whether the record can be navigated to (visible, not a header record, of the type if one is given)
+		internal static bool IsNavigable(Record record, Type recordType)
 		{
 			return null != record && !(record is HeaderRecord) &&
 				(null == recordType || recordType.IsInstanceOfType(record)) &&
@@ -743,6 +769,30 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //MeasureMergedCells
+
+		#region ScrollByPage
+
+		// scrolls the panel by a page in the direction of the scroll type (IViewPanel.Scroll)
+		internal static void ScrollByPage(IScrollInfo panel, PanelNavigationScrollType scrollType)
+		{
+			switch (scrollType)
+			{
+				case PanelNavigationScrollType.PageAbove:
+					panel.PageUp();
+					break;
+				case PanelNavigationScrollType.PageBelow:
+					panel.PageDown();
+					break;
+				case PanelNavigationScrollType.PageLeft:
+					panel.PageLeft();
+					break;
+				case PanelNavigationScrollType.PageRight:
+					panel.PageRight();
+					break;
+			}
+		}
+
+		#endregion //ScrollByPage
 
 		#region ScrollAlong
 
@@ -859,6 +909,24 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //UpdateScrollInfo
 
+		#region VerifyAvailableSize
+
+		// before a measure of the panel: when the size available to it changed, drops the deactivated containers that
+		// the data presenter keeps until a resize (RecordContainerRetentionMode)
+		internal static void VerifyAvailableSize(RecyclingItemsPanel panel, DataPresenterBase dp, ref Size lastAvailableSize, Size availableSize)
+		{
+			if (availableSize == lastAvailableSize)
+				return;
+
+			if (lastAvailableSize != new Size() &&
+				dp.RecordContainerRetentionMode == RecordContainerRetentionMode.RetainDeactivatedContainersUntilResize)
+				panel.RemoveAllDeactivatedContainers();
+
+			lastAvailableSize = availableSize;
+		}
+
+		#endregion //VerifyAvailableSize
+
 		#endregion //Private Methods
 
 		#endregion //Methods
@@ -948,17 +1016,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		Record IViewPanel.GetFirstOverallRecord(Type recordType)
 		{
-			ItemsControl owner = ItemsControl.GetItemsOwner(this);
-
-			for (int i = 0, count = null != owner ? owner.Items.Count : 0; i < count; i++)
-			{
-				Record record = owner.Items[i] as Record;
-
-				if (IsNavigable(record, recordType))
-					return record;
-			}
-
-			return null;
+			return GetFirstOrLastOverallRecord(this, recordType, false);
 		}
 
 		Record IViewPanel.GetLastDisplayedRecord(Type recordType)
@@ -973,17 +1031,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		Record IViewPanel.GetLastOverallRecord(Type recordType)
 		{
-			ItemsControl owner = ItemsControl.GetItemsOwner(this);
-
-			for (int i = (null != owner ? owner.Items.Count : 0) - 1; i >= 0; i--)
-			{
-				Record record = owner.Items[i] as Record;
-
-				if (IsNavigable(record, recordType))
-					return record;
-			}
-
-			return null;
+			return GetFirstOrLastOverallRecord(this, recordType, true);
 		}
 
 		Record IViewPanel.GetNavigationTargetRecord(Record currentRecord, PanelNavigationDirection navigationDirection, ISelectionHost selectionHost,
@@ -1052,21 +1100,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		void IViewPanel.Scroll(PanelNavigationScrollType scrollType)
 		{
-			switch (scrollType)
-			{
-				case PanelNavigationScrollType.PageAbove:
-					((IScrollInfo)this).PageUp();
-					break;
-				case PanelNavigationScrollType.PageBelow:
-					((IScrollInfo)this).PageDown();
-					break;
-				case PanelNavigationScrollType.PageLeft:
-					((IScrollInfo)this).PageLeft();
-					break;
-				case PanelNavigationScrollType.PageRight:
-					((IScrollInfo)this).PageRight();
-					break;
-			}
+			ScrollByPage(this, scrollType);
 		}
 
 		#endregion //IViewPanel Members

@@ -59,14 +59,6 @@ namespace Infragistics.Windows.DataPresenter
 				?? Utilities.GetDescendantFromType<CellPresenterLayoutElementBase>(this, true, null);
 		}
 
-		/// <summary>
-		/// Returns the field or field group presented.
-		/// </summary>
-		public override FieldItem FieldItem
-		{
-			get { return (FieldItem)this.Field ?? this.FieldGroup; }
-		}
-
 		#endregion //Base class overrides
 
 		#region Properties
@@ -134,6 +126,18 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //FieldGroup
+
+		#region FieldItem
+
+		/// <summary>
+		/// Returns the field or field group presented.
+		/// </summary>
+		public FieldItem FieldItem
+		{
+			get { return (FieldItem)this.Field ?? this.FieldGroup; }
+		}
+
+		#endregion //FieldItem
 
 		#region LabelPresenter
 

@@ -27,49 +27,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //Constructor
-
-		#region Properties
-
-		#region DataPresenter
-
-		/// <summary>
-		/// Returns the <see cref="DataPresenterBase"/> of the presented field.
-		/// </summary>
-		public DataPresenterBase DataPresenter
-		{
-			get
-			{
-				FieldItem field = this.FieldItem;
-				FieldLayout fl = null != field ? field.Owner : null;
-
-				return null != fl ? fl.DataPresenter : null;
-			}
-		}
-
-		#endregion //DataPresenter
-
-		#region FieldItem
-
-		/// <summary>
-		/// Returns the field or field group presented by the element.
-		/// </summary>
-		public abstract FieldItem FieldItem { get; }
-
-		#endregion //FieldItem
-
-		#region Record
-
-		/// <summary>
-		/// Returns the record of the cell (the DataContext of the element).
-		/// </summary>
-		public Record Record
-		{
-			get { return this.DataContext as Record; }
-		}
-
-		#endregion //Record
-
-		#endregion //Properties
 	}
 
 	#endregion //CellPresenterBase Class

@@ -49,7 +49,6 @@ namespace Infragistics.Windows.DataPresenter
 		private CellStyleSelectorHelper _styleSelectorHelper;
 		private bool _wasInitialized;
 		private bool _isSettingValue;
-		private bool _hasVisualStateGroups;
 
 		#endregion //Member Variables
 
@@ -77,42 +76,16 @@ namespace Infragistics.Windows.DataPresenter
 		#region OnApplyTemplate
 
 		/// <summary>
-		/// Called when the template has been applied: makes sure the editor exists and updates the visual state.
+		/// Called when the template has been applied: makes sure the editor exists, then the base updates the visual state.
 		/// </summary>
 		public override void OnApplyTemplate()
 		{
-			base.OnApplyTemplate();
-
 			this.VerifyEditor();
 
-			this._hasVisualStateGroups = VisualStateUtilities.GetHasVisualStateGroups(this);
-
-			this.SetVisualState(false);
+			base.OnApplyTemplate();
 		}
 
 		#endregion //OnApplyTemplate
-
-		#region OnMouseEnter / OnMouseLeave
-
-		/// <summary>
-		/// Updates the visual state when the mouse enters the element.
-		/// </summary>
-		protected override void OnMouseEnter(MouseEventArgs e)
-		{
-			base.OnMouseEnter(e);
-			this.SetVisualState(true);
-		}
-
-		/// <summary>
-		/// Updates the visual state when the mouse leaves the element.
-		/// </summary>
-		protected override void OnMouseLeave(MouseEventArgs e)
-		{
-			base.OnMouseLeave(e);
-			this.SetVisualState(true);
-		}
-
-		#endregion //OnMouseEnter / OnMouseLeave
 
 		#region OnPreviewMouseLeftButtonDown
 
@@ -203,10 +176,10 @@ namespace Infragistics.Windows.DataPresenter
 			get
 			{
 				Field field = this.Field;
-				FieldLayout fl = null != field ? field.Owner : null;
+				DataPresenterBase dp = null != field ? field.DataPresenter : null;
 
-				if (null != fl && null != fl.DataPresenter)
-					return fl.DataPresenter;
+				if (null != dp)
+					return dp;
 
 				return null != this._record ? this._record.DataPresenter : null;
 			}
@@ -225,19 +198,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //Editor
-
-		#region Field
-
-		/// <summary>
-		/// Returns or sets the <see cref="Infragistics.Windows.DataPresenter.Field"/> whose cell the presenter shows.
-		/// </summary>
-		public Field Field
-		{
-			get { return this._field; }
-			set { this.SetValue(DataItemPresenter.FieldProperty, value); }
-		}
-
-		#endregion //Field
 
 		#region IsActive
 
@@ -796,9 +756,9 @@ namespace Infragistics.Windows.DataPresenter
 		/// Sets the visual state of the presenter from its mouse over, active, selection and edit states.
 		/// </summary>
 		/// <param name="useTransitions">Whether to use the transitions between the states</param>
-		protected virtual void SetVisualState(bool useTransitions)
+		protected override void SetVisualState(bool useTransitions)
 		{
-			if (!this._hasVisualStateGroups)
+			if (!this.HasVisualStateGroups)
 				return;
 
 			if (this.IsMouseOver)
@@ -1171,15 +1131,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //SynchronizeCellState
-
-		#region OnVisualStatePropertyChanged
-
-		private static void OnVisualStatePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
-		{
-			((CellValuePresenter)target).SetVisualState(true);
-		}
-
-		#endregion //OnVisualStatePropertyChanged
 
 		#region ReleaseEditor
 

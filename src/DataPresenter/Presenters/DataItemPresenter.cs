@@ -1,5 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using Infragistics.Windows.Helpers;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -11,6 +13,12 @@ namespace Infragistics.Windows.DataPresenter
 	/// <seealso cref="LabelPresenter"/>
 	public abstract class DataItemPresenter : ContentControl
 	{
+		#region Member Variables
+
+		private bool _hasVisualStateGroups;
+
+		#endregion //Member Variables
+
 		#region Constructor
 
 		/// <summary>
@@ -21,6 +29,48 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //Constructor
+
+		#region Base class overrides
+
+		#region OnApplyTemplate
+
+		/// <summary>
+		/// Called when the template has been applied: updates the visual state.
+		/// </summary>
+		public override void OnApplyTemplate()
+		{
+			base.OnApplyTemplate();
+
+			this._hasVisualStateGroups = VisualStateUtilities.GetHasVisualStateGroups(this);
+
+			this.SetVisualState(false);
+		}
+
+		#endregion //OnApplyTemplate
+
+		#region OnMouseEnter / OnMouseLeave
+
+		/// <summary>
+		/// Updates the visual state when the mouse enters the element.
+		/// </summary>
+		protected override void OnMouseEnter(MouseEventArgs e)
+		{
+			base.OnMouseEnter(e);
+			this.SetVisualState(true);
+		}
+
+		/// <summary>
+		/// Updates the visual state when the mouse leaves the element.
+		/// </summary>
+		protected override void OnMouseLeave(MouseEventArgs e)
+		{
+			base.OnMouseLeave(e);
+			this.SetVisualState(true);
+		}
+
+		#endregion //OnMouseEnter / OnMouseLeave
+
+		#endregion //Base class overrides
 
 		#region Field
 
@@ -59,5 +109,35 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //IsDragIndicator
+
+		#region HasVisualStateGroups
+
+		// Whether the template defines visual state groups (the visual states are only set then).
+		internal bool HasVisualStateGroups
+		{
+			get { return this._hasVisualStateGroups; }
+		}
+
+		#endregion //HasVisualStateGroups
+
+		#region OnVisualStatePropertyChanged
+
+		// The changed callback of the properties that the visual state shows.
+		internal static void OnVisualStatePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+		{
+			((DataItemPresenter)target).SetVisualState(true);
+		}
+
+		#endregion //OnVisualStatePropertyChanged
+
+		#region SetVisualState
+
+		/// <summary>
+		/// Sets the visual state of the presenter from its current state.
+		/// </summary>
+		/// <param name="useTransitions">Whether to use the transitions between the states</param>
+		protected abstract void SetVisualState(bool useTransitions);
+
+		#endregion //SetVisualState
 	}
 }

@@ -28,35 +28,14 @@ namespace Infragistics.Windows.DataPresenter
 		{
 		}
 
-		internal FixedFieldSplitter(FixedFieldLocation location, Orientation orientation)
+		internal FixedFieldSplitter(Orientation orientation)
 		{
-			this.SetValue(FixedLocationPropertyKey, location);
 			this.SetValue(OrientationPropertyKey, KnownBoxes.FromValue(orientation));
 		}
 
 		#endregion //Constructor
 
 		#region Properties
-
-		#region FixedLocation
-
-		private static readonly DependencyPropertyKey FixedLocationPropertyKey = DependencyProperty.RegisterReadOnly("FixedLocation",
-			typeof(FixedFieldLocation), typeof(FixedFieldSplitter), new FrameworkPropertyMetadata(FixedFieldLocation.FixedToNearEdge));
-
-		/// <summary>
-		/// Identifies the read-only <see cref="FixedLocation"/> dependency property
-		/// </summary>
-		public static readonly DependencyProperty FixedLocationProperty = FixedLocationPropertyKey.DependencyProperty;
-
-		/// <summary>
-		/// Returns the edge whose fixed fields the splitter separates from the scrollable fields.
-		/// </summary>
-		public FixedFieldLocation FixedLocation
-		{
-			get { return (FixedFieldLocation)this.GetValue(FixedFieldSplitter.FixedLocationProperty); }
-		}
-
-		#endregion //FixedLocation
 
 		#region Orientation
 

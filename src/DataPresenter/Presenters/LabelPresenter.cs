@@ -31,7 +31,6 @@ namespace Infragistics.Windows.DataPresenter
 		private LabelStyleSelectorHelper _styleSelectorHelper;
 		private bool _mouseClickedOnLabel;
 		private Point _mouseDownPoint;
-		private bool _hasVisualStateGroups;
 
 		#endregion //Member Variables
 
@@ -58,43 +57,6 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //Constructor
 
 		#region Base class overrides
-
-		#region OnApplyTemplate
-
-		/// <summary>
-		/// Called when the template has been applied.
-		/// </summary>
-		public override void OnApplyTemplate()
-		{
-			base.OnApplyTemplate();
-
-			this._hasVisualStateGroups = VisualStateUtilities.GetHasVisualStateGroups(this);
-			this.SetVisualState(false);
-		}
-
-		#endregion //OnApplyTemplate
-
-		#region OnMouseEnter / OnMouseLeave
-
-		/// <summary>
-		/// Updates the visual state.
-		/// </summary>
-		protected override void OnMouseEnter(MouseEventArgs e)
-		{
-			base.OnMouseEnter(e);
-			this.SetVisualState(true);
-		}
-
-		/// <summary>
-		/// Updates the visual state.
-		/// </summary>
-		protected override void OnMouseLeave(MouseEventArgs e)
-		{
-			base.OnMouseLeave(e);
-			this.SetVisualState(true);
-		}
-
-		#endregion //OnMouseEnter / OnMouseLeave
 
 		#region OnMouseLeftButtonDown
 
@@ -233,26 +195,12 @@ namespace Infragistics.Windows.DataPresenter
 			get
 			{
 				Field field = this.Field;
-				FieldLayout fl = null != field ? field.Owner : null;
 
-				return null != fl ? fl.DataPresenter : null;
+				return null != field ? field.DataPresenter : null;
 			}
 		}
 
 		#endregion //DataPresenter
-
-		#region Field
-
-		/// <summary>
-		/// Returns or sets the <see cref="Infragistics.Windows.DataPresenter.Field"/> whose label is presented.
-		/// </summary>
-		public Field Field
-		{
-			get { return this._field; }
-			set { this.SetValue(DataItemPresenter.FieldProperty, value); }
-		}
-
-		#endregion //Field
 
 		#region FieldItem
 
@@ -316,19 +264,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //InnerBorderBrush
-
-		#region IsDragIndicator
-
-		/// <summary>
-		/// Gets or sets whether the label is the indicator shown while a field is dragged.
-		/// </summary>
-		public bool IsDragIndicator
-		{
-			get { return (bool)this.GetValue(DataItemPresenter.IsDragIndicatorProperty); }
-			set { this.SetValue(DataItemPresenter.IsDragIndicatorProperty, KnownBoxes.FromValue(value)); }
-		}
-
-		#endregion //IsDragIndicator
 
 		#region IsDragSource
 
@@ -409,11 +344,6 @@ namespace Infragistics.Windows.DataPresenter
 		public bool IsSelected
 		{
 			get { return (bool)this.GetValue(LabelPresenter.IsSelectedProperty); }
-		}
-
-		private static void OnVisualStatePropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
-		{
-			((LabelPresenter)target).SetVisualState(true);
 		}
 
 		#endregion //IsSelected
@@ -551,9 +481,9 @@ namespace Infragistics.Windows.DataPresenter
 		/// Sets the visual state from the mouse over and selection states.
 		/// </summary>
 		/// <param name="useTransitions">Whether to use transitions.</param>
-		protected virtual void SetVisualState(bool useTransitions)
+		protected override void SetVisualState(bool useTransitions)
 		{
-			if (!this._hasVisualStateGroups)
+			if (!this.HasVisualStateGroups)
 				return;
 
 			VisualStateManager.GoToState(this, this.IsMouseOver ? "MouseOver" : "Normal", useTransitions);

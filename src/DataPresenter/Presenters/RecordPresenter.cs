@@ -440,8 +440,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //FixedFieldInfo
 
-
-
 		#region InternalClip
 
 		/// <summary>

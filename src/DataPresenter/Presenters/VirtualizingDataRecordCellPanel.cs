@@ -1200,22 +1200,22 @@ namespace Infragistics.Windows.DataPresenter
 				this.InternalChildren.Add(element);
 			}
 
-			this.VerifySplitter(ref this._nearSplitter, this._nearFixedExtent > 0, FixedFieldLocation.FixedToNearEdge);
-			this.VerifySplitter(ref this._farSplitter, !double.IsNaN(this._farFixedStart), FixedFieldLocation.FixedToFarEdge);
+			this.VerifySplitter(ref this._nearSplitter, this._nearFixedExtent > 0);
+			this.VerifySplitter(ref this._farSplitter, !double.IsNaN(this._farFixedStart));
 		}
 
 		#endregion //VerifyElements
 
 		#region VerifySplitter
 
-		private void VerifySplitter(ref FixedFieldSplitter splitter, bool needed, FixedFieldLocation location)
+		private void VerifySplitter(ref FixedFieldSplitter splitter, bool needed)
 		{
 			if (needed == (null != splitter))
 				return;
 
 			if (needed)
 			{
-				splitter = new FixedFieldSplitter(location, this.IsHorizontal ? Orientation.Horizontal : Orientation.Vertical);
+				splitter = new FixedFieldSplitter(this.IsHorizontal ? Orientation.Horizontal : Orientation.Vertical);
 				this.InternalChildren.Add(splitter);
 			}
 			else
