@@ -5,16 +5,10 @@ using System.Windows;
 namespace Infragistics
 {
 	/// <summary>
-	/// Base for dependency objects that raise <see cref="PropertyChanged"/> and know whether anyone listens to it.
+	/// Base for dependency objects that raise <see cref="PropertyChanged"/>.
 	/// </summary>
 	public abstract class DependencyObjectNotifier : DependencyObject, INotifyPropertyChanged
 	{
-		#region Member Variables
-
-		private PropertyChangedEventHandler _propertyChanged;
-
-		#endregion //Member Variables
-
 		#region Constructor
 
 		/// <summary>
@@ -31,48 +25,11 @@ namespace Infragistics
 		/// <summary>
 		/// Occurs when a property value changes.
 		/// </summary>
-		public event PropertyChangedEventHandler PropertyChanged
-		{
-			add
-			{
-				bool hadListeners = this.HasListeners;
-				this._propertyChanged += value;
-
-				if (hadListeners != this.HasListeners)
-					this.OnHasListenersChanged();
-			}
-			remove
-			{
-				bool hadListeners = this.HasListeners;
-				this._propertyChanged -= value;
-
-				if (hadListeners != this.HasListeners)
-					this.OnHasListenersChanged();
-			}
-		}
+		public event PropertyChangedEventHandler PropertyChanged;
 
 		#endregion //Events
 
-		#region Properties
-
-		/// <summary>
-		/// Returns true if at least one handler is attached to <see cref="PropertyChanged"/>.
-		/// </summary>
-		protected internal bool HasListeners
-		{
-			get { return null != this._propertyChanged; }
-		}
-
-		#endregion //Properties
-
 		#region Methods
-
-		/// <summary>
-		/// Called when <see cref="HasListeners"/> changes, i.e. when the first handler is attached or the last removed.
-		/// </summary>
-		protected virtual void OnHasListenersChanged()
-		{
-		}
 
 		/// <summary>
 		/// Raises <see cref="PropertyChanged"/> for the property.
@@ -80,7 +37,7 @@ namespace Infragistics
 		/// <param name="propertyName">The name of the property that changed.</param>
 		protected virtual void OnPropertyChanged(string propertyName)
 		{
-			PropertyChangedEventHandler handler = this._propertyChanged;
+			PropertyChangedEventHandler handler = this.PropertyChanged;
 
 			if (null != handler)
 				handler(this, new PropertyChangedEventArgs(propertyName));

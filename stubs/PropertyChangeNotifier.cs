@@ -77,7 +77,7 @@ namespace Infragistics
 		/// Raises <see cref="PropertyChanged"/> for the property.
 		/// </summary>
 		/// <param name="propertyName">The name of the property that changed.</param>
-		protected virtual void OnPropertyChanged(string propertyName)
+		protected void OnPropertyChanged(string propertyName)
 		{
 			PropertyChangedEventHandler handler = this._propertyChanged;
 

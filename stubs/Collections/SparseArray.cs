@@ -6,9 +6,9 @@ using System.Collections.Generic;
 namespace Infragistics.Collections
 {
 	/// <summary>
-	/// A list whose slots may be empty (null) until an item is created for them. Optionally it keeps the count of
-	/// scroll positions its items occupy, where an <see cref="ISparseArrayMultiItem"/> occupies
-	/// <see cref="ISparseArrayMultiItem.ScrollCount"/> positions and any other slot one.
+	/// A list whose slots may be empty (null) until an item is created for them. When it manages the scroll counts of its
+	/// items (an <see cref="ISparseArrayMultiItem"/> occupies <see cref="ISparseArrayMultiItem.ScrollCount"/> positions),
+	/// a change of them is passed to <see cref="OnScrollCountChanged"/>.
 	/// </summary>
 	public class SparseArray : IList
 	{
@@ -16,7 +16,6 @@ namespace Infragistics.Collections
 
 		private List<object> _items = new List<object>();
 		private bool _manageScrollCounts;
-		private int[] _scrollPositions;		// scroll position of each slot, plus the total at the end
 		private int _version;
 
 		#endregion //Member Variables
@@ -24,16 +23,9 @@ namespace Infragistics.Collections
 		#region Constructors
 
 		/// <summary>
-		/// Initializes a new <see cref="SparseArray"/> that does not keep scroll counts.
-		/// </summary>
-		public SparseArray( ) : this( false )
-		{
-		}
-
-		/// <summary>
 		/// Initializes a new <see cref="SparseArray"/>.
 		/// </summary>
-		/// <param name="manageItemsScrollCount">True to keep the scroll count of the items.</param>
+		/// <param name="manageItemsScrollCount">True if the items occupy scroll positions whose count may change.</param>
 		public SparseArray( bool manageItemsScrollCount )
 		{
 			this._manageScrollCounts = manageItemsScrollCount;
@@ -76,24 +68,11 @@ namespace Infragistics.Collections
 					this.SetOwnerData( value, index );
 
 				// filling a slot does not move the other slots, so enumerations may go on
-				this._scrollPositions = null;
 				this.OnScrollCountChanged( );
 			}
 		}
 
 		#endregion //Indexer
-
-		#region IsManagingScrollCount
-
-		/// <summary>
-		/// Returns true if the array keeps the scroll count of its items.
-		/// </summary>
-		public bool IsManagingScrollCount
-		{
-			get { return this._manageScrollCounts; }
-		}
-
-		#endregion //IsManagingScrollCount
 
 		#region NonNullItems
 
@@ -120,35 +99,6 @@ namespace Infragistics.Collections
 		}
 
 		#endregion //NonNullItems
-
-		#region ScrollCount
-
-		/// <summary>
-		/// Returns the number of scroll positions occupied by all items.
-		/// </summary>
-		public int ScrollCount
-		{
-			get
-			{
-				int[] positions = this.VerifyScrollPositions( );
-
-				return positions[positions.Length - 1];
-			}
-		}
-
-		#endregion //ScrollCount
-
-		#region Version
-
-		/// <summary>
-		/// Returns a number that changes each time slots are added, removed or reordered.
-		/// </summary>
-		public int Version
-		{
-			get { return this._version; }
-		}
-
-		#endregion //Version
 
 		#endregion //Properties
 
@@ -247,11 +197,13 @@ namespace Infragistics.Collections
 		#region DirtyScrollCount
 
 		/// <summary>
-		/// Marks the cached scroll count as dirty so that it is calculated again when next asked for.
+		/// Marks the scroll count as dirty: when the array keeps the scroll count of its items, its owner is told through
+		/// <see cref="OnScrollCountChanged"/> so that it counts the positions again.
 		/// </summary>
 		public void DirtyScrollCount( )
 		{
-			this._scrollPositions = null;
+			if ( this._manageScrollCounts )
+				this.OnScrollCountChanged( );
 		}
 
 		#endregion //DirtyScrollCount
@@ -289,75 +241,6 @@ namespace Infragistics.Collections
 
 		#endregion //GetEnumerator
 
-		#region GetItemAtScrollIndex
-
-		/// <summary>
-		/// Returns the object at the specified overall scroll position: an item, or the descendant of an
-		/// <see cref="ISparseArrayMultiItem"/> at that position.
-		/// </summary>
-		public object GetItemAtScrollIndex( int scrollIndex )
-		{
-			int[] positions = this.VerifyScrollPositions( );
-
-			if ( scrollIndex < 0 || scrollIndex >= positions[positions.Length - 1] )
-				return null;
-
-			// binary search for the last slot whose position is <= scrollIndex and that occupies a position
-			int lo = 0, hi = this._items.Count - 1;
-
-			while ( lo < hi )
-			{
-				int mid = ( lo + hi + 1 ) / 2;
-
-				if ( positions[mid] <= scrollIndex )
-					lo = mid;
-				else
-					hi = mid - 1;
-			}
-
-			// skip back over slots that occupy no positions
-			while ( lo < this._items.Count - 1 && positions[lo + 1] <= scrollIndex )
-				lo++;
-
-			object item = this.GetItemForScrollIndex( lo );
-			int offset = scrollIndex - positions[lo];
-
-			ISparseArrayMultiItem multiItem = item as ISparseArrayMultiItem;
-
-			if ( null != multiItem )
-				return multiItem.GetItemAtScrollIndex( offset );
-
-			return 0 == offset ? item : null;
-		}
-
-		#endregion //GetItemAtScrollIndex
-
-		#region GetItemForScrollIndex
-
-		/// <summary>
-		/// Returns the item of a slot when it is asked for by scroll position. Derived classes may create the item of an empty slot.
-		/// </summary>
-		protected virtual object GetItemForScrollIndex( int index )
-		{
-			return this._items[index];
-		}
-
-		#endregion //GetItemForScrollIndex
-
-		#region GetItemScrollCount
-
-		/// <summary>
-		/// Returns the number of scroll positions that the item in a slot occupies.
-		/// </summary>
-		protected virtual int GetItemScrollCount( object item )
-		{
-			ISparseArrayMultiItem multiItem = item as ISparseArrayMultiItem;
-
-			return null != multiItem ? multiItem.ScrollCount : 1;
-		}
-
-		#endregion //GetItemScrollCount
-
 		#region GetOwnerData
 
 		/// <summary>
@@ -371,31 +254,6 @@ namespace Infragistics.Collections
 		}
 
 		#endregion //GetOwnerData
-
-		#region GetScrollIndexOf
-
-		/// <summary>
-		/// Returns the scroll position of the first position occupied by the item, or -1 if it is not in the array.
-		/// </summary>
-		public int GetScrollIndexOf( object item )
-		{
-			int index = this.IndexOf( item );
-
-			if ( index < 0 )
-				return -1;
-
-			return this.VerifyScrollPositions( )[index];
-		}
-
-		/// <summary>
-		/// Returns the scroll position of the first position occupied by the slot with the specified index.
-		/// </summary>
-		public int GetScrollIndexOfSlot( int index )
-		{
-			return this.VerifyScrollPositions( )[index];
-		}
-
-		#endregion //GetScrollIndexOf
 
 		#region IndexOf
 
@@ -458,8 +316,7 @@ namespace Infragistics.Collections
 		/// </summary>
 		public void NotifyItemScrollCountChanged( object item )
 		{
-			this._scrollPositions = null;
-			this.OnScrollCountChanged( );
+			this.DirtyScrollCount( );
 		}
 
 		#endregion //NotifyItemScrollCountChanged
@@ -472,7 +329,6 @@ namespace Infragistics.Collections
 		protected virtual void OnItemsChanged( )
 		{
 			this._version++;
-			this._scrollPositions = null;
 			this.OnScrollCountChanged( );
 		}
 
@@ -516,19 +372,6 @@ namespace Infragistics.Collections
 		}
 
 		#endregion //RemoveAt
-
-		#region RemoveRange
-
-		/// <summary>
-		/// Removes a range of slots.
-		/// </summary>
-		public void RemoveRange( int index, int count )
-		{
-			this._items.RemoveRange( index, count );
-			this.OnItemsChanged( );
-		}
-
-		#endregion //RemoveRange
 
 		#region SetOwnerData
 
@@ -617,15 +460,6 @@ namespace Infragistics.Collections
 		#region ToArray
 
 		/// <summary>
-		/// Returns the slots as an array.
-		/// </summary>
-		/// <param name="nonNullItemsOnly">True to leave out the empty slots.</param>
-		public object[] ToArray( bool nonNullItemsOnly )
-		{
-			return (object[])this.ToArray( nonNullItemsOnly, typeof( object ) );
-		}
-
-		/// <summary>
 		/// Returns the slots as an array of the specified element type.
 		/// </summary>
 		/// <param name="nonNullItemsOnly">True to leave out the empty slots.</param>
@@ -649,33 +483,6 @@ namespace Infragistics.Collections
 		}
 
 		#endregion //ToArray
-
-		#region VerifyScrollPositions
-
-		private int[] VerifyScrollPositions( )
-		{
-			int[] positions = this._scrollPositions;
-
-			if ( null == positions || positions.Length != this._items.Count + 1 )
-			{
-				int count = this._items.Count;
-				positions = new int[count + 1];
-				int total = 0;
-
-				for ( int i = 0; i < count; i++ )
-				{
-					positions[i] = total;
-					total += this._manageScrollCounts ? Math.Max( 0, this.GetItemScrollCount( this._items[i] ) ) : 1;
-				}
-
-				positions[count] = total;
-				this._scrollPositions = positions;
-			}
-
-			return positions;
-		}
-
-		#endregion //VerifyScrollPositions
 
 		#endregion //Methods
 

@@ -4,8 +4,8 @@ using System;
 namespace Infragistics.Shared
 {
 	/// <summary>
-	/// A resource string whose value is computed from the current resources and that raises PropertyChanged for
-	/// <see cref="Value"/> when it changes (e.g. after the resources or the culture changed), so a binding to it follows.
+	/// A resource string whose value is computed from the resources when first read. Trackers and bindings listen to its
+	/// PropertyChanged (a <see cref="PropertyChangeNotifier"/>) for a change of <see cref="Value"/>.
 	/// </summary>
 	public class DynamicResourceString : PropertyChangeNotifier
 	{
@@ -53,25 +53,6 @@ namespace Infragistics.Shared
 		}
 
 		#endregion //Value
-
-		#region Refresh
-
-		/// <summary>
-		/// Computes the value again and raises PropertyChanged for <see cref="Value"/> if it changed.
-		/// </summary>
-		public void Refresh()
-		{
-			string oldValue = this._value;
-			bool wasCached = this._isValueCached;
-
-			this._value = this._valueProvider();
-			this._isValueCached = true;
-
-			if (!wasCached || !string.Equals(oldValue, this._value, StringComparison.Ordinal))
-				this.RaisePropertyChangedEvent("Value");
-		}
-
-		#endregion //Refresh
 
 		#region ToString
 

@@ -88,14 +88,6 @@ namespace Infragistics.Windows
 			}
 		}
 
-		/// <summary>
-		/// Returns the state of the touch interaction.
-		/// </summary>
-		public TouchState State
-		{
-			get { return this._state; }
-		}
-
 		#endregion //Properties
 
 		#region Methods

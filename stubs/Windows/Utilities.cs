@@ -36,14 +36,6 @@ namespace Infragistics.Windows
 			typeof(bool), typeof(Utilities), new FrameworkPropertyMetadata(KnownBoxes.FalseBox));
 
 		/// <summary>
-		/// Returns whether the element is only used for measuring.
-		/// </summary>
-		public static bool GetIsHiddenElementForMeasuring(DependencyObject d)
-		{
-			return (bool)d.GetValue(Utilities.IsHiddenElementForMeasuringProperty);
-		}
-
-		/// <summary>
 		/// Marks the element as one that is only used for measuring; such an element is kept out of hit testing.
 		/// </summary>
 		public static void SetIsHiddenElementForMeasuring(DependencyObject d, bool value)

@@ -81,7 +81,7 @@ namespace Infragistics.Windows.DataPresenter.Events
 		#region InvalidValueBehavior
 
 		/// <summary>
-		/// Gets/sets what is done with the invalid value: kept in edit mode with a message (Default, DisplayErrorMessage),
+		/// Gets/sets what is done with the invalid value: kept in edit mode with a message (Default),
 		/// kept without a message (RetainValue) or reverted (RevertValue).
 		/// </summary>
 		public InvalidValueBehavior InvalidValueBehavior

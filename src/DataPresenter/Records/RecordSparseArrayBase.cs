@@ -65,7 +65,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		/// <param name="createRecords">True to create the records of the empty slots first; empty slots that stay
 		/// empty are left out.</param>
-		internal new Record[] ToArray( bool createRecords )
+		internal Record[] ToArray( bool createRecords )
 		{
 			return (Record[])this.ToArray( createRecords, typeof( Record ) );
 		}

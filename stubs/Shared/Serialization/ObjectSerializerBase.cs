@@ -49,22 +49,6 @@ namespace Infragistics.Shared.Serialization
 
 		#endregion //Constructor
 
-		#region Properties
-
-		#region Document
-
-		/// <summary>
-		/// Returns the document the elements are created in.
-		/// </summary>
-		protected XmlDocument Document
-		{
-			get { return this._document; }
-		}
-
-		#endregion //Document
-
-		#endregion //Properties
-
 		#region Public Methods
 
 		#region ParseXml

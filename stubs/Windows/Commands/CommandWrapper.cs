@@ -93,18 +93,6 @@ namespace Infragistics.Windows.Commands
 
 		#endregion //DisallowedStates
 
-		#region InputGestures
-
-		/// <summary>
-		/// Returns the gestures that invoke the command.
-		/// </summary>
-		public InputGestureCollection InputGestures
-		{
-			get { return this._inputGestures; }
-		}
-
-		#endregion //InputGestures
-
 		#region MinimumStates
 
 		/// <summary>
@@ -138,7 +126,7 @@ namespace Infragistics.Windows.Commands
 		#region IsGestureMatch
 
 		/// <summary>
-		/// Returns whether one of the <see cref="InputGestures"/> matches the input.
+		/// Returns whether one of the command's input gestures matches the input.
 		/// </summary>
 		/// <param name="target">The element that receives the input.</param>
 		/// <param name="e">The input.</param>

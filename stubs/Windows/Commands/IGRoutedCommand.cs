@@ -100,20 +100,6 @@ namespace Infragistics.Windows.Commands
 
 		#endregion //GetRegisteredCommands
 
-		#region IsAllowed
-
-		/// <summary>
-		/// Returns whether the command is available for the given host state.
-		/// </summary>
-		/// <param name="currentState">The host state, containing at least the bits of <see cref="MinimumStates"/> and <see cref="DisallowedStates"/>.</param>
-		public bool IsAllowed(long currentState)
-		{
-			return (currentState & this._minimumStates) == this._minimumStates
-				&& (currentState & this._disallowedStates) == 0;
-		}
-
-		#endregion //IsAllowed
-
 		#endregion //Methods
 	}
 

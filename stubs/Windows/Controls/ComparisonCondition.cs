@@ -1,7 +1,6 @@
 // Stand-in for the maker's Infragistics.Windows.Controls library: a small working replacement written from this project's callers.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -362,11 +361,11 @@ namespace Infragistics.Windows.Controls
 
 			if (x.GetType() != y.GetType())
 			{
-				object converted;
+				object converted = CoreUtilities.ConvertDataValue(y, x.GetType(), CultureInfo.CurrentCulture, null);
 
-				if (TryConvert(y, x.GetType(), out converted))
+				if (null != converted)
 					y = converted;
-				else if (TryConvert(x, y.GetType(), out converted))
+				else if (null != (converted = CoreUtilities.ConvertDataValue(x, y.GetType(), CultureInfo.CurrentCulture, null)))
 					x = converted;
 			}
 
@@ -481,59 +480,6 @@ namespace Infragistics.Windows.Controls
 		}
 
 		#endregion //ToText
-
-		#region TryConvert
-
-		private static bool TryConvert(object value, Type type, out object converted)
-		{
-			converted = null;
-
-			try
-			{
-				if (type.IsEnum)
-				{
-					if (value is string)
-						converted = Enum.Parse(type, (string)value, true);
-					else
-						converted = Enum.ToObject(type, value);
-
-					return true;
-				}
-
-				if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
-				{
-					converted = Convert.ChangeType(value, type, CultureInfo.CurrentCulture);
-					return true;
-				}
-
-				TypeConverter converter = TypeDescriptor.GetConverter(type);
-
-				if (null != converter && converter.CanConvertFrom(value.GetType()))
-				{
-					converted = converter.ConvertFrom(null, CultureInfo.CurrentCulture, value);
-					return null != converted;
-				}
-			}
-			catch (FormatException)
-			{
-			}
-			catch (InvalidCastException)
-			{
-			}
-			catch (OverflowException)
-			{
-			}
-			catch (ArgumentException)
-			{
-			}
-			catch (NotSupportedException)
-			{
-			}
-
-			return false;
-		}
-
-		#endregion //TryConvert
 
 		#endregion //Private Methods
 

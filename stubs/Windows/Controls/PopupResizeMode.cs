@@ -11,17 +11,7 @@ namespace Infragistics.Windows.Controls
 		/// <summary>
 		/// The drop down can't be resized.
 		/// </summary>
-		None,
-
-		/// <summary>
-		/// Only the height of the drop down can be changed.
-		/// </summary>
-		VerticalOnly,
-
-		/// <summary>
-		/// The width and the height of the drop down can be changed.
-		/// </summary>
-		Both
+		None
 	}
 
 	#endregion //PopupResizeMode

@@ -17,12 +17,6 @@ namespace Infragistics.Windows.Editors
 	/// </summary>
 	public class ComboBoxItemsProvider : DependencyObject
 	{
-		#region Member Variables
-
-		private int _version;
-
-		#endregion //Member Variables
-
 		#region Constructor
 
 		/// <summary>
@@ -93,15 +87,7 @@ namespace Infragistics.Windows.Editors
 
 		#endregion //ValuePath
 
-		#region Version
-
-		/// <summary>
-		/// Goes up each time the items or the paths change.
-		/// </summary>
-		public int Version
-		{
-			get { return this._version; }
-		}
+		#region ItemsChanged
 
 		/// <summary>
 		/// Raised when the items or the paths change.
@@ -111,14 +97,13 @@ namespace Infragistics.Windows.Editors
 		private static void OnItemsPropertyChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
 			ComboBoxItemsProvider provider = (ComboBoxItemsProvider)target;
-			provider._version++;
 
 			EventHandler handler = provider.ItemsChanged;
 			if (handler != null)
 				handler(provider, EventArgs.Empty);
 		}
 
-		#endregion //Version
+		#endregion //ItemsChanged
 
 		#endregion //Properties
 

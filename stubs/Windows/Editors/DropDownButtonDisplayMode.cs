@@ -21,12 +21,7 @@ namespace Infragistics.Windows.Editors
 		/// <summary>
 		/// The button is shown while the editor has focus or is in edit mode.
 		/// </summary>
-		Focused,
-
-		/// <summary>
-		/// The button is shown only while the editor is in edit mode.
-		/// </summary>
-		OnlyInEditMode
+		Focused
 	}
 
 	#endregion //DropDownButtonDisplayMode

@@ -43,14 +43,6 @@ namespace Infragistics.Windows.Editors
 			get { return true; }
 		}
 
-		/// <summary>
-		/// The placeholder characters of the positions.
-		/// </summary>
-		public string Placeholders
-		{
-			get { return this._placeholders; }
-		}
-
 		#endregion //Properties
 
 		#region Methods

@@ -11,17 +11,7 @@ namespace Infragistics.Windows.Editors
 		/// <summary>
 		/// The era is not shown.
 		/// </summary>
-		None,
-
-		/// <summary>
-		/// The abbreviated era name is shown after the date.
-		/// </summary>
-		Abbreviated,
-
-		/// <summary>
-		/// The full era name is shown after the date.
-		/// </summary>
-		Full
+		None
 	}
 
 	#endregion //EraDisplayMode

@@ -9,14 +9,9 @@ namespace Infragistics.Windows.Editors
 	public enum InvalidValueBehavior
 	{
 		/// <summary>
-		/// The default: same as DisplayErrorMessage.
+		/// The default: edit mode does not end; the editor reports the error.
 		/// </summary>
 		Default,
-
-		/// <summary>
-		/// Edit mode does not end; the editor reports the error.
-		/// </summary>
-		DisplayErrorMessage,
 
 		/// <summary>
 		/// Edit mode does not end; the invalid text stays without a message.

@@ -11,12 +11,7 @@ namespace Infragistics.Windows.Editors
 		/// <summary>
 		/// All characters, literals and prompt characters too.
 		/// </summary>
-		SelectAllCharacters,
-
-		/// <summary>
-		/// From the first to the last character the user entered.
-		/// </summary>
-		SelectEnteredCharacters
+		SelectAllCharacters
 	}
 
 	#endregion //MaskSelectAllBehavior

@@ -11,12 +11,7 @@ namespace Infragistics.Windows.Editors
 		/// <summary>
 		/// Tab moves the focus to the next control.
 		/// </summary>
-		NextControl,
-
-		/// <summary>
-		/// Tab moves the caret to the next editable section, then to the next control.
-		/// </summary>
-		NextSection
+		NextControl
 	}
 
 	#endregion //MaskedEditTabNavigation

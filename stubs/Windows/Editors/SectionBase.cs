@@ -112,14 +112,6 @@ namespace Infragistics.Windows.Editors
 		}
 
 		/// <summary>
-		/// The character at the position, '\0' when empty.
-		/// </summary>
-		internal char GetChar(int position)
-		{
-			return this._chars[position];
-		}
-
-		/// <summary>
 		/// Empties every position.
 		/// </summary>
 		public void Clear()

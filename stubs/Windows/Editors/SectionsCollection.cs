@@ -36,35 +36,6 @@ namespace Infragistics.Windows.Editors
 				this.Add(section);
 		}
 
-		/// <summary>
-		/// Whether any section is of the type (or derives from it).
-		/// </summary>
-		internal bool Contains<T>() where T : SectionBase
-		{
-			foreach (SectionBase section in this)
-			{
-				if (section is T)
-					return true;
-			}
-
-			return false;
-		}
-
-		/// <summary>
-		/// The first section of the type, or null.
-		/// </summary>
-		internal T Find<T>() where T : SectionBase
-		{
-			foreach (SectionBase section in this)
-			{
-				T match = section as T;
-				if (match != null)
-					return match;
-			}
-
-			return null;
-		}
-
 		#endregion //Methods
 	}
 

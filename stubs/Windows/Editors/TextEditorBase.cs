@@ -105,7 +105,7 @@ namespace Infragistics.Windows.Editors
 		/// <summary>
 		/// Converts a value to its display text through <see cref="ValueToDisplayTextConverterResolved"/>; returns false and the error if it can't.
 		/// </summary>
-		public virtual bool ConvertValueToDisplayText(object value, ref string displayText, out Exception error)
+		public bool ConvertValueToDisplayText(object value, ref string displayText, out Exception error)
 		{
 			return this.ConvertToText(this.ValueToDisplayTextConverterResolved, value, ref displayText, out error);
 		}
@@ -118,7 +118,7 @@ namespace Infragistics.Windows.Editors
 		/// Converts display text to a value of <see cref="ValueEditor.ValueType"/> through <see cref="ValueToDisplayTextConverterResolved"/>;
 		/// returns false and the error if it can't.
 		/// </summary>
-		public virtual bool ConvertDisplayTextToValue(string displayText, out object value, out Exception error)
+		public bool ConvertDisplayTextToValue(string displayText, out object value, out Exception error)
 		{
 			return this.ConvertFromText(this.ValueToDisplayTextConverterResolved, displayText, out value, out error);
 		}

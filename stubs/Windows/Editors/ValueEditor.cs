@@ -33,7 +33,6 @@ namespace Infragistics.Windows.Editors
 
 		private int _syncDepth;
 		private object _originalValue;
-		private Exception _lastError;
 
 		#endregion //Member Variables
 
@@ -90,60 +89,6 @@ namespace Infragistics.Windows.Editors
 		/// </summary>
 		public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent("ValueChanged",
 			RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(ValueEditor));
-
-		/// <summary>
-		/// Occurs before the editor enters edit mode.
-		/// </summary>
-		public event EventHandler<EditorEditModeEventArgs> EditModeStarting
-		{
-			add { this.AddHandler(EditModeStartingEvent, value); }
-			remove { this.RemoveHandler(EditModeStartingEvent, value); }
-		}
-
-		/// <summary>
-		/// Occurs after the editor entered edit mode.
-		/// </summary>
-		public event EventHandler<EditorEditModeEventArgs> EditModeStarted
-		{
-			add { this.AddHandler(EditModeStartedEvent, value); }
-			remove { this.RemoveHandler(EditModeStartedEvent, value); }
-		}
-
-		/// <summary>
-		/// Occurs before the editor leaves edit mode.
-		/// </summary>
-		public event EventHandler<EditorEditModeEventArgs> EditModeEnding
-		{
-			add { this.AddHandler(EditModeEndingEvent, value); }
-			remove { this.RemoveHandler(EditModeEndingEvent, value); }
-		}
-
-		/// <summary>
-		/// Occurs after the editor left edit mode.
-		/// </summary>
-		public event EventHandler<EditorEditModeEventArgs> EditModeEnded
-		{
-			add { this.AddHandler(EditModeEndedEvent, value); }
-			remove { this.RemoveHandler(EditModeEndedEvent, value); }
-		}
-
-		/// <summary>
-		/// Occurs when an invalid value keeps the editor in edit mode.
-		/// </summary>
-		public event EventHandler<EditorValidationErrorEventArgs> EditModeValidationError
-		{
-			add { this.AddHandler(EditModeValidationErrorEvent, value); }
-			remove { this.RemoveHandler(EditModeValidationErrorEvent, value); }
-		}
-
-		/// <summary>
-		/// Occurs when <see cref="Value"/> changes.
-		/// </summary>
-		public event RoutedPropertyChangedEventHandler<object> ValueChanged
-		{
-			add { this.AddHandler(ValueChangedEvent, value); }
-			remove { this.RemoveHandler(ValueChangedEvent, value); }
-		}
 
 		#endregion //Routed Events
 
@@ -292,46 +237,6 @@ namespace Infragistics.Windows.Editors
 
 		#endregion //IsReadOnly
 
-		#region IsValueValid
-
-		private static readonly DependencyPropertyKey IsValueValidPropertyKey = DependencyProperty.RegisterReadOnly("IsValueValid",
-			typeof(bool), typeof(ValueEditor), new FrameworkPropertyMetadata(true));
-
-		/// <summary>
-		/// Identifies the read-only <see cref="IsValueValid"/> dependency property
-		/// </summary>
-		public static readonly DependencyProperty IsValueValidProperty = IsValueValidPropertyKey.DependencyProperty;
-
-		/// <summary>
-		/// Whether the current text converts to a valid value (see <see cref="InvalidValueError"/> otherwise).
-		/// </summary>
-		public bool IsValueValid
-		{
-			get { return (bool)this.GetValue(ValueEditor.IsValueValidProperty); }
-		}
-
-		/// <summary>
-		/// The error of the last conversion or validation that failed, or null while the value is valid.
-		/// </summary>
-		public Exception InvalidValueError
-		{
-			get { return this._lastError; }
-		}
-
-		#endregion //IsValueValid
-
-		#region OriginalValue
-
-		/// <summary>
-		/// The value the editor had when edit mode started (restored when the edit is cancelled).
-		/// </summary>
-		public object OriginalValue
-		{
-			get { return this.IsInEditMode ? this._originalValue : this.Value; }
-		}
-
-		#endregion //OriginalValue
-
 		#region Text
 
 		/// <summary>
@@ -405,7 +310,11 @@ namespace Infragistics.Windows.Editors
 
 		private static void OnValueConstraintChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
 		{
-			((ValueEditor)target).RevalidateText();
+			ValueEditor editor = (ValueEditor)target;
+
+			// while editing, the value follows the text again under the new constraint
+			if (editor.IsInEditMode)
+				editor.SyncValueWithText();
 		}
 
 		/// <summary>
@@ -491,7 +400,7 @@ namespace Infragistics.Windows.Editors
 		/// <summary>
 		/// Converts a value to its edit text through <see cref="ValueToTextConverterResolved"/>; returns false and the error if it can't.
 		/// </summary>
-		public virtual bool ConvertValueToText(object value, out string text, out Exception error)
+		public bool ConvertValueToText(object value, out string text, out Exception error)
 		{
 			text = null;
 
@@ -534,7 +443,7 @@ namespace Infragistics.Windows.Editors
 		/// Converts edit text to a value of <see cref="ValueType"/> through <see cref="ValueToTextConverterResolved"/>;
 		/// returns false and the error if it can't.
 		/// </summary>
-		public virtual bool ConvertTextToValue(string text, out object value, out Exception error)
+		public bool ConvertTextToValue(string text, out object value, out Exception error)
 		{
 			return this.ConvertFromText(this.ValueToTextConverterResolved, text, out value, out error);
 		}
@@ -700,7 +609,6 @@ namespace Infragistics.Windows.Editors
 				return false;
 
 			this._originalValue = this.Value;
-			this._lastError = null;
 
 			// edit the text of the current value (e.g. a masked editor's prompt characters for no value)
 			this.SyncTextWithValue();
@@ -749,8 +657,6 @@ namespace Infragistics.Windows.Editors
 
 				if (!isValid)
 				{
-					this.SetInvalid(error);
-
 					InvalidValueBehavior behavior = this.InvalidValueBehavior;
 
 					if (!force && behavior != InvalidValueBehavior.RevertValue)
@@ -863,11 +769,7 @@ namespace Infragistics.Windows.Editors
 				{
 					this._syncDepth--;
 				}
-
-				this.SetValid();
 			}
-			else
-				this.SetInvalid(error);
 
 			this.OnConversionInputsChanged();
 		}
@@ -881,19 +783,9 @@ namespace Infragistics.Windows.Editors
 			Exception error;
 
 			if (!this.ConvertTextToValue(this.Text, out value, out error))
-			{
-				this.SetInvalid(error);
 				return;
-			}
 
-			bool isValid = this.ValidateValue(value, out error);
-
-			if (isValid)
-				this.SetValid();
-			else
-				this.SetInvalid(error);
-
-			if (isValid || this.AlwaysValidate != true)
+			if (this.AlwaysValidate != true || this.ValidateValue(value, out error))
 			{
 				this._syncDepth++;
 				try
@@ -919,35 +811,6 @@ namespace Infragistics.Windows.Editors
 			{
 				this._syncDepth--;
 			}
-
-			this.SetValid();
-		}
-
-		private void RevalidateText()
-		{
-			if (this.IsInEditMode)
-			{
-				this.SyncValueWithText();
-				return;
-			}
-
-			Exception error;
-			if (this.ValidateValue(this.Value, out error))
-				this.SetValid();
-			else
-				this.SetInvalid(error);
-		}
-
-		private void SetValid()
-		{
-			this._lastError = null;
-			this.SetValue(IsValueValidPropertyKey, true);
-		}
-
-		private void SetInvalid(Exception error)
-		{
-			this._lastError = error ?? new FormatException("The value is not valid.");
-			this.SetValue(IsValueValidPropertyKey, false);
 		}
 
 		/// <summary>

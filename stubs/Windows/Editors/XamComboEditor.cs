@@ -19,7 +19,7 @@ namespace Infragistics.Windows.Editors
 	/// Picks its value from a list: the items of <see cref="ItemsProvider"/> (or of its own <see cref="ItemsSource"/>,
 	/// <see cref="DisplayMemberPath"/> and <see cref="ValuePath"/>). The value maps to the display text of its item and back;
 	/// text that matches no item is refused when <see cref="LimitToList"/> is true, else converted as text. It edits in a ComboBox
-	/// (<see cref="ComboBoxStyle"/>) whose drop down shows the pre and post area templates and can be resized (<see cref="DropDownResizeMode"/>).
+	/// (<see cref="ComboBoxStyle"/>) whose drop down shows the pre and post area templates.
 	/// </summary>
 	[TemplatePart(Name = EditorTemplateParts.FocusSite, Type = typeof(ComboBox))]
 	public class XamComboEditor : TextEditorBase
@@ -156,7 +156,7 @@ namespace Infragistics.Windows.Editors
 			typeof(PopupResizeMode), typeof(XamComboEditor), new FrameworkPropertyMetadata(PopupResizeMode.None));
 
 		/// <summary>
-		/// Whether the user may resize the drop down with the grip at its bottom right corner.
+		/// Whether the user may resize the drop down. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public PopupResizeMode DropDownResizeMode
 		{
@@ -556,7 +556,7 @@ namespace Infragistics.Windows.Editors
 			}
 
 			if (area != null)
-				area.Initialize(this, this.PreDropDownAreaTemplate, this.PostDropDownAreaTemplate, this.DropDownResizeMode,
+				area.Initialize(this, this.PreDropDownAreaTemplate, this.PostDropDownAreaTemplate,
 					this.MinDropDownWidth, this.MaxDropDownWidth, this.MaxDropDownHeight);
 		}
 

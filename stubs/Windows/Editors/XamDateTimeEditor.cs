@@ -1,6 +1,5 @@
 // Stand-in for the maker's editors library (Infragistics.Windows.Editors): a small working replacement written from this project's callers.
 using System;
-using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -10,8 +9,7 @@ namespace Infragistics.Windows.Editors
 
 	/// <summary>
 	/// Edits a date (a DateTime by default) through a date mask (the culture's short date, "{date}", unless
-	/// <see cref="XamMaskedEditor.Mask"/> says otherwise), with a drop down calendar when <see cref="AllowDropDown"/> is true;
-	/// the display text can show the era (<see cref="EraDisplayMode"/>).
+	/// <see cref="XamMaskedEditor.Mask"/> says otherwise), with a drop down calendar when <see cref="AllowDropDown"/> is true.
 	/// </summary>
 	[TemplatePart(Name = "PART_Calendar", Type = typeof(System.Windows.Controls.Calendar))]
 	public class XamDateTimeEditor : XamMaskedEditor
@@ -66,10 +64,10 @@ namespace Infragistics.Windows.Editors
 		/// Identifies the <see cref="EraDisplayMode"/> dependency property
 		/// </summary>
 		public static readonly DependencyProperty EraDisplayModeProperty = DependencyProperty.Register("EraDisplayMode",
-			typeof(EraDisplayMode), typeof(XamDateTimeEditor), new FrameworkPropertyMetadata(EraDisplayMode.None, new PropertyChangedCallback(ValueEditor.OnDerivedConversionPropertyChanged)));
+			typeof(EraDisplayMode), typeof(XamDateTimeEditor), new FrameworkPropertyMetadata(EraDisplayMode.None));
 
 		/// <summary>
-		/// Whether the display text shows the era of the date after it, abbreviated or in full.
+		/// Whether the display text shows the era of the date. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public EraDisplayMode EraDisplayMode
 		{
@@ -86,21 +84,6 @@ namespace Infragistics.Windows.Editors
 		internal override string DefaultMask
 		{
 			get { return "{date}"; }
-		}
-
-		internal override string ValueToDisplayText(object value, CultureInfo culture)
-		{
-			string text = base.ValueToDisplayText(value, culture);
-			EraDisplayMode eraMode = this.EraDisplayMode;
-
-			if (eraMode == EraDisplayMode.None || !(value is DateTime))
-				return text;
-
-			DateTimeFormatInfo dtf = DateTimeFormatInfo.GetInstance(this.FormatProvider ?? culture);
-			int era = dtf.Calendar.GetEra((DateTime)value);
-			string eraName = eraMode == EraDisplayMode.Full ? dtf.GetEraName(era) : dtf.GetAbbreviatedEraName(era);
-
-			return string.IsNullOrEmpty(eraName) ? text : text + " " + eraName;
 		}
 
 		/// <summary>

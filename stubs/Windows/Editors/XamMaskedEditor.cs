@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Infragistics.Windows.Editors.Internal;
 using Infragistics.Windows.Editors.Primitives;
@@ -25,8 +24,6 @@ namespace Infragistics.Windows.Editors
 		#region Member Variables
 
 		private TextBox _textBox;
-		private ButtonBase _spinUp;
-		private ButtonBase _spinDown;
 
 		#endregion //Member Variables
 
@@ -55,8 +52,6 @@ namespace Infragistics.Windows.Editors
 			SectionsCollection sections = new SectionsCollection();
 			sections.Reset(this.CreateSections());
 			this.SetValue(SectionsPropertyKey, sections);
-
-			CommandManager.AddPreviewExecutedHandler(this, new ExecutedRoutedEventHandler(this.OnPreviewCommandExecuted));
 		}
 
 		#endregion //Constructor
@@ -72,7 +67,7 @@ namespace Infragistics.Windows.Editors
 			typeof(bool), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(true));
 
 		/// <summary>
-		/// Whether deleting a character shifts the characters of the following sections too (not only of its own section).
+		/// Whether deleting a character shifts the characters of the following sections too. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public bool AllowShiftingAcrossSections
 		{
@@ -110,7 +105,7 @@ namespace Infragistics.Windows.Editors
 			typeof(MaskMode), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(MaskMode.IncludeLiterals));
 
 		/// <summary>
-		/// Which characters a copy or cut puts on the clipboard.
+		/// Which characters a copy or cut puts on the clipboard. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public MaskMode ClipMode
 		{
@@ -272,7 +267,7 @@ namespace Infragistics.Windows.Editors
 			typeof(MaskSelectAllBehavior), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(MaskSelectAllBehavior.SelectAllCharacters));
 
 		/// <summary>
-		/// What is selected when the editor enters edit mode or the user selects all.
+		/// What is selected when the editor enters edit mode or the user selects all. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public MaskSelectAllBehavior SelectAllBehavior
 		{
@@ -291,7 +286,7 @@ namespace Infragistics.Windows.Editors
 			typeof(SpinButtonDisplayMode), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(SpinButtonDisplayMode.Never));
 
 		/// <summary>
-		/// When the spin buttons are shown (the templates show them while editing unless Never, and outside edit mode when Always).
+		/// When spin buttons are shown. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public SpinButtonDisplayMode SpinButtonDisplayMode
 		{
@@ -310,7 +305,7 @@ namespace Infragistics.Windows.Editors
 			typeof(Style), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(null));
 
 		/// <summary>
-		/// The style of the spin buttons (repeat buttons).
+		/// The style of the spin buttons. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public Style SpinButtonStyle
 		{
@@ -329,8 +324,7 @@ namespace Infragistics.Windows.Editors
 			typeof(object), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(null));
 
 		/// <summary>
-		/// How much a spin changes the value: a number for numbers; a TimeSpan, a number of days or text such as "1d", "2m" (months),
-		/// "1y", "1h", "30n" (minutes), "10s" for dates. Null: 1 (one day for dates).
+		/// How much a spin changes the value. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public object SpinIncrement
 		{
@@ -349,7 +343,7 @@ namespace Infragistics.Windows.Editors
 			typeof(bool), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(false));
 
 		/// <summary>
-		/// Whether spinning past the <see cref="ValueConstraint"/>'s minimum or maximum wraps to the other end (otherwise it stops there).
+		/// Whether spinning past the minimum or maximum wraps to the other end. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public bool SpinWrap
 		{
@@ -368,7 +362,7 @@ namespace Infragistics.Windows.Editors
 			typeof(MaskedEditTabNavigation), typeof(XamMaskedEditor), new FrameworkPropertyMetadata(MaskedEditTabNavigation.NextControl));
 
 		/// <summary>
-		/// Whether Tab moves to the next section before it leaves the editor.
+		/// Whether Tab moves to the next section before it leaves the editor. The field settings pass it on; this stand-in does not act on it.
 		/// </summary>
 		public MaskedEditTabNavigation TabNavigation
 		{
@@ -708,7 +702,7 @@ namespace Infragistics.Windows.Editors
 			}
 			catch (FormatException)
 			{
-				// the text does not fit the mask (IsValueValid says so); the sections keep what they could take
+				// the text does not fit the mask (it is not a valid value); the sections keep what they could take
 			}
 		}
 
@@ -717,7 +711,7 @@ namespace Infragistics.Windows.Editors
 		#region Template and Editing
 
 		/// <summary>
-		/// Hooks the edit text box (PART_FocusSite) and the spin buttons (PART_SpinUp, PART_SpinDown) of the template.
+		/// Hooks the edit text box (PART_FocusSite) of the template, so that typing fills the positions of the mask.
 		/// </summary>
 		public override void OnApplyTemplate()
 		{
@@ -725,105 +719,17 @@ namespace Infragistics.Windows.Editors
 			{
 				this._textBox.PreviewTextInput -= this.OnTextBoxPreviewTextInput;
 				this._textBox.PreviewKeyDown -= this.OnTextBoxPreviewKeyDown;
-				this._textBox.GotKeyboardFocus -= this.OnTextBoxGotKeyboardFocus;
 			}
-
-			if (this._spinUp != null)
-				this._spinUp.Click -= this.OnSpinUpClick;
-
-			if (this._spinDown != null)
-				this._spinDown.Click -= this.OnSpinDownClick;
 
 			base.OnApplyTemplate();
 
 			this._textBox = this.GetTemplateChild(EditorTemplateParts.FocusSite) as TextBox;
-			this._spinUp = this.GetTemplateChild("PART_SpinUp") as ButtonBase;
-			this._spinDown = this.GetTemplateChild("PART_SpinDown") as ButtonBase;
 
 			if (this._textBox != null)
 			{
 				this._textBox.PreviewTextInput += this.OnTextBoxPreviewTextInput;
 				this._textBox.PreviewKeyDown += this.OnTextBoxPreviewKeyDown;
-				this._textBox.GotKeyboardFocus += this.OnTextBoxGotKeyboardFocus;
 			}
-
-			if (this._spinUp != null)
-				this._spinUp.Click += this.OnSpinUpClick;
-
-			if (this._spinDown != null)
-				this._spinDown.Click += this.OnSpinDownClick;
-		}
-
-		private void OnSpinUpClick(object sender, RoutedEventArgs e)
-		{
-			this.Spin(true);
-		}
-
-		private void OnSpinDownClick(object sender, RoutedEventArgs e)
-		{
-			this.Spin(false);
-		}
-
-		private void OnTextBoxGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
-		{
-			this.SelectAllPerBehavior();
-		}
-
-		/// <summary>
-		/// Selects the text of the edit box as <see cref="SelectAllBehavior"/> says.
-		/// </summary>
-		internal void SelectAllPerBehavior()
-		{
-			TextBox textBox = this._textBox;
-			if (textBox == null)
-				return;
-
-			if (this.SelectAllBehavior == MaskSelectAllBehavior.SelectAllCharacters || string.IsNullOrEmpty(this.MaskResolved))
-			{
-				textBox.SelectAll();
-				return;
-			}
-
-			List<int> positions = this.GetEditablePositions();
-			string text = textBox.Text ?? string.Empty;
-			char prompt = this.PromptChar;
-			int first = -1, last = -1;
-
-			foreach (int position in positions)
-			{
-				if (position < text.Length && text[position] != prompt)
-				{
-					if (first < 0)
-						first = position;
-
-					last = position;
-				}
-			}
-
-			if (first < 0)
-				textBox.Select(positions.Count > 0 ? positions[0] : 0, 0);
-			else
-				textBox.Select(first, last - first + 1);
-		}
-
-		/// <summary>
-		/// The indexes in the edit text of the positions the user fills in (the edit text lays out every section in full).
-		/// </summary>
-		private List<int> GetEditablePositions()
-		{
-			List<int> positions = new List<int>();
-			int index = 0;
-
-			foreach (SectionBase section in this.CreateSections())
-			{
-				for (int i = 0; i < section.Length; i++, index++)
-				{
-					if (section.IsEditable)
-						positions.Add(index);
-				}
-			}
-
-			return positions;
 		}
 
 		/// <summary>
@@ -855,22 +761,9 @@ namespace Infragistics.Windows.Editors
 		/// </summary>
 		private void OnTextBoxPreviewTextInput(object sender, TextCompositionEventArgs e)
 		{
-			if (string.IsNullOrEmpty(e.Text))
+			// without a mask the text box takes the text as typed
+			if (string.IsNullOrEmpty(e.Text) || string.IsNullOrEmpty(this.MaskResolved))
 				return;
-
-			if (string.IsNullOrEmpty(this.MaskResolved))
-			{
-				foreach (char c in e.Text)
-				{
-					if (!this.IsCharAllowedWithoutMask(c))
-					{
-						e.Handled = true;
-						break;
-					}
-				}
-
-				return;
-			}
 
 			e.Handled = true;
 
@@ -921,14 +814,7 @@ namespace Infragistics.Windows.Editors
 			textBox.Select(Math.Min(caret, text.Length), 0);
 		}
 
-		/// <summary>
-		/// Whether the character may be typed when the editor has no mask (any for the masked editor itself).
-		/// </summary>
-		internal virtual bool IsCharAllowedWithoutMask(char c)
-		{
-			return true;
-		}
-
+		// puts the prompt character in the editable positions of the range
 		private void ClearRange(List<SectionBase> sections, StringBuilder text, int start, int length)
 		{
 			for (int i = start; i < start + length && i < text.Length; i++)
@@ -942,14 +828,11 @@ namespace Infragistics.Windows.Editors
 		}
 
 		/// <summary>
-		/// Backspace and Delete empty positions (shifting the following characters left), Tab moves between sections as
-		/// <see cref="TabNavigation"/> says, Up and Down spin.
+		/// Backspace and Delete empty the selected positions, else the position before (Backspace) or at (Delete) the caret.
 		/// </summary>
 		private void OnTextBoxPreviewKeyDown(object sender, KeyEventArgs e)
 		{
-			bool hasMask = !string.IsNullOrEmpty(this.MaskResolved);
-
-			if (!hasMask && e.Key != Key.Up && e.Key != Key.Down)
+			if ((e.Key != Key.Back && e.Key != Key.Delete) || string.IsNullOrEmpty(this.MaskResolved))
 				return;
 
 			TextBox textBox = this._textBox;
@@ -957,333 +840,29 @@ namespace Infragistics.Windows.Editors
 			StringBuilder text = new StringBuilder(textBox.Text ?? string.Empty);
 			int caret = textBox.SelectionStart;
 
-			switch (e.Key)
-			{
-				case Key.Back:
-				case Key.Delete:
-					{
-						if (text.Length != MaskParser.GetText(sections, MaskMode.IncludeBoth, this.PromptChar, this.PadChar).Length)
-							return;
-
-						if (textBox.SelectionLength > 0)
-							this.ClearRange(sections, text, caret, textBox.SelectionLength);
-						else
-						{
-							int index = e.Key == Key.Back ? caret - 1 : caret;
-							if (index < 0 || index >= text.Length)
-							{
-								e.Handled = true;
-								return;
-							}
-
-							this.DeleteAndShift(sections, text, index);
-							caret = index;
-						}
-
-						e.Handled = true;
-						textBox.Text = text.ToString();
-						textBox.Select(caret, 0);
-						break;
-					}
-				case Key.Tab:
-					{
-						if (this.TabNavigation != MaskedEditTabNavigation.NextSection || (Keyboard.Modifiers & ModifierKeys.Control) != 0)
-							return;
-
-						bool back = (Keyboard.Modifiers & ModifierKeys.Shift) != 0;
-						int start = 0;
-						int target = -1;
-
-						foreach (SectionBase section in sections)
-						{
-							if (section.IsEditable)
-							{
-								if (!back && start > caret)
-								{
-									target = start;
-									break;
-								}
-
-								if (back && start + section.Length < caret)
-									target = start;
-							}
-
-							start += section.Length;
-						}
-
-						if (target >= 0)
-						{
-							int position, sectionStart;
-							SectionBase section = this.GetSectionAt(sections, target, out position, out sectionStart);
-							textBox.Select(target, section != null ? section.Length : 0);
-							e.Handled = true;
-						}
-
-						break;
-					}
-				case Key.Up:
-				case Key.Down:
-					if (this.SpinButtonDisplayMode != SpinButtonDisplayMode.Never || this.AcceptsArrowKeysInEditMode != false)
-						e.Handled = this.Spin(e.Key == Key.Up);
-
-					break;
-			}
-		}
-
-		/// <summary>
-		/// Empties the position and moves the following characters of its section (or, with <see cref="AllowShiftingAcrossSections"/>,
-		/// of the following editable sections as long as they fit) one position to the left.
-		/// </summary>
-		private void DeleteAndShift(List<SectionBase> sections, StringBuilder text, int index)
-		{
-			int position, sectionStart;
-			SectionBase section = this.GetSectionAt(sections, index, out position, out sectionStart);
-
-			if (section == null || !section.IsEditable)
+			if (text.Length != MaskParser.GetText(sections, MaskMode.IncludeBoth, this.PromptChar, this.PadChar).Length)
 				return;
-
-			List<KeyValuePair<SectionBase, int>> chain = new List<KeyValuePair<SectionBase, int>>();
-			int start = 0;
-			bool reached = false;
-
-			foreach (SectionBase s in sections)
-			{
-				if (s == section)
-					reached = true;
-
-				if (reached && s.IsEditable && (s == section || (this.AllowShiftingAcrossSections && s.GetType() == section.GetType())))
-				{
-					for (int i = 0; i < s.Length; i++)
-					{
-						if (start + i >= index)
-							chain.Add(new KeyValuePair<SectionBase, int>(s, start + i));
-					}
-				}
-				else if (reached && s != section && s.IsEditable)
-					break;
-
-				start += s.Length;
-			}
-
-			for (int i = 0; i < chain.Count - 1; i++)
-			{
-				char next = text[chain[i + 1].Value];
-				SectionBase target = chain[i].Key;
-				int targetPosition = chain[i].Value - this.GetSectionStart(sections, target);
-
-				if (next != this.PromptChar && !target.IsValidChar(next, targetPosition))
-				{
-					text[chain[i].Value] = this.PromptChar;
-					return;
-				}
-
-				text[chain[i].Value] = next;
-			}
-
-			if (chain.Count > 0)
-				text[chain[chain.Count - 1].Value] = this.PromptChar;
-		}
-
-		private int GetSectionStart(List<SectionBase> sections, SectionBase target)
-		{
-			int start = 0;
-
-			foreach (SectionBase section in sections)
-			{
-				if (section == target)
-					return start;
-
-				start += section.Length;
-			}
-
-			return start;
-		}
-
-		/// <summary>
-		/// Puts the selected characters on the clipboard as <see cref="ClipMode"/> says when copying or cutting in edit mode.
-		/// </summary>
-		private void OnPreviewCommandExecuted(object sender, ExecutedRoutedEventArgs e)
-		{
-			if ((e.Command != ApplicationCommands.Copy && e.Command != ApplicationCommands.Cut) || this._textBox == null
-				|| string.IsNullOrEmpty(this.MaskResolved) || !this.IsInEditMode)
-				return;
-
-			TextBox textBox = this._textBox;
-			List<SectionBase> sections = this.CreateSections();
-			string text = textBox.Text ?? string.Empty;
-			int start = textBox.SelectionLength > 0 ? textBox.SelectionStart : 0;
-			int length = textBox.SelectionLength > 0 ? textBox.SelectionLength : text.Length;
-			MaskMode mode = this.ClipMode;
-			StringBuilder clip = new StringBuilder();
-
-			for (int i = start; i < start + length && i < text.Length; i++)
-			{
-				int position, sectionStart;
-				SectionBase section = this.GetSectionAt(sections, i, out position, out sectionStart);
-				char c = text[i];
-				bool isLiteral = section == null || !section.IsEditable;
-				bool isEmpty = !isLiteral && c == this.PromptChar;
-
-				if (isLiteral)
-				{
-					if (mode == MaskMode.IncludeLiterals || mode == MaskMode.IncludeBoth || mode == MaskMode.IncludeLiteralsWithPadding)
-						clip.Append(c);
-				}
-				else if (!isEmpty)
-					clip.Append(c);
-				else if (mode == MaskMode.IncludePromptChars || mode == MaskMode.IncludeBoth)
-					clip.Append(this.PromptChar);
-				else if (mode == MaskMode.IncludeLiteralsWithPadding)
-					clip.Append(this.PadChar);
-			}
-
-			Clipboard.SetText(clip.ToString());
-
-			if (e.Command == ApplicationCommands.Cut && !this.IsReadOnly)
-			{
-				StringBuilder remaining = new StringBuilder(text);
-				this.ClearRange(sections, remaining, start, length);
-				textBox.Text = remaining.ToString();
-				textBox.Select(start, 0);
-			}
 
 			e.Handled = true;
+
+			if (textBox.SelectionLength > 0)
+				this.ClearRange(sections, text, caret, textBox.SelectionLength);
+			else
+			{
+				int index = e.Key == Key.Back ? caret - 1 : caret;
+
+				if (index < 0 || index >= text.Length)
+					return;
+
+				this.ClearRange(sections, text, index, 1);
+				caret = index;
+			}
+
+			textBox.Text = text.ToString();
+			textBox.Select(caret, 0);
 		}
 
 		#endregion //Template and Editing
-
-		#region Spin
-
-		/// <summary>
-		/// Changes the value by <see cref="SpinIncrement"/> up or down (numbers and dates), wrapping or stopping at the
-		/// constraint's limits per <see cref="SpinWrap"/>. Returns whether the value changed.
-		/// </summary>
-		internal bool Spin(bool up)
-		{
-			if (this.IsReadOnly)
-				return false;
-
-			// only numbers and dates spin
-			Type valueType = Infragistics.CoreUtilities.GetUnderlyingType(this.ValueType);
-			List<SectionBase> maskSections = this.CreateSections();
-			if (!Infragistics.Windows.Utilities.IsNumericType(valueType) && valueType != typeof(DateTime)
-				&& !HasSection<NumberSection>(maskSections) && !HasSection<DateTimeSectionBase>(maskSections))
-				return false;
-
-			if (!this.IsInEditMode && !this.StartEditMode())
-				return false;
-
-			CultureInfo culture = this.Culture;
-			object current;
-			Exception error;
-
-			if (!this.ConvertTextToValue(this.Text, out current, out error))
-				return false;
-
-			object next;
-			Type type = Infragistics.CoreUtilities.GetUnderlyingType(this.ValueType);
-			List<SectionBase> sections = this.CreateSections();
-			bool isDate = type == typeof(DateTime) || current is DateTime || HasSection<DateTimeSectionBase>(sections);
-
-			if (isDate)
-			{
-				DateTime date = current is DateTime ? (DateTime)current : DateTime.Today;
-				next = this.SpinDate(date, up);
-			}
-			else
-			{
-				object converted;
-				decimal number = 0m;
-
-				if (current != null && ValueConversionHelper.TryConvert(current, typeof(decimal), culture, null, out converted, out error) && converted != null)
-					number = (decimal)converted;
-				else if (current != null)
-					return false;
-
-				decimal step = 1m;
-				if (this.SpinIncrement != null && ValueConversionHelper.TryConvert(this.SpinIncrement, typeof(decimal), culture, null, out converted, out error) && converted != null)
-					step = (decimal)converted;
-
-				next = up ? number + step : number - step;
-			}
-
-			next = this.ApplySpinLimits(next, up);
-
-			string text;
-			object typed;
-			if (!ValueConversionHelper.TryConvert(next, this.ValueType, culture, null, out typed, out error)
-				|| !this.ConvertValueToText(typed, out text, out error))
-				return false;
-
-			this.SetCurrentValue(ValueEditor.TextProperty, text);
-			return true;
-		}
-
-		private DateTime SpinDate(DateTime date, bool up)
-		{
-			object increment = this.SpinIncrement;
-			int sign = up ? 1 : -1;
-
-			if (increment is TimeSpan)
-				return date.Add(up ? (TimeSpan)increment : ((TimeSpan)increment).Negate());
-
-			string text = increment as string;
-			if (!string.IsNullOrEmpty(text))
-			{
-				text = text.Trim();
-				char unit = char.ToLowerInvariant(text[text.Length - 1]);
-				int amount;
-
-				if (char.IsLetter(unit) && int.TryParse(text.Substring(0, text.Length - 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out amount))
-				{
-					switch (unit)
-					{
-						case 'y':
-							return date.AddYears(sign * amount);
-						case 'm':
-							return date.AddMonths(sign * amount);
-						case 'w':
-							return date.AddDays(sign * 7 * amount);
-						case 'd':
-							return date.AddDays(sign * amount);
-						case 'h':
-							return date.AddHours(sign * amount);
-						case 'n':
-							return date.AddMinutes(sign * amount);
-						case 's':
-							return date.AddSeconds(sign * amount);
-					}
-				}
-			}
-
-			object days;
-			Exception error;
-			if (increment != null && ValueConversionHelper.TryConvert(increment, typeof(double), CultureInfo.InvariantCulture, null, out days, out error) && days != null)
-				return date.AddDays(sign * (double)days);
-
-			return date.AddDays(sign);
-		}
-
-		private object ApplySpinLimits(object value, bool up)
-		{
-			ValueConstraint constraint = this.ValueConstraint;
-			if (constraint == null)
-				return value;
-
-			CultureInfo culture = this.Culture;
-			object min = constraint.MinInclusive;
-			object max = constraint.MaxInclusive;
-
-			if (max != null && ValueConversionHelper.Compare(value, max, culture) > 0)
-				return this.SpinWrap && min != null ? min : max;
-
-			if (min != null && ValueConversionHelper.Compare(value, min, culture) < 0)
-				return this.SpinWrap && max != null ? max : min;
-
-			return value;
-		}
-
-		#endregion //Spin
 	}
 
 	#endregion //XamMaskedEditor

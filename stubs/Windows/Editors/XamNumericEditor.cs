@@ -70,17 +70,6 @@ namespace Infragistics.Windows.Editors
 			return result;
 		}
 
-		internal override bool IsCharAllowedWithoutMask(char c)
-		{
-			NumberFormatInfo nfi = NumberFormatInfo.GetInstance(this.FormatProvider ?? this.Culture);
-
-			return char.IsDigit(c) || char.IsWhiteSpace(c) || c == 'e' || c == 'E'
-				|| nfi.NegativeSign.IndexOf(c) >= 0 || nfi.PositiveSign.IndexOf(c) >= 0
-				|| nfi.NumberDecimalSeparator.IndexOf(c) >= 0 || nfi.NumberGroupSeparator.IndexOf(c) >= 0
-				|| nfi.CurrencySymbol.IndexOf(c) >= 0 || nfi.CurrencyDecimalSeparator.IndexOf(c) >= 0
-				|| nfi.PercentSymbol.IndexOf(c) >= 0 || c == '(' || c == ')';
-		}
-
 		#endregion //Methods
 	}
 

@@ -13,7 +13,7 @@ namespace Infragistics.Windows.Helpers
 	/// <summary>
 	/// Exposes a <see cref="CollectionView"/> as an <see cref="ICollectionViewExtended"/>, passing every member to the view.
 	/// </summary>
-	public abstract class CollectionViewExtendedProxyBase : ICollectionViewExtended
+	public class CollectionViewExtendedProxyBase : ICollectionViewExtended
 	{
 		#region Member Variables
 
@@ -50,7 +50,7 @@ namespace Infragistics.Windows.Helpers
 			if (!IsCollectionViewValid(view))
 				return null;
 
-			return new CollectionViewProxy(view);
+			return new CollectionViewExtendedProxyBase(view);
 		}
 
 		#endregion //CreateProxy
@@ -78,7 +78,7 @@ namespace Infragistics.Windows.Helpers
 		/// <summary>
 		/// Returns the number of items in the view.
 		/// </summary>
-		public virtual int Count
+		public int Count
 		{
 			get { return this._view.Count; }
 		}
@@ -94,7 +94,7 @@ namespace Infragistics.Windows.Helpers
 		/// <summary>
 		/// Returns the item at <paramref name="index"/> in the view.
 		/// </summary>
-		public virtual object GetItemAt(int index)
+		public object GetItemAt(int index)
 		{
 			return this._view.GetItemAt(index);
 		}
@@ -102,7 +102,7 @@ namespace Infragistics.Windows.Helpers
 		/// <summary>
 		/// Returns the index of <paramref name="item"/> in the view, or -1.
 		/// </summary>
-		public virtual int IndexOf(object item)
+		public int IndexOf(object item)
 		{
 			return this._view.IndexOf(item);
 		}
@@ -110,7 +110,7 @@ namespace Infragistics.Windows.Helpers
 		/// <summary>
 		/// Returns whether <paramref name="other"/> exposes the same underlying view.
 		/// </summary>
-		public virtual bool IsEquivalent(ICollectionViewExtended other)
+		public bool IsEquivalent(ICollectionViewExtended other)
 		{
 			return null != other && object.ReferenceEquals(this._view, other.View);
 		}
@@ -221,18 +221,6 @@ namespace Infragistics.Windows.Helpers
 		public IEnumerator GetEnumerator() { return ((IEnumerable)this._view).GetEnumerator(); }
 
 		#endregion //ICollectionView Members
-
-		#region CollectionViewProxy
-
-		private sealed class CollectionViewProxy : CollectionViewExtendedProxyBase
-		{
-			internal CollectionViewProxy(ICollectionView view)
-				: base(view)
-			{
-			}
-		}
-
-		#endregion //CollectionViewProxy
 	}
 
 	#endregion //CollectionViewExtendedProxyBase

@@ -142,16 +142,6 @@ namespace Infragistics.Windows.Helpers
 		}
 
 		/// <summary>
-		/// Returns the items in an array.
-		/// </summary>
-		public object[] ToArray()
-		{
-			object[] items = new object[this._table.Count];
-			this._table.Keys.CopyTo(items, 0);
-			return items;
-		}
-
-		/// <summary>
 		/// Copies the items to the array starting at the index.
 		/// </summary>
 		public void CopyTo(Array array, int index)

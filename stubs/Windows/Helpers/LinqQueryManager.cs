@@ -10,18 +10,10 @@ namespace Infragistics.Windows.Helpers
 	#region LinqQueryManager
 
 	/// <summary>
-	/// Holds the items of a data source, with their element type, for queries over them.
+	/// Stands for queries over the items of a data source; <see cref="GetListElementType"/> finds the type of the items.
 	/// </summary>
 	public class LinqQueryManager
 	{
-		#region Member Variables
-
-		private IEnumerable _items;
-		private Type _elementType;
-		private bool _caseInsensitive;
-
-		#endregion //Member Variables
-
 		#region Constructor
 
 		/// <summary>
@@ -37,33 +29,9 @@ namespace Infragistics.Windows.Helpers
 
 			if (null == elementType)
 				throw new ArgumentNullException("elementType");
-
-			this._items = items;
-			this._elementType = elementType;
-			this._caseInsensitive = caseInsensitive;
 		}
 
 		#endregion //Constructor
-
-		#region Properties
-
-		/// <summary>
-		/// Returns whether string comparisons ignore case.
-		/// </summary>
-		public bool CaseInsensitive
-		{
-			get { return this._caseInsensitive; }
-		}
-
-		/// <summary>
-		/// Returns the type of the items.
-		/// </summary>
-		public Type ElementType
-		{
-			get { return this._elementType; }
-		}
-
-		#endregion //Properties
 
 		#region GetListElementType
 

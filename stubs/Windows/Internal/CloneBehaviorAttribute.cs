@@ -4,17 +4,11 @@ using System;
 namespace Infragistics.Windows.Internal
 {
 	/// <summary>
-	/// Declares how a property is treated when its owner is cloned.
+	/// Declares how a property is treated when its owner is cloned (nothing in this project clones by attribute, so it is a marker).
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
 	public sealed class CloneBehaviorAttribute : Attribute
 	{
-		#region Member Variables
-
-		private CloneBehavior _behavior;
-
-		#endregion //Member Variables
-
 		#region Constructor
 
 		/// <summary>
@@ -23,21 +17,8 @@ namespace Infragistics.Windows.Internal
 		/// <param name="behavior">How the property is cloned.</param>
 		public CloneBehaviorAttribute(CloneBehavior behavior)
 		{
-			this._behavior = behavior;
 		}
 
 		#endregion //Constructor
-
-		#region Behavior
-
-		/// <summary>
-		/// Returns how the property is cloned.
-		/// </summary>
-		public CloneBehavior Behavior
-		{
-			get { return this._behavior; }
-		}
-
-		#endregion //Behavior
 	}
 }

@@ -28,26 +28,6 @@ namespace Infragistics.Windows.Internal
 
 		#endregion //Constructor
 
-		#region Properties
-
-		/// <summary>
-		/// Returns the row.
-		/// </summary>
-		public int Row
-		{
-			get { return this._row; }
-		}
-
-		/// <summary>
-		/// Returns the column.
-		/// </summary>
-		public int Column
-		{
-			get { return this._column; }
-		}
-
-		#endregion //Properties
-
 		#region Methods
 
 		/// <summary>

@@ -1,5 +1,4 @@
 // Stand-in for the maker's Infragistics.Windows library: a small working replacement written from this project's callers.
-using System;
 using System.ComponentModel;
 
 namespace Infragistics.Windows.Licensing
@@ -11,7 +10,6 @@ namespace Infragistics.Windows.Licensing
 	{
 		#region Member Variables
 
-		private Type _type;
 		private string _licenseKey;
 
 		#endregion //Member Variables
@@ -19,16 +17,11 @@ namespace Infragistics.Windows.Licensing
 		#region Constructor
 
 		/// <summary>
-		/// Initializes a new <see cref="UltraLicense"/> for the licensed type.
+		/// Initializes a new <see cref="UltraLicense"/> with the licence key that was granted.
 		/// </summary>
-		/// <param name="type">The licensed type.</param>
 		/// <param name="licenseKey">The licence key that was granted.</param>
-		public UltraLicense(Type type, string licenseKey)
+		public UltraLicense(string licenseKey)
 		{
-			if (null == type)
-				throw new ArgumentNullException("type");
-
-			this._type = type;
 			this._licenseKey = licenseKey;
 		}
 

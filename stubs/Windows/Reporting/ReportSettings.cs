@@ -79,7 +79,7 @@ namespace Infragistics.Windows.Reporting
 		/// Raises <see cref="PropertyChanged"/>.
 		/// </summary>
 		/// <param name="propertyName">The name of the changed setting.</param>
-		protected virtual void OnPropertyChanged(string propertyName)
+		private void OnPropertyChanged(string propertyName)
 		{
 			PropertyChangedEventHandler handler = this.PropertyChanged;
 

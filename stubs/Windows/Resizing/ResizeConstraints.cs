@@ -10,7 +10,6 @@ namespace Infragistics.Windows.Resizing
 	{
 		#region Member Variables
 
-		private ResizeController _controller;
 		private FrameworkElement _resizeArea;
 		private bool _resizeInXAxis;
 		private double _minExtent;
@@ -29,7 +28,6 @@ namespace Infragistics.Windows.Resizing
 		/// <param name="resizeInXAxis">True to resize the width, false the height.</param>
 		public ResizeConstraints(ResizeController controller, FrameworkElement resizeArea, bool resizeInXAxis)
 		{
-			this._controller = controller;
 			this._resizeArea = resizeArea;
 			this._resizeInXAxis = resizeInXAxis;
 		}
@@ -37,14 +35,6 @@ namespace Infragistics.Windows.Resizing
 		#endregion //Constructor
 
 		#region Properties
-
-		/// <summary>
-		/// Returns the controller doing the resize (null when only the limits are asked for).
-		/// </summary>
-		public ResizeController Controller
-		{
-			get { return this._controller; }
-		}
 
 		/// <summary>
 		/// Returns the element that bounds the resize.

@@ -204,7 +204,7 @@ namespace Infragistics.Windows.Resizing
 
 				DependencyObject hit = this._root.InputHitTest(probe) as DependencyObject;
 
-				for (DependencyObject d = hit; d != null && d != this._root; d = GetParent(d))
+				for (DependencyObject d = hit; d != null && d != this._root; d = Utilities.GetParent(d))
 				{
 					FrameworkElement fe = d as FrameworkElement;
 
@@ -219,27 +219,6 @@ namespace Infragistics.Windows.Resizing
 					}
 				}
 			}
-
-			return null;
-		}
-
-		private static DependencyObject GetParent(DependencyObject d)
-		{
-			if (d is Visual || d is System.Windows.Media.Media3D.Visual3D)
-			{
-				DependencyObject parent = VisualTreeHelper.GetParent(d);
-
-				if (parent != null)
-					return parent;
-			}
-
-			FrameworkElement fe = d as FrameworkElement;
-			if (fe != null)
-				return fe.Parent;
-
-			FrameworkContentElement fce = d as FrameworkContentElement;
-			if (fce != null)
-				return fce.Parent;
 
 			return null;
 		}

@@ -101,18 +101,6 @@ namespace Infragistics.Windows.Selection
 
 		#endregion //IsReleasingMouseCapture
 
-		#region SelectionHost
-
-		/// <summary>
-		/// Returns the host whose items this strategy selects.
-		/// </summary>
-		public ISelectionHost SelectionHost
-		{
-			get { return this._selectionHost; }
-		}
-
-		#endregion //SelectionHost
-
 		#endregion //Properties
 
 		#region Methods
@@ -171,7 +159,7 @@ namespace Infragistics.Windows.Selection
 		/// <param name="item">The navigation target.</param>
 		/// <param name="shiftKeyDown">True if shift is pressed (extend).</param>
 		/// <param name="ctlKeyDown">True if ctrl is pressed (move without selecting).</param>
-		public virtual bool CanItemBeNavigatedTo(ISelectableItem item, bool shiftKeyDown, bool ctlKeyDown)
+		public bool CanItemBeNavigatedTo(ISelectableItem item, bool shiftKeyDown, bool ctlKeyDown)
 		{
 			if (item == null)
 				return false;
@@ -194,7 +182,7 @@ namespace Infragistics.Windows.Selection
 		/// <param name="shiftKeyDown">True to extend the selection from the pivot item to the item.</param>
 		/// <param name="ctlKeyDown">True to move without changing the selection.</param>
 		/// <param name="forceToggle">True to toggle the selected state of the item.</param>
-		public virtual bool SelectItemViaKeyboard(ISelectableItem item, bool shiftKeyDown, bool ctlKeyDown, bool forceToggle)
+		public bool SelectItemViaKeyboard(ISelectableItem item, bool shiftKeyDown, bool ctlKeyDown, bool forceToggle)
 		{
 			if (item == null)
 				return false;
@@ -239,7 +227,7 @@ namespace Infragistics.Windows.Selection
 		/// </summary>
 		/// <param name="item">The item under the mouse.</param>
 		/// <param name="e">The mouse event.</param>
-		public virtual bool HandleMouseDown(ISelectableItem item, MouseButtonEventArgs e)
+		public bool HandleMouseDown(ISelectableItem item, MouseButtonEventArgs e)
 		{
 			if (item == null || e == null)
 				return false;
@@ -339,7 +327,7 @@ namespace Infragistics.Windows.Selection
 		/// of the root element while the strategy holds the mouse capture.
 		/// </summary>
 		/// <param name="e">The mouse event.</param>
-		public virtual void HandleMouseMove(MouseEventArgs e)
+		private void HandleMouseMove(MouseEventArgs e)
 		{
 			if (!this._isMouseCaptured || e == null || this._mouseDownItem == null)
 				return;
@@ -394,7 +382,7 @@ namespace Infragistics.Windows.Selection
 		/// the root element while the strategy holds the mouse capture.
 		/// </summary>
 		/// <param name="e">The mouse event.</param>
-		public virtual void HandleMouseUp(MouseEventArgs e)
+		private void HandleMouseUp(MouseEventArgs e)
 		{
 			if (this._mouseDownItem == null)
 				return;
@@ -433,7 +421,7 @@ namespace Infragistics.Windows.Selection
 		/// Returns true if the strategy may select the item at all.
 		/// </summary>
 		/// <param name="item">The item.</param>
-		protected virtual bool CanSelect(ISelectableItem item)
+		private bool CanSelect(ISelectableItem item)
 		{
 			return (this.IsSingleSelect || this.IsMultiSelect) && item.IsSelectable;
 		}
@@ -540,19 +528,8 @@ namespace Infragistics.Windows.Selection
 			double interval = 50;
 
 			// horizontal
-			ScrollDirection? horz = null;
-			double horzDistance = 0;
-
-			if (pt.X < 0 && info.CanScrollLeft)
-			{
-				horz = ScrollDirection.Decrement;
-				horzDistance = -pt.X;
-			}
-			else if (pt.X > area.ActualWidth && info.CanScrollRight)
-			{
-				horz = ScrollDirection.Increment;
-				horzDistance = pt.X - area.ActualWidth;
-			}
+			double horzDistance;
+			ScrollDirection? horz = GetAutoScrollDirection(pt.X, area.ActualWidth, info.CanScrollLeft, info.CanScrollRight, out horzDistance);
 
 			if (info.AdjustScrollInfoCallback != null)
 				info.AdjustScrollInfoCallback(true, e, item, ref horz, ref interval);
@@ -564,19 +541,8 @@ namespace Infragistics.Windows.Selection
 			}
 
 			// vertical
-			ScrollDirection? vert = null;
-			double vertDistance = 0;
-
-			if (pt.Y < 0 && info.CanScrollUp)
-			{
-				vert = ScrollDirection.Decrement;
-				vertDistance = -pt.Y;
-			}
-			else if (pt.Y > area.ActualHeight && info.CanScrollDown)
-			{
-				vert = ScrollDirection.Increment;
-				vertDistance = pt.Y - area.ActualHeight;
-			}
+			double vertDistance;
+			ScrollDirection? vert = GetAutoScrollDirection(pt.Y, area.ActualHeight, info.CanScrollUp, info.CanScrollDown, out vertDistance);
 
 			if (info.AdjustScrollInfoCallback != null)
 				info.AdjustScrollInfoCallback(false, e, item, ref vert, ref interval);
@@ -591,6 +557,27 @@ namespace Infragistics.Windows.Selection
 				this._autoScrollTimer.Interval = TimeSpan.FromMilliseconds(Math.Max(10, interval));
 
 			return scrolled;
+		}
+
+		// along one axis: the direction to scroll when the mouse position lies before 0 or past the extent (and scrolling
+		// that way is possible), and how far outside it lies
+		private static ScrollDirection? GetAutoScrollDirection(double position, double extent, bool canDecrement, bool canIncrement, out double distanceOutside)
+		{
+			distanceOutside = 0;
+
+			if (position < 0 && canDecrement)
+			{
+				distanceOutside = -position;
+				return ScrollDirection.Decrement;
+			}
+
+			if (position > extent && canIncrement)
+			{
+				distanceOutside = position - extent;
+				return ScrollDirection.Increment;
+			}
+
+			return null;
 		}
 
 		private static ScrollSpeed GetScrollSpeed(double distanceOutside)

@@ -8,17 +8,6 @@ namespace Infragistics.Windows.Themes
 	/// </summary>
 	public abstract class AssemblyResourceSetLoader
 	{
-		#region Constructor
-
-		/// <summary>
-		/// Initializes a new <see cref="AssemblyResourceSetLoader"/>.
-		/// </summary>
-		protected AssemblyResourceSetLoader()
-		{
-		}
-
-		#endregion //Constructor
-
 		#region Methods
 
 		/// <summary>

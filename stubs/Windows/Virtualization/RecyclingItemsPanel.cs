@@ -100,7 +100,6 @@ namespace Infragistics.Windows.Virtualization
 
 		private TrackingGenerator _trackingGenerator;
 		private bool _isGenerating;
-		private ScrollDirection _generationDirection;
 		private HashSet<UIElement> _generatedThisPass = new HashSet<UIElement>();
 		private HashSet<UIElement> _deactivated = new HashSet<UIElement>();
 		private int _lastGeneratedCount;
@@ -159,30 +158,6 @@ namespace Infragistics.Windows.Virtualization
 
 		#endregion //ChildElements
 
-		#region GenerationDirection
-
-		/// <summary>
-		/// Returns the scroll direction passed to <see cref="BeginGeneration"/> for the current (or last) pass.
-		/// </summary>
-		protected ScrollDirection GenerationDirection
-		{
-			get { return this._generationDirection; }
-		}
-
-		#endregion //GenerationDirection
-
-		#region IsGenerating
-
-		/// <summary>
-		/// Returns true between <see cref="BeginGeneration"/> and <see cref="EndGeneration"/>.
-		/// </summary>
-		protected bool IsGenerating
-		{
-			get { return this._isGenerating; }
-		}
-
-		#endregion //IsGenerating
-
 		#region TotalVisibleGeneratedItems
 
 		/// <summary>
@@ -208,7 +183,6 @@ namespace Infragistics.Windows.Virtualization
 		/// <param name="scrollDirection">The direction the panel scrolled since the last pass.</param>
 		protected void BeginGeneration(ScrollDirection scrollDirection)
 		{
-			this._generationDirection = scrollDirection;
 			this._generatedThisPass.Clear();
 			this._isGenerating = true;
 		}

@@ -126,7 +126,6 @@ namespace Infragistics.Controls.Layouts.Primitives
 		public override void InvalidateLayout()
 		{
 			this._isCacheValid = false;
-			base.InvalidateLayout();
 		}
 
 		#endregion //InvalidateLayout
@@ -149,7 +148,7 @@ namespace Infragistics.Controls.Layouts.Primitives
 		/// </summary>
 		/// <param name="container">The container.</param>
 		/// <param name="containerContext">The context passed to the container.</param>
-		public override Size CalculatePreferredSize(ILayoutContainer container, object containerContext)
+		public Size CalculatePreferredSize(ILayoutContainer container, object containerContext)
 		{
 			Size size = this.CalculatePreferredSize();
 
@@ -190,32 +189,6 @@ namespace Infragistics.Controls.Layouts.Primitives
 		}
 
 		#endregion //GetPreferredExtent
-
-		#region GetColumnWidths / GetRowHeights
-
-		/// <summary>
-		/// Returns the widths the columns get in the available width.
-		/// </summary>
-		/// <param name="availableWidth">The width to fill (infinity or NaN: the preferred widths).</param>
-		public double[] GetColumnWidths(double availableWidth)
-		{
-			this.VerifyCache();
-
-			return Distribute(this._columns, availableWidth, this._expandToFitWidth);
-		}
-
-		/// <summary>
-		/// Returns the heights the rows get in the available height.
-		/// </summary>
-		/// <param name="availableHeight">The height to fill (infinity or NaN: the preferred heights).</param>
-		public double[] GetRowHeights(double availableHeight)
-		{
-			this.VerifyCache();
-
-			return Distribute(this._rows, availableHeight, this._expandToFitHeight);
-		}
-
-		#endregion //GetColumnWidths / GetRowHeights
 
 		#region GetItemRects
 
@@ -259,7 +232,7 @@ namespace Infragistics.Controls.Layouts.Primitives
 		/// </summary>
 		/// <param name="container">The container.</param>
 		/// <param name="containerContext">The context passed to the container.</param>
-		public override void LayoutContainer(ILayoutContainer container, object containerContext)
+		public void LayoutContainer(ILayoutContainer container, object containerContext)
 		{
 			if (container == null)
 				throw new ArgumentNullException("container");
@@ -297,7 +270,7 @@ namespace Infragistics.Controls.Layouts.Primitives
 		/// <param name="autoFitWidth">True if the total width is fixed to the container's.</param>
 		/// <param name="autoFitHeight">True if the total height is fixed to the container's.</param>
 		/// <param name="resizableItems">The items that may change size to compensate, or null for all.</param>
-		public virtual void GetResizeRange(ILayoutContainer container, object containerContext, ILayoutItem item,
+		public void GetResizeRange(ILayoutContainer container, object containerContext, ILayoutItem item,
 			out double minOffset, out double maxOffset, out double maxLeftOffset, out double maxRightOffset,
 			bool autoFitWidth, bool autoFitHeight, IEnumerable<ILayoutItem> resizableItems)
 		{
@@ -367,7 +340,7 @@ namespace Infragistics.Controls.Layouts.Primitives
 		/// <param name="resizableItems">The items that may change size to compensate, or null for all.</param>
 		/// <param name="ignoreMinSizes">Receives the items sized below their minimum (created when needed).</param>
 		/// <param name="ignoreMaxSizes">Receives the items sized above their maximum (created when needed).</param>
-		public virtual Dictionary<ILayoutItem, Size> ResizeItem(ILayoutContainer container, object containerContext, ILayoutItem item,
+		public Dictionary<ILayoutItem, Size> ResizeItem(ILayoutContainer container, object containerContext, ILayoutItem item,
 			double deltaWidth, double deltaHeight, bool autoFitWidth, bool autoFitHeight, IEnumerable<ILayoutItem> resizableItems,
 			ref Dictionary<ILayoutItem, bool> ignoreMinSizes, ref Dictionary<ILayoutItem, bool> ignoreMaxSizes)
 		{
@@ -409,7 +382,7 @@ namespace Infragistics.Controls.Layouts.Primitives
 		/// <param name="autoFitHeight">True if the total height is fixed to the container's.</param>
 		/// <param name="autoSizedWidth">Receives the items whose width was auto sized.</param>
 		/// <param name="autoSizedHeight">Receives the items whose height was auto sized.</param>
-		public virtual Dictionary<ILayoutItem, Size> PerformAutoSize(ILayoutContainer container, object containerContext,
+		public Dictionary<ILayoutItem, Size> PerformAutoSize(ILayoutContainer container, object containerContext,
 			Dictionary<ILayoutItem, Size> preferredSizes, bool autoFitWidth, bool autoFitHeight,
 			out Dictionary<ILayoutItem, bool> autoSizedWidth, out Dictionary<ILayoutItem, bool> autoSizedHeight)
 		{
@@ -436,7 +409,7 @@ namespace Infragistics.Controls.Layouts.Primitives
 		/// <param name="ignoreMaxSizes">Receives the items sized above their maximum (created when needed).</param>
 		/// <param name="resizeWidth">True to size the widths.</param>
 		/// <param name="resizeHeight">True to size the heights.</param>
-		public virtual Dictionary<ILayoutItem, Size> PerformAutoSize(ILayoutContainer container, object containerContext,
+		public Dictionary<ILayoutItem, Size> PerformAutoSize(ILayoutContainer container, object containerContext,
 			Dictionary<ILayoutItem, Size> preferredSizes, bool autoFitWidth, bool autoFitHeight,
 			ref Dictionary<ILayoutItem, bool> ignoreMinSizes, ref Dictionary<ILayoutItem, bool> ignoreMaxSizes,
 			bool resizeWidth, bool resizeHeight)
@@ -681,46 +654,6 @@ namespace Infragistics.Controls.Layouts.Primitives
 
 		#endregion //Resizing
 
-		#region Item hooks
-
-		/// <summary>
-		/// Returns the grid bag constraint of the item: the constraint it was added with, else the item itself if it is one.
-		/// </summary>
-		/// <param name="item">The item.</param>
-		protected virtual IGridBagConstraint GetConstraint(ILayoutItem item)
-		{
-			return this.LayoutItems.GetConstraint(item) as IGridBagConstraint ?? item as IGridBagConstraint;
-		}
-
-		/// <summary>
-		/// Returns the preferred size of the item.
-		/// </summary>
-		/// <param name="item">The item.</param>
-		protected virtual Size GetPreferredSize(ILayoutItem item)
-		{
-			return item.PreferredSize;
-		}
-
-		/// <summary>
-		/// Returns the minimum size of the item.
-		/// </summary>
-		/// <param name="item">The item.</param>
-		protected virtual Size GetMinimumSize(ILayoutItem item)
-		{
-			return item.MinimumSize;
-		}
-
-		/// <summary>
-		/// Returns the maximum size of the item (a non positive or NaN dimension means unlimited).
-		/// </summary>
-		/// <param name="item">The item.</param>
-		protected virtual Size GetMaximumSize(ILayoutItem item)
-		{
-			return item.MaximumSize;
-		}
-
-		#endregion //Item hooks
-
 		#region VerifyCache
 
 		private void VerifyCache()
@@ -737,7 +670,8 @@ namespace Infragistics.Controls.Layouts.Primitives
 				if (item == null || item.Visibility == Visibility.Collapsed)
 					continue;
 
-				IGridBagConstraint gbc = this.GetConstraint(item);
+				// the constraint the item was added with, else the item itself if it is one
+				IGridBagConstraint gbc = this.LayoutItems.GetConstraint(item) as IGridBagConstraint ?? item as IGridBagConstraint;
 				Entry entry = new Entry();
 
 				entry.Item = item;
@@ -764,9 +698,9 @@ namespace Infragistics.Controls.Layouts.Primitives
 
 				double marginX = entry.Margin.Left + entry.Margin.Right;
 				double marginY = entry.Margin.Top + entry.Margin.Bottom;
-				Size min = this.GetMinimumSize(item);
-				Size max = this.GetMaximumSize(item);
-				Size pref = this.GetPreferredSize(item);
+				Size min = item.MinimumSize;
+				Size max = item.MaximumSize;
+				Size pref = item.PreferredSize;
 
 				double minW = Sanitize(min.Width, 0);
 				double minH = Sanitize(min.Height, 0);

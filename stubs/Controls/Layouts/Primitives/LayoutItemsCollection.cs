@@ -28,18 +28,6 @@ namespace Infragistics.Controls.Layouts.Primitives
 
 		#endregion //Constructor
 
-		#region Properties
-
-		/// <summary>
-		/// Returns the number of items.
-		/// </summary>
-		public int Count
-		{
-			get { return this._items.Count; }
-		}
-
-		#endregion //Properties
-
 		#region Methods
 
 		/// <summary>

@@ -24,14 +24,6 @@ namespace Infragistics.Windows.Controls.Events
 		}
 
 		/// <summary>
-		/// Initializes a new <see cref="CancelableRoutedEventArgs"/> for the routed event.
-		/// </summary>
-		public CancelableRoutedEventArgs(RoutedEvent routedEvent)
-			: base(routedEvent)
-		{
-		}
-
-		/// <summary>
 		/// Initializes a new <see cref="CancelableRoutedEventArgs"/> for the routed event and source.
 		/// </summary>
 		public CancelableRoutedEventArgs(RoutedEvent routedEvent, object source)

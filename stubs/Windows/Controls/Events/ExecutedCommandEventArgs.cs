@@ -14,7 +14,6 @@ namespace Infragistics.Windows.Controls.Events
 		#region Member Variables
 
 		private RoutedCommand _command;
-		private object _parameter;
 
 		#endregion //Member Variables
 
@@ -24,11 +23,10 @@ namespace Infragistics.Windows.Controls.Events
 		/// Initializes a new <see cref="ExecutedCommandEventArgs"/>.
 		/// </summary>
 		/// <param name="command">The command that was executed.</param>
-		/// <param name="parameter">The command parameter.</param>
+		/// <param name="parameter">The command parameter (not carried by the arguments).</param>
 		public ExecutedCommandEventArgs(RoutedCommand command, object parameter)
 		{
 			this._command = command;
-			this._parameter = parameter;
 		}
 
 		#endregion //Constructor
@@ -46,18 +44,6 @@ namespace Infragistics.Windows.Controls.Events
 		}
 
 		#endregion //Command
-
-		#region Parameter
-
-		/// <summary>
-		/// Returns the command parameter.
-		/// </summary>
-		public object Parameter
-		{
-			get { return this._parameter; }
-		}
-
-		#endregion //Parameter
 
 		#endregion //Properties
 	}

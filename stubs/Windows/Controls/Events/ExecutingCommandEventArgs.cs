@@ -13,7 +13,6 @@ namespace Infragistics.Windows.Controls.Events
 		#region Member Variables
 
 		private RoutedCommand _command;
-		private object _parameter;
 		private bool _continueKeyRouting;
 
 		#endregion //Member Variables
@@ -24,11 +23,10 @@ namespace Infragistics.Windows.Controls.Events
 		/// Initializes a new <see cref="ExecutingCommandEventArgs"/>.
 		/// </summary>
 		/// <param name="command">The command about to be executed.</param>
-		/// <param name="parameter">The command parameter.</param>
+		/// <param name="parameter">The command parameter (not carried by the arguments).</param>
 		public ExecutingCommandEventArgs(RoutedCommand command, object parameter)
 		{
 			this._command = command;
-			this._parameter = parameter;
 		}
 
 		#endregion //Constructor
@@ -60,18 +58,6 @@ namespace Infragistics.Windows.Controls.Events
 		}
 
 		#endregion //ContinueKeyRouting
-
-		#region Parameter
-
-		/// <summary>
-		/// Returns the command parameter.
-		/// </summary>
-		public object Parameter
-		{
-			get { return this._parameter; }
-		}
-
-		#endregion //Parameter
 
 		#endregion //Properties
 	}

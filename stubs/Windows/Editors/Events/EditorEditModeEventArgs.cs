@@ -1,5 +1,6 @@
 // Stand-in for the maker's editors library (Infragistics.Windows.Editors): a small working replacement written from this project's callers.
 using System.Windows;
+using Infragistics.Windows.Controls.Events;
 
 namespace Infragistics.Windows.Editors.Events
 {
@@ -7,14 +8,13 @@ namespace Infragistics.Windows.Editors.Events
 
 	/// <summary>
 	/// Information about a <see cref="ValueEditor"/> entering or leaving edit mode (the EditModeStarting, EditModeStarted,
-	/// EditModeEnding and EditModeEnded routed events of <see cref="ValueEditor"/>).
+	/// EditModeEnding and EditModeEnded routed events of <see cref="ValueEditor"/>). A Starting or Ending handler sets Cancel
+	/// to keep the editor in its current mode (ignored when <see cref="Force"/> is true).
 	/// </summary>
-	public class EditorEditModeEventArgs : RoutedEventArgs
+	public class EditorEditModeEventArgs : CancelableRoutedEventArgs
 	{
 		#region Member Variables
 
-		private ValueEditor _editor;
-		private bool _cancel;
 		private bool _acceptChanges;
 		private bool _force;
 		private EditModeEndingReason _reason;
@@ -34,7 +34,6 @@ namespace Infragistics.Windows.Editors.Events
 		public EditorEditModeEventArgs(RoutedEvent routedEvent, ValueEditor editor, bool acceptChanges, bool force, EditModeEndingReason reason)
 			: base(routedEvent, editor)
 		{
-			this._editor = editor;
 			this._acceptChanges = acceptChanges;
 			this._force = force;
 			this._reason = reason;
@@ -43,23 +42,6 @@ namespace Infragistics.Windows.Editors.Events
 		#endregion //Constructor
 
 		#region Properties
-
-		/// <summary>
-		/// The editor entering or leaving edit mode.
-		/// </summary>
-		public ValueEditor Editor
-		{
-			get { return this._editor; }
-		}
-
-		/// <summary>
-		/// Set to true in a Starting or Ending handler to keep the editor in its current mode (ignored when <see cref="Force"/> is true).
-		/// </summary>
-		public bool Cancel
-		{
-			get { return this._cancel; }
-			set { this._cancel = value; }
-		}
 
 		/// <summary>
 		/// Whether the edited value is kept (true) or reverted (false) when edit mode ends; an Ending handler may change it.

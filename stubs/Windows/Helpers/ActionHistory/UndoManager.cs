@@ -171,7 +171,7 @@ namespace Infragistics.Windows.Helpers.ActionHistory
 		/// <returns>True if an action was performed.</returns>
 		public bool Redo()
 		{
-			return this.PerformFrom(this._redoStack, this._undoStack, false);
+			return this.PerformFrom(this._redoStack, this._undoStack);
 		}
 
 		#endregion //Redo
@@ -184,7 +184,7 @@ namespace Infragistics.Windows.Helpers.ActionHistory
 		/// <returns>True if an action was performed.</returns>
 		public bool Undo()
 		{
-			return this.PerformFrom(this._undoStack, this._redoStack, true);
+			return this.PerformFrom(this._undoStack, this._redoStack);
 		}
 
 		#endregion //Undo
@@ -192,9 +192,9 @@ namespace Infragistics.Windows.Helpers.ActionHistory
 		#region PerformFrom
 
 		// pops actions (skipping the ones that can no longer be performed) and performs the first one that can
-		private bool PerformFrom(LinkedList<ActionBase> source, LinkedList<ActionBase> target, bool isUndo)
+		private bool PerformFrom(LinkedList<ActionBase> source, LinkedList<ActionBase> target)
 		{
-			UndoRedoContext context = new UndoRedoContext(this, isUndo);
+			UndoRedoContext context = new UndoRedoContext();
 
 			while (source.Count > 0)
 			{
@@ -249,35 +249,9 @@ namespace Infragistics.Windows.Helpers.ActionHistory
 
 		#region UndoRedoContext
 
-		/// <summary>
-		/// The context passed to actions performed by <see cref="Undo"/> and <see cref="Redo"/>.
-		/// </summary>
-		public sealed class UndoRedoContext
+		// the context passed to actions performed by Undo and Redo (see IsUndoRedoContext)
+		private sealed class UndoRedoContext
 		{
-			private readonly UndoManager _manager;
-			private readonly bool _isUndo;
-
-			internal UndoRedoContext(UndoManager manager, bool isUndo)
-			{
-				this._manager = manager;
-				this._isUndo = isUndo;
-			}
-
-			/// <summary>
-			/// Returns true for an undo, false for a redo.
-			/// </summary>
-			public bool IsUndo
-			{
-				get { return this._isUndo; }
-			}
-
-			/// <summary>
-			/// Returns the manager performing the action.
-			/// </summary>
-			public UndoManager Manager
-			{
-				get { return this._manager; }
-			}
 		}
 
 		#endregion //UndoRedoContext

@@ -14,9 +14,7 @@ namespace Infragistics.Windows.Editors.Events.Internal
 	{
 		#region Member Variables
 
-		private ValueEditor _editor;
 		private Exception _error;
-		private string _errorMessage;
 
 		#endregion //Member Variables
 
@@ -28,9 +26,7 @@ namespace Infragistics.Windows.Editors.Events.Internal
 		public EditorValidationErrorEventArgs(RoutedEvent routedEvent, ValueEditor editor, Exception error)
 			: base(routedEvent, editor)
 		{
-			this._editor = editor;
 			this._error = error;
-			this._errorMessage = error != null ? error.Message : string.Empty;
 		}
 
 		#endregion //Constructor
@@ -38,28 +34,11 @@ namespace Infragistics.Windows.Editors.Events.Internal
 		#region Properties
 
 		/// <summary>
-		/// The editor whose value is invalid.
-		/// </summary>
-		public ValueEditor Editor
-		{
-			get { return this._editor; }
-		}
-
-		/// <summary>
 		/// The conversion or validation error, or null.
 		/// </summary>
 		public Exception Exception
 		{
 			get { return this._error; }
-		}
-
-		/// <summary>
-		/// The message to show; a handler may change it.
-		/// </summary>
-		public string ErrorMessage
-		{
-			get { return this._errorMessage; }
-			set { this._errorMessage = value; }
 		}
 
 		#endregion //Properties
