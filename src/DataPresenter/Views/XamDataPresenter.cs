@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
+using Infragistics.Windows.Licensing;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -11,6 +12,12 @@ namespace Infragistics.Windows.DataPresenter
 	[DesignTimeVisible(true)]
 	public class XamDataPresenter : DataPresenterBase
 	{
+		#region Member Variables
+
+		private UltraLicense _license;
+
+		#endregion //Member Variables
+
 		#region Constructors
 
 		static XamDataPresenter()
@@ -21,10 +28,19 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		/// <summary>
-		/// Initializes a new <see cref="XamDataPresenter"/> that shows its records in a <see cref="GridView"/>.
+		/// Initializes a new <see cref="XamDataPresenter"/> that shows its records in a <see cref="GridView"/>; its licence
+		/// is validated as <see cref="XamDataGrid"/>'s is.
 		/// </summary>
 		public XamDataPresenter()
 		{
+			try
+			{
+				this._license = LicenseManager.Validate(typeof(XamDataPresenter), this) as UltraLicense;
+			}
+			catch (System.IO.FileNotFoundException)
+			{
+			}
+
 			this.CurrentViewInternal = new GridView();
 		}
 
