@@ -63,6 +63,10 @@ namespace Infragistics.Windows.DataPresenter
             if (null != _fieldLayout && null != item )
 				item.Initialize( _fieldLayout );
 
+            // A field or group is in the layout while it is held by the field layout's items or a group's children.
+            if ( null != item )
+                item.IsInLayout = true;
+
 			base.OnItemAdded( item );
 		}
         #endregion // OnItemAdded
@@ -77,6 +81,9 @@ namespace Infragistics.Windows.DataPresenter
 		{
             if ( null != _parentGroup )
                 itemRemoved.InitializeParentGroup( null );
+
+            if ( null != itemRemoved )
+                itemRemoved.IsInLayout = false;
 
             base.OnItemRemoved( itemRemoved );
         }

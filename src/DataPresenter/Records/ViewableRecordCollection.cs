@@ -1171,7 +1171,15 @@ namespace Infragistics.Windows.DataPresenter
 			List<Record> list = this._list;
 
 			if ( null != list )
-				return list;
+			{
+				// a bump of the field layout's special records version rebuilds the list with its special records
+				FieldLayout specialRecordsFieldLayout = this._records.FieldLayout;
+
+				if ( null == specialRecordsFieldLayout || specialRecordsFieldLayout.SpecialRecordsVersion == this._specialRecordsVersion )
+					return list;
+
+				this.DirtyList( );
+			}
 
 			if ( this._isBuildingList )
 				return new List<Record>( );
@@ -1398,6 +1406,11 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			RecordCollectionBase records = this._records;
 			FieldLayout fl = records.FieldLayout;
+
+			// the templates decide whether the labels go in a separate header
+			if ( null != fl )
+				fl.VerifyStyleGeneratorTemplates( );
+
 			int version = null != fl ? fl.SpecialRecordsVersion : 0;
 
 			if ( null != this._specialRecordsOnTop && fl == this._specialRecordsFieldLayout && version == this._specialRecordsVersion )

@@ -102,6 +102,17 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //BumpSummariesVersion
 
+		#region BumpSpecialRecordsVersion
+
+		// The definitions went from or to none: the summary records are shown or taken away.
+		private void BumpSpecialRecordsVersion()
+		{
+			if (null != this._fieldLayout)
+				this._fieldLayout.BumpSpecialRecordsVersion();
+		}
+
+		#endregion //BumpSpecialRecordsVersion
+
 		#region Refresh
 
 		/// <summary>
@@ -153,8 +164,13 @@ namespace Infragistics.Windows.DataPresenter
 			foreach (SummaryDefinition definition in this)
 				definition.InitializeOwner(null);
 
+			bool hadItems = this.Count > 0;
+
 			base.ClearItems();
 			this.BumpSummariesVersion();
+
+			if (hadItems)
+				this.BumpSpecialRecordsVersion();
 		}
 
 		#endregion //ClearItems
@@ -175,6 +191,9 @@ namespace Infragistics.Windows.DataPresenter
 			item.InitializeOwner(this);
 			base.InsertItem(index, item);
 			this.BumpSummariesVersion();
+
+			if (this.Count == 1)
+				this.BumpSpecialRecordsVersion();
 		}
 
 		#endregion //InsertItem
@@ -189,6 +208,9 @@ namespace Infragistics.Windows.DataPresenter
 			this[index].InitializeOwner(null);
 			base.RemoveItem(index);
 			this.BumpSummariesVersion();
+
+			if (this.Count == 0)
+				this.BumpSpecialRecordsVersion();
 		}
 
 		#endregion //RemoveItem

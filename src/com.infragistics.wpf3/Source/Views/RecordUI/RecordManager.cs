@@ -4527,6 +4527,10 @@ namespace Infragistics.Windows.DataPresenter
 					if ( null != this._dataPresenter && null != this._parentRecord && !_dataPresenter.IsSynchronousControl )
 						this._dataPresenter.Dispatcher.BeginInvoke( DispatcherPriority.Render, new VerifySortDelegate( this.VerifySort ) );
 					break;
+				case "SpecialRecordsVersion":
+					if ( null != this.ViewableRecords )
+						this.ViewableRecords.DirtySpecialRecords( false );
+					break;
 				case "HasBoundFields":
 					if ( false == this.DataSourceRaisesCellValueChangeEvents )
 					{

@@ -1080,6 +1080,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			FieldLayout fl = (FieldLayout)dependencyObject;
 			fl._cachedSpecialRecordsVersion = (int)e.NewValue;
+			fl.RaisePropertyChangedEvent( "SpecialRecordsVersion" );
 		}
 
 		internal Visibility SummaryDescriptionVisibilityResolved
