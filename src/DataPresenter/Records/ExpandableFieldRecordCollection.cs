@@ -152,6 +152,7 @@ namespace Infragistics.Windows.DataPresenter
 				}
 
 				List<ExpandableFieldRecord> records = new List<ExpandableFieldRecord>( );
+				List<ExpandableFieldRecord> created = new List<ExpandableFieldRecord>( );
 
 				foreach ( Field field in fields )
 				{
@@ -161,7 +162,10 @@ namespace Infragistics.Windows.DataPresenter
 					ExpandableFieldRecord record;
 
 					if ( !existing.TryGetValue( field, out record ) )
+					{
 						record = new ExpandableFieldRecord( this, field );
+						created.Add( record );
+					}
 
 					records.Add( record );
 				}
@@ -181,6 +185,10 @@ namespace Infragistics.Windows.DataPresenter
 					sparseArray.AddRange( records.ToArray( ) );
 					this.RaiseChangeEvents( true );
 				}
+
+				// each new record takes its field's visibility and raises InitializeRecord
+				foreach ( ExpandableFieldRecord record in created )
+					record.Initialize( );
 			}
 			finally
 			{
