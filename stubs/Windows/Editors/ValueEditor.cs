@@ -858,22 +858,6 @@ namespace Infragistics.Windows.Editors
 			}
 		}
 
-		/// <summary>
-		/// Takes the default style from the editors' generic resource set when no style for the editor's type is in reach.
-		/// </summary>
-		protected override void OnInitialized(EventArgs e)
-		{
-			base.OnInitialized(e);
-
-			if (this.Style == null && this.TryFindResource(this.GetType()) == null)
-			{
-				Style style = EditorsGeneric.Instance.Contains(this.GetType()) ? EditorsGeneric.Instance[this.GetType()] as Style : null;
-
-				if (style != null)
-					this.Style = style;
-			}
-		}
-
 		#endregion //Template
 
 		#region Keyboard and Focus
