@@ -195,10 +195,14 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region ToggleDirection
 
-		// Reverses the direction; used by the sorting logic on descriptions that are already sealed.
+		// Reverses the direction, and the field's sort state with it; used by the sorting logic on descriptions of the
+		// field layout's SortedFields that are already sealed.
 		internal void ToggleDirection()
 		{
 			this._direction = this.GetToggleDirection();
+
+			if (null != this._field)
+				FieldSortDescriptionCollection.SetSortStatus(this._field, this);
 		}
 
 		#endregion //ToggleDirection

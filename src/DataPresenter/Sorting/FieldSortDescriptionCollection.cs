@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using Infragistics.Windows.Controls;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -15,7 +16,8 @@ namespace Infragistics.Windows.DataPresenter
 	/// collection replaces the existing one. A group by description is always kept among the leading group by
 	/// descriptions, and a sort-only description after them. Each change raises <see cref="ObservableCollection{T}.CollectionChanged"/>
 	/// (one Reset for the changes made between <see cref="BeginUpdate"/> and <see cref="EndUpdate"/>), and a change of
-	/// the number of group by descriptions raises PropertyChanged for <see cref="CountOfGroupByFields"/>.</para>
+	/// the group by fields or their order raises PropertyChanged for <see cref="CountOfGroupByFields"/>, on which the
+	/// field layout bumps its GroupByVersion. Each change also sets the sort and group by state of the fields.</para>
 	/// </remarks>
 	/// <seealso cref="FieldLayout.SortedFields"/>
 	public class FieldSortDescriptionCollection : ObservableCollection<FieldSortDescription>
@@ -26,10 +28,8 @@ namespace Infragistics.Windows.DataPresenter
 		private int _updateCount;
 		private bool _changedDuringUpdate;
 		private int _countOfGroupByFields;
-		private int _countOfGroupByFieldsAtBeginUpdate;
-		private int _groupbyVersion;
+		private bool _groupByChangedDuringUpdate;
 		private List<FieldSortDescription> _lastGroupBySnapshot = new List<FieldSortDescription>();
-		private List<ListSortDirection> _lastGroupByDirections = new List<ListSortDirection>();
 
 		#endregion //Private Members
 
@@ -66,16 +66,10 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region GroupbyVersion
 
-		// Bumped whenever the group by descriptions change: their fields, order, directions or number.
+		// The owner's GroupByVersion, bumped whenever the group by fields or their order change.
 		internal int GroupbyVersion
 		{
-			get
-			{
-				// a group by description's direction may have been toggled in place
-				this.VerifyGroupByState(true);
-
-				return this._groupbyVersion;
-			}
+			get { return null != this._owner ? this._owner.GroupByVersion : 0; }
 		}
 
 		#endregion //GroupbyVersion
@@ -91,9 +85,6 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		public void BeginUpdate()
 		{
-			if (this._updateCount == 0)
-				this._countOfGroupByFieldsAtBeginUpdate = this._countOfGroupByFields;
-
 			this._updateCount++;
 		}
 
@@ -176,8 +167,11 @@ namespace Infragistics.Windows.DataPresenter
 				this.OnPropertyChanged(new PropertyChangedEventArgs("Count"));
 				this.OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
 
-				if (this._countOfGroupByFieldsAtBeginUpdate != this._countOfGroupByFields)
+				if (this._groupByChangedDuringUpdate)
+				{
+					this._groupByChangedDuringUpdate = false;
 					this.OnPropertyChanged(new PropertyChangedEventArgs("CountOfGroupByFields"));
+				}
 
 				this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 			}
@@ -217,6 +211,8 @@ namespace Infragistics.Windows.DataPresenter
 				this.VerifyGroupByState(true);
 				this.RaiseChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 			}
+
+			this.SetFieldsSortStatus();
 		}
 
 		#endregion //OnOwnerInitialized
@@ -540,44 +536,85 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //ResolveField
 
+		#region SetFieldsSortStatus
+
+		// Sets the sort and group by state of each of the owner's fields from its description.
+		private void SetFieldsSortStatus()
+		{
+			FieldCollection fields = null != this._owner ? this._owner.FieldsIfAllocated : null;
+
+			if (null == fields)
+				return;
+
+			foreach (Field field in fields)
+			{
+				FieldSortDescription fsd;
+				this.TryGetValue(field, null, out fsd);
+				SetSortStatus(field, fsd);
+			}
+		}
+
+		// Sets the field's SortStatus, SortStatusGroupBy and IsGroupBy from its description (null if it has none),
+		// raising PropertyChanged for each that changed (the labels listen to it).
+		internal static void SetSortStatus(Field field, FieldSortDescription fsd)
+		{
+			SortStatus status = null == fsd ? SortStatus.NotSorted
+				: (ListSortDirection.Descending == fsd.Direction ? SortStatus.Descending : SortStatus.Ascending);
+			bool isGroupBy = null != fsd && fsd.IsGroupBy;
+			SortStatus groupByStatus = isGroupBy ? status : SortStatus.NotSorted;
+
+			if (field.SortStatus != status)
+			{
+				field.SortStatus = status;
+				field.RaisePropertyChangedEventHelper("SortStatus");
+			}
+
+			if (field.SortStatusGroupBy != groupByStatus)
+			{
+				field.SortStatusGroupBy = groupByStatus;
+				field.RaisePropertyChangedEventHelper("SortStatusGroupBy");
+			}
+
+			if (field.IsGroupBy != isGroupBy)
+				field.SetIsGroupBy(isGroupBy);
+		}
+
+		#endregion //SetFieldsSortStatus
+
 		#region VerifyGroupByState
 
-		// Recounts the group by descriptions; bumps the GroupbyVersion when they changed and raises PropertyChanged for
-		// CountOfGroupByFields when their number changed.
+		// Recounts the group by descriptions and, once no update is pending, sets the fields' sort state. When the group
+		// by fields or their order changed, raises PropertyChanged for CountOfGroupByFields (at EndUpdate during an update).
 		private void VerifyGroupByState(bool notify)
 		{
 			List<FieldSortDescription> groupBys = new List<FieldSortDescription>();
-			List<ListSortDirection> directions = new List<ListSortDirection>();
 
 			foreach (FieldSortDescription fsd in this.Items)
 			{
 				if (fsd.IsGroupBy)
-				{
 					groupBys.Add(fsd);
-					directions.Add(fsd.Direction);
-				}
 			}
 
 			bool changed = groupBys.Count != this._lastGroupBySnapshot.Count;
 
 			for (int i = 0; !changed && i < groupBys.Count; i++)
-			{
-				changed = groupBys[i] != this._lastGroupBySnapshot[i]
-					|| directions[i] != this._lastGroupByDirections[i];
-			}
+				changed = groupBys[i] != this._lastGroupBySnapshot[i];
 
 			this._lastGroupBySnapshot = groupBys;
-			this._lastGroupByDirections = directions;
-
-			if (!changed)
-				return;
-
-			this._groupbyVersion++;
-
-			int oldCount = this._countOfGroupByFields;
 			this._countOfGroupByFields = groupBys.Count;
 
-			if (notify && oldCount != groupBys.Count)
+			if (!notify)
+				return;
+
+			if (this._updateCount > 0)
+			{
+				this._groupByChangedDuringUpdate |= changed;
+				return;
+			}
+
+			this.SetFieldsSortStatus();
+
+			if (changed)
 				this.OnPropertyChanged(new PropertyChangedEventArgs("CountOfGroupByFields"));
 		}
 
