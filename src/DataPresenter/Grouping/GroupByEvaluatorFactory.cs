@@ -35,6 +35,19 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //CreateEvaluator
 
+		#region GetCommonValue
+
+		// The common value of a new group whose first record has the specified value: for a range of dates, the value
+		// wrapped with the range's caption; else the value itself.
+		internal static object GetCommonValue(IGroupByEvaluator evaluator, object value)
+		{
+			OutlookDateEvaluator outlookDateEvaluator = evaluator as OutlookDateEvaluator;
+
+			return null != outlookDateEvaluator ? outlookDateEvaluator.GetCommonValue(value) : value;
+		}
+
+		#endregion //GetCommonValue
+
 		#region EvaluatorBase
 
 		// The base of the evaluators: compares the records by a key of their cell value, and the cells by that key.
@@ -133,9 +146,21 @@ namespace Infragistics.Windows.DataPresenter
 		// (records without a date first).
 		internal sealed class OutlookDateEvaluator : EvaluatorBase
 		{
+			// the names of the ranges, in the order of their numbers
+			private static readonly string[] RangeNames = { "Older", "LastMonth", "EarlierThisMonth", "LastWeek", "EarlierThisWeek",
+				"Yesterday", "Today", "Tomorrow", "LaterThisWeek", "NextWeek", "LaterThisMonth", "NextMonth", "BeyondNextMonth" };
+
 			internal OutlookDateEvaluator(Field field)
 				: base(field)
 			{
+			}
+
+			// the value, wrapped with the caption of its range (a value without a date stays as it is)
+			internal object GetCommonValue(object value)
+			{
+				int range = (int)this.GetKey(value);
+
+				return range < 0 ? value : new GroupCommonValueWrapper(value, DataPresenterBase.GetString("GroupByOutlookDate_" + RangeNames[range]));
 			}
 
 			protected override object GetKey(object value)

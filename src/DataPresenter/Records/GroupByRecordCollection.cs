@@ -102,6 +102,8 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				this.EndUpdate( false );
 			}
+
+			FireInitializeRecords( this );
 		}
 
 		#endregion //CreateGroupByRecordsHelper
@@ -198,7 +200,7 @@ namespace Infragistics.Windows.DataPresenter
 				if ( null != current )
 					AddChildren( current, records, runStart, i );
 
-				current = new GroupByRecord( field, target, record.GetCellValue( field, CellValueType.EditAsType ) );
+				current = new GroupByRecord( field, target, GroupByEvaluatorFactory.GetCommonValue( evaluator, record.GetCellValue( field, CellValueType.EditAsType ) ) );
 				target.SparseArray.Add( current );
 
 				// the group's first record lets the group compare the records that follow
@@ -211,9 +213,33 @@ namespace Infragistics.Windows.DataPresenter
 
 			if ( null != current )
 				AddChildren( current, records, runStart, end );
+
+			// an application's comparer orders the groups
+			if ( null != field.GroupByComparerResolved )
+				target.SparseArray.Sort( CreateSortComparer( ) );
 		}
 
 		#endregion //BuildGroups
+
+		#region FireInitializeRecords
+
+		// Raises InitializeRecord for the group-by records of the collection and their descendants once all are in place
+		// (an export copy maps its groups to the source's on the first one).
+		private static void FireInitializeRecords( RecordCollectionBase records )
+		{
+			for ( int i = 0; i < records.Count; i++ )
+			{
+				GroupByRecord group = records[i] as GroupByRecord;
+
+				if ( null == group )
+					return;
+
+				group.FireInitializeRecord( );
+				FireInitializeRecords( group.ChildRecords );
+			}
+		}
+
+		#endregion //FireInitializeRecords
 
 		#endregion //Private Methods
 

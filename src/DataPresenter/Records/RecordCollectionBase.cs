@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using Infragistics.Windows.Controls;
 using Infragistics.Windows.DataPresenter.Internal;
 
 namespace Infragistics.Windows.DataPresenter
@@ -900,7 +901,8 @@ namespace Infragistics.Windows.DataPresenter
 		#region GroupAwareRecordComparer
 
 		/// <summary>
-		/// Compares data records by the sort criteria of their field layout, and group-by records by their first data record.
+		/// Compares data records by the sort criteria of their field layout, and group-by records by the GroupByComparerResolved
+		/// of their field, or else by their first data record.
 		/// </summary>
 		private class GroupAwareRecordComparer : IComparer
 		{
@@ -917,6 +919,15 @@ namespace Infragistics.Windows.DataPresenter
 				// records grouped by field layout keep the order of the field layouts
 				if ( null != gx && null != gy && null == gx.GroupByField && null == gy.GroupByField )
 					return gx.FieldLayout.Index.CompareTo( gy.FieldLayout.Index );
+
+				// an application's comparer orders the groups of a field, in the field's group-by direction
+				IComparer groupByComparer = null != gx && null != gy && null != gx.GroupByField ? gx.GroupByField.GroupByComparerResolved : null;
+
+				if ( null != groupByComparer )
+				{
+					int result = groupByComparer.Compare( gx, gy );
+					return SortStatus.Descending == gx.GroupByField.SortStatusGroupBy ? -result : result;
+				}
 
 				object rx = null != gx ? gx.GetFirstDescendantDataRecord( ) : x;
 				object ry = null != gy ? gy.GetFirstDescendantDataRecord( ) : y;

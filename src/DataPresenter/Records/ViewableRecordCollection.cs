@@ -702,6 +702,7 @@ namespace Infragistics.Windows.DataPresenter
 					GroupByRecord newLayoutGroup = new GroupByRecord( record.FieldLayout, records );
 					records.AddRecord( newLayoutGroup );
 					newLayoutGroup.ChildRecords.ViewableRecords.InsertDataRecordInGroupBySlot( record );
+					newLayoutGroup.FireInitializeRecord( );
 					return;
 				}
 
@@ -727,9 +728,10 @@ namespace Infragistics.Windows.DataPresenter
 				}
 			}
 
-			GroupByRecord newGroup = new GroupByRecord( field, records, record.GetCellValue( field, CellValueType.EditAsType ) );
+			GroupByRecord newGroup = new GroupByRecord( field, records, GroupByEvaluatorFactory.GetCommonValue( evaluator, record.GetCellValue( field, CellValueType.EditAsType ) ) );
 			newGroup.ChildRecords.ViewableRecords.InsertDataRecordInGroupBySlot( record );
 			records.InsertRecord( this.GetSortedInsertIndex( newGroup ), newGroup );
+			newGroup.FireInitializeRecord( );
 		}
 
 		#endregion //InsertDataRecordInGroupBySlot

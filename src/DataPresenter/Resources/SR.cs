@@ -67,6 +67,19 @@ internal static class SR
 		s["GroupByDescription_Format_OneChild"] = "{0} ({1} item)";
 		s["GroupByDescription_Format_NotOneChild"] = "{0} ({1} items)";
 		s["GroupByDescription_NullValue_Literal"] = "(Empty)";
+		s["GroupByOutlookDate_Older"] = "Older";
+		s["GroupByOutlookDate_LastMonth"] = "Last Month";
+		s["GroupByOutlookDate_EarlierThisMonth"] = "Earlier this Month";
+		s["GroupByOutlookDate_LastWeek"] = "Last Week";
+		s["GroupByOutlookDate_EarlierThisWeek"] = "Earlier this Week";
+		s["GroupByOutlookDate_Yesterday"] = "Yesterday";
+		s["GroupByOutlookDate_Today"] = "Today";
+		s["GroupByOutlookDate_Tomorrow"] = "Tomorrow";
+		s["GroupByOutlookDate_LaterThisWeek"] = "Later this Week";
+		s["GroupByOutlookDate_NextWeek"] = "Next Week";
+		s["GroupByOutlookDate_LaterThisMonth"] = "Later this Month";
+		s["GroupByOutlookDate_NextMonth"] = "Next Month";
+		s["GroupByOutlookDate_BeyondNextMonth"] = "Beyond Next Month";
 
 		// data errors
 		s["DataErrorMessageTitle"] = "Data Error";
