@@ -205,27 +205,23 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			DataPresenterBase dp = this.DataPresenter;
 
+			// the new filter state, taken over with one version change and the RecordFilterChanging/Changed events
+			RecordFilter clone = filter.Clone( true, filter.ParentCollection, true );
+			clone.Conditions.Clear( );
+
+			if ( null != newCondition )
+				clone.Conditions.Add( newCondition );
+
 			if ( addToUndo && null != dp && dp.IsUndoEnabled )
 			{
 				// the action applies the new filter state and records the old one for undo
-				RecordFilter clone = filter.Clone( true, filter.ParentCollection, true );
-				clone.Conditions.Clear( );
-
-				if ( null != newCondition )
-					clone.Conditions.Add( newCondition );
-
 				RecordFilterCollection filters = filter.ParentCollection;
 				object owner = null != filters ? filters.Owner : null;
 
 				dp.History.PerformAction( new RecordFiltersAction( new RecordFilter[] { clone }, owner, this, dp ), null );
 			}
 			else
-			{
-				filter.Conditions.Clear( );
-
-				if ( null != newCondition )
-					filter.Conditions.Add( newCondition );
-			}
+				filter.InitializeFrom( clone, false, true );
 
 			this.OnDataChanged( true );
 			this.RaisePropertyChangedEvent( "HasActiveFilters" );
