@@ -173,6 +173,12 @@ namespace Infragistics.Windows.DataPresenter
 			if ( null == filter )
 				return;
 
+			// an operand the operator can't use (e.g. a bad Match pattern) leaves the filter as it is
+			Exception error;
+
+			if ( !this.Field.IsFilterCellEntryValid( operand, this.Operator, out error ) )
+				return;
+
 			ComparisonCondition condition = null;
 
 			if ( !GridUtilities.IsNullOrEmpty( operand ) )
