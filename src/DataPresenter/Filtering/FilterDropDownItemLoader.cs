@@ -254,7 +254,6 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				Field field = this._info.Field;
 				FieldLayout fl = field.Owner;
-				RecordFilterCollection filters = this._listAllRecordValues ? null : this._info.RecordManager.GetRecordFiltersResolved( fl );
 
 				while ( maxRecords-- != 0 )
 				{
@@ -267,7 +266,8 @@ namespace Infragistics.Windows.DataPresenter
 
 					DataRecord record = this._enumerator.Current;
 
-					if ( null == record || record.FieldLayout != fl || !MeetsOtherFilters( filters, field, record ) )
+					if ( null == record || record.FieldLayout != fl ||
+						( !this._listAllRecordValues && !ViewableRecordCollection.DoesRecordMeetFilters( this._info.RecordManager, record, field ) ) )
 						continue;
 
 					object value = record.GetCellValue( field, CellValueType.EditAsType );
@@ -284,24 +284,6 @@ namespace Infragistics.Windows.DataPresenter
 			}
 
 			#endregion //LoadValues
-
-			#region MeetsOtherFilters
-
-			private static bool MeetsOtherFilters( RecordFilterCollection filters, Field field, DataRecord record )
-			{
-				if ( null != filters )
-				{
-					foreach ( RecordFilter filter in filters )
-					{
-						if ( filter.Field != field && !filter.MeetsCriteria( record ) )
-							return false;
-					}
-				}
-
-				return true;
-			}
-
-			#endregion //MeetsOtherFilters
 
 			#region OnValuesLoaded
 

@@ -462,7 +462,7 @@ namespace Infragistics.Windows.DataPresenter
 						if ( null != filters && null != fl && filters.HasActiveFilters( fl ) &&
 							FilterEvaluationMode.Manual != mode && FilterEvaluationMode.UseCollectionView != mode )
 						{
-							newState = DoesRecordMeetFilters( rm, dr ) ? Record.FilterState.FilteredIn : Record.FilterState.FilteredOut;
+							newState = DoesRecordMeetFilters( rm, dr, null ) ? Record.FilterState.FilteredIn : Record.FilterState.FilteredOut;
 						}
 
 						dr.InternalSetFilterState( newState, true );
@@ -1125,19 +1125,43 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region DoesRecordMeetFilters
 
-		// True if the record meets the record filters and the cross-field filters of its field layout.
-		private static bool DoesRecordMeetFilters( RecordManager rm, DataRecord record )
+		// True if the record meets the record filters (but that of the skipped field, if any) and the cross-field filters of
+		// its field layout. The record filters are combined by the field layout's RecordFiltersLogicalOperator: with Or the
+		// record meets them when it meets one that has conditions.
+		internal static bool DoesRecordMeetFilters( RecordManager rm, DataRecord record, Field skippedField )
 		{
 			FieldLayout fl = record.FieldLayout;
 			RecordFilterCollection recordFilters = rm.GetRecordFiltersResolved( fl );
 
 			if ( null != recordFilters )
 			{
+				bool isOr = LogicalOperator.Or == fl.RecordFiltersLogicalOperatorResolved;
+				bool orFailed = false;
+
 				foreach ( RecordFilter filter in recordFilters )
 				{
-					if ( null != filter && !filter.MeetsCriteria( record ) )
-						return false;
+					if ( null == filter || filter.Field == skippedField )
+						continue;
+
+					if ( !isOr )
+					{
+						if ( !filter.MeetsCriteria( record ) )
+							return false;
+					}
+					else if ( filter.HasConditions && null != filter.Field && filter.Field.Owner == fl )
+					{
+						if ( filter.MeetsCriteria( record ) )
+						{
+							orFailed = false;
+							break;
+						}
+
+						orFailed = true;
+					}
 				}
+
+				if ( orFailed )
+					return false;
 			}
 
 			CrossFieldRecordFilterGroup crossFieldFilters = rm.GetCrossFieldRecordFilters( fl );
