@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Infragistics.Windows.Internal;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -13,11 +14,24 @@ namespace Infragistics.Windows.DataPresenter
 	/// <seealso cref="RecordFilter"/>
 	public class FilterRecord : DataRecord
 	{
+		#region Member Variables
+
+		private PropertyValueTracker _filterVersionTracker;
+
+		#endregion //Member Variables
+
 		#region Constructor
 
 		internal FilterRecord( FieldLayout fieldLayout, RecordCollectionBase parentCollection )
 			: base( fieldLayout, parentCollection, null )
 		{
+			RecordManager rm = parentCollection.ParentRecordManager;
+
+			// the cells show the operands of the filters: they are told when the criteria change (in code, through a
+			// drop-down or by undo)
+			if ( null != rm )
+				this._filterVersionTracker = new PropertyValueTracker( rm.RecordFiltersResolved, ResolvedRecordFilterCollection.VersionProperty,
+					delegate { this.RaisePropertyChangedEvent( "HasActiveFilters" ); }, false );
 		}
 
 		#endregion //Constructor
