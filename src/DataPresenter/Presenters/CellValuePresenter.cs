@@ -996,9 +996,12 @@ namespace Infragistics.Windows.DataPresenter
 			if (sender != this._editor || e.OriginalSource != this._editor || this._isSettingValue)
 				return;
 
-			// a value the editor takes outside edit mode (e.g. a check box click) goes to the cell right away
+			// a value the editor takes outside edit mode (e.g. a check box click) goes to the cell right away, and so does
+			// the operand typed in a filter cell whose field filters as the value changes
 			if (!this._editor.IsInEditMode)
 				this.CommitEditValue(e.NewValue);
+			else if (this.Cell is FilterCell && FilterEvaluationTrigger.OnCellValueChange == this.Field.FilterEvaluationTriggerResolved)
+				((FilterCell)this.Cell).ApplyOperand(e.NewValue, false);
 		}
 
 		#endregion //OnEditorValueChanged
