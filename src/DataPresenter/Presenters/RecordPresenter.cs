@@ -885,6 +885,7 @@ namespace Infragistics.Windows.DataPresenter
 					break;
 				case "IsFilteredOut":
 				case "FilterAction":
+				case "IsEnabledResolved":
 					this.SynchronizeFilterState();
 					break;
 				case "IsSelected":
@@ -972,6 +973,12 @@ namespace Infragistics.Windows.DataPresenter
 				this.SetValue(IsOpacityReducedProperty, KnownBoxes.TrueBox);
 			else
 				this.ClearValue(IsOpacityReducedProperty);
+
+			// a record that is filtered out with the Disable action (or not enabled) is shown disabled
+			if (null != record && !record.IsEnabledResolved)
+				this.SetValue(UIElement.IsEnabledProperty, KnownBoxes.FalseBox);
+			else
+				this.ClearValue(UIElement.IsEnabledProperty);
 		}
 
 		#endregion //SynchronizeFilterState
