@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Threading;
 using Infragistics.Collections;
 using Infragistics.Windows.Controls;
 
@@ -424,6 +425,22 @@ namespace Infragistics.Windows.DataPresenter
 				this._filterVersion = version;
 
 				FilterEvaluationMode mode = rm.FilterEvaluationModeResolved;
+
+				// with UseCollectionView the data source's collection view filters the items by the criteria; it is told
+				// after the evaluation, since it then resets the records
+				ICollectionView view = refilterAll && FilterEvaluationMode.UseCollectionView == mode && this._records == rm.CurrentInternal
+					? VUtils.GetCollectionView( rm ) : null;
+
+				if ( null != view && view.CanFilter )
+				{
+					rm.DataPresenter.Dispatcher.BeginInvoke( DispatcherPriority.Normal, new GridUtilities.MethodDelegate( delegate
+					{
+						if ( null != rm.FieldLayout && filters.HasActiveFilters( rm.FieldLayout ) )
+							view.Filter = delegate( object item ) { return DoesItemMeetFilters( rm, item ); };
+						else if ( null != view.Filter )
+							view.Refresh( );
+					} ) );
+				}
 
 				// a snapshot: setting filter states raises notifications that may change the records
 				foreach ( Record record in this._records.SparseArray.ToArray( false ) )
@@ -1186,6 +1203,67 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //DoesRecordMeetFilters
+
+		#region DoesItemMeetFilters
+
+		// With FilterEvaluationMode.UseCollectionView: true if the data item meets the criteria of the record manager's field
+		// layout, combined as DoesRecordMeetFilters combines them, with the values read from the item as its record reads
+		// them (the filters of fields that the item has no property for take no part).
+		private static bool DoesItemMeetFilters( RecordManager rm, object item )
+		{
+			FieldLayout fl = rm.FieldLayout;
+			RecordFilterCollection recordFilters = null != fl ? rm.GetRecordFiltersResolved( fl ) : null;
+			FieldLayout.LayoutPropertyDescriptorProvider provider = null != recordFilters ? fl.GetProvider( item, rm.DataSource ) : null;
+
+			if ( null == provider )
+				return true;
+
+			Func<Field, object> getValue = delegate( Field field )
+			{
+				FieldLayout.FieldDescriptor descriptor = null != field ? provider.GetFieldDescriptor( field ) : null;
+
+				return null != descriptor && null != descriptor.PropertyDescriptor ? descriptor.PropertyDescriptor.GetValue( item ) : DependencyProperty.UnsetValue;
+			};
+
+			bool isOr = LogicalOperator.Or == fl.RecordFiltersLogicalOperatorResolved;
+			bool orFailed = false;
+
+			foreach ( RecordFilter filter in recordFilters )
+			{
+				object value = null != filter && filter.HasConditions ? getValue( filter.Field ) : DependencyProperty.UnsetValue;
+
+				if ( DependencyProperty.UnsetValue == value )
+					continue;
+
+				bool isMet = filter.Conditions.IsMet( value );
+
+				if ( !isOr && !isMet )
+					return false;
+
+				if ( isOr )
+				{
+					orFailed = !isMet;
+
+					if ( isMet )
+						break;
+				}
+			}
+
+			if ( orFailed )
+				return false;
+
+			CrossFieldRecordFilterGroup crossFieldFilters = rm.GetCrossFieldRecordFilters( fl );
+
+			return null == crossFieldFilters || crossFieldFilters.Filters.Count == 0 ||
+				crossFieldFilters.MeetsCriteria( item, delegate( object x, Field field, ComparisonCondition condition )
+				{
+					object value = getValue( field );
+
+					return null == condition || DependencyProperty.UnsetValue == value || condition.IsMet( value );
+				} );
+		}
+
+		#endregion //DoesItemMeetFilters
 
 		#region EnsureList
 
