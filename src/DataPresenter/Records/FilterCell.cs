@@ -186,9 +186,6 @@ namespace Infragistics.Windows.DataPresenter
 				condition = new ComparisonCondition( );
 				condition.Operator = this.Operator;
 				condition.Value = operand;
-
-				// from now on the operator shown is that of the filter's condition (which undo may change)
-				this._isOperatorSet = false;
 			}
 
 			this.ChangeFilter( filter, condition, addToUndo );
