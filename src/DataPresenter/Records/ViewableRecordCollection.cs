@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Threading;
 using Infragistics.Collections;
 using Infragistics.Windows.Controls;
 
@@ -425,6 +426,22 @@ namespace Infragistics.Windows.DataPresenter
 
 				FilterEvaluationMode mode = rm.FilterEvaluationModeResolved;
 
+				// with UseCollectionView the data source's collection view filters the items by the criteria; it is told
+				// after the evaluation, since it then resets the records
+				ICollectionView view = refilterAll && FilterEvaluationMode.UseCollectionView == mode && this._records == rm.CurrentInternal
+					? VUtils.GetCollectionView( rm ) : null;
+
+				if ( null != view && view.CanFilter )
+				{
+					rm.DataPresenter.Dispatcher.BeginInvoke( DispatcherPriority.Normal, new GridUtilities.MethodDelegate( delegate
+					{
+						if ( null != rm.FieldLayout && filters.HasActiveFilters( rm.FieldLayout ) )
+							view.Filter = delegate( object item ) { return DoesItemMeetFilters( rm, item ); };
+						else if ( null != view.Filter )
+							view.Refresh( );
+					} ) );
+				}
+
 				// a snapshot: setting filter states raises notifications that may change the records
 				foreach ( Record record in this._records.SparseArray.ToArray( false ) )
 				{
@@ -462,7 +479,7 @@ namespace Infragistics.Windows.DataPresenter
 						if ( null != filters && null != fl && filters.HasActiveFilters( fl ) &&
 							FilterEvaluationMode.Manual != mode && FilterEvaluationMode.UseCollectionView != mode )
 						{
-							newState = DoesRecordMeetFilters( rm, dr ) ? Record.FilterState.FilteredIn : Record.FilterState.FilteredOut;
+							newState = DoesRecordMeetFilters( rm, dr, null ) ? Record.FilterState.FilteredIn : Record.FilterState.FilteredOut;
 						}
 
 						dr.InternalSetFilterState( newState, true );
@@ -1127,19 +1144,43 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region DoesRecordMeetFilters
 
-		// True if the record meets the record filters and the cross-field filters of its field layout.
-		private static bool DoesRecordMeetFilters( RecordManager rm, DataRecord record )
+		// True if the record meets the record filters (but that of the skipped field, if any) and the cross-field filters of
+		// its field layout. The record filters are combined by the field layout's RecordFiltersLogicalOperator: with Or the
+		// record meets them when it meets one that has conditions.
+		internal static bool DoesRecordMeetFilters( RecordManager rm, DataRecord record, Field skippedField )
 		{
 			FieldLayout fl = record.FieldLayout;
 			RecordFilterCollection recordFilters = rm.GetRecordFiltersResolved( fl );
 
 			if ( null != recordFilters )
 			{
+				bool isOr = LogicalOperator.Or == fl.RecordFiltersLogicalOperatorResolved;
+				bool orFailed = false;
+
 				foreach ( RecordFilter filter in recordFilters )
 				{
-					if ( null != filter && !filter.MeetsCriteria( record ) )
-						return false;
+					if ( null == filter || filter.Field == skippedField )
+						continue;
+
+					if ( !isOr )
+					{
+						if ( !filter.MeetsCriteria( record ) )
+							return false;
+					}
+					else if ( filter.HasConditions && null != filter.Field && filter.Field.Owner == fl )
+					{
+						if ( filter.MeetsCriteria( record ) )
+						{
+							orFailed = false;
+							break;
+						}
+
+						orFailed = true;
+					}
 				}
+
+				if ( orFailed )
+					return false;
 			}
 
 			CrossFieldRecordFilterGroup crossFieldFilters = rm.GetCrossFieldRecordFilters( fl );
@@ -1164,6 +1205,67 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //DoesRecordMeetFilters
+
+		#region DoesItemMeetFilters
+
+		// With FilterEvaluationMode.UseCollectionView: true if the data item meets the criteria of the record manager's field
+		// layout, combined as DoesRecordMeetFilters combines them, with the values read from the item as its record reads
+		// them (the filters of fields that the item has no property for take no part).
+		private static bool DoesItemMeetFilters( RecordManager rm, object item )
+		{
+			FieldLayout fl = rm.FieldLayout;
+			RecordFilterCollection recordFilters = null != fl ? rm.GetRecordFiltersResolved( fl ) : null;
+			FieldLayout.LayoutPropertyDescriptorProvider provider = null != recordFilters ? fl.GetProvider( item, rm.DataSource ) : null;
+
+			if ( null == provider )
+				return true;
+
+			Func<Field, object> getValue = delegate( Field field )
+			{
+				FieldLayout.FieldDescriptor descriptor = null != field ? provider.GetFieldDescriptor( field ) : null;
+
+				return null != descriptor && null != descriptor.PropertyDescriptor ? descriptor.PropertyDescriptor.GetValue( item ) : DependencyProperty.UnsetValue;
+			};
+
+			bool isOr = LogicalOperator.Or == fl.RecordFiltersLogicalOperatorResolved;
+			bool orFailed = false;
+
+			foreach ( RecordFilter filter in recordFilters )
+			{
+				object value = null != filter && filter.HasConditions ? getValue( filter.Field ) : DependencyProperty.UnsetValue;
+
+				if ( DependencyProperty.UnsetValue == value )
+					continue;
+
+				bool isMet = filter.Conditions.IsMet( value );
+
+				if ( !isOr && !isMet )
+					return false;
+
+				if ( isOr )
+				{
+					orFailed = !isMet;
+
+					if ( isMet )
+						break;
+				}
+			}
+
+			if ( orFailed )
+				return false;
+
+			CrossFieldRecordFilterGroup crossFieldFilters = rm.GetCrossFieldRecordFilters( fl );
+
+			return null == crossFieldFilters || crossFieldFilters.Filters.Count == 0 ||
+				crossFieldFilters.MeetsCriteria( item, delegate( object x, Field field, ComparisonCondition condition )
+				{
+					object value = getValue( field );
+
+					return null == condition || DependencyProperty.UnsetValue == value || condition.IsMet( value );
+				} );
+		}
+
+		#endregion //DoesItemMeetFilters
 
 		#region EnsureList
 
