@@ -224,10 +224,8 @@ namespace Infragistics.Windows.DataPresenter
 				after = this._dropAfterTarget;
 			}
 
-			if (null != target)
-				this.MoveField(target, after);
-
-			if (this._isInFieldChooser && field.Visibility == Visibility.Collapsed)
+			// a collapsed field from the field chooser is moved and shown in one change
+			if ((null == target || !this.MoveField(target, after)) && this._isInFieldChooser && field.Visibility == Visibility.Collapsed)
 				this.ChangeVisibility(Visibility.Visible, FieldPositionChangeReason.Displayed);
 		}
 
@@ -298,8 +296,9 @@ namespace Infragistics.Windows.DataPresenter
 		#region MoveField
 
 		// places the dragged field before or after the target on the target's logical row (column when horizontal),
-		// moving the items of that row to make room
-		private void MoveField(FieldItem target, bool after)
+		// moving the items of that row to make room; a collapsed field dragged from the field chooser is shown too.
+		// Returns false when the field can't be placed there (no change was attempted).
+		private bool MoveField(FieldItem target, bool after)
 		{
 			FieldItem field = this._dragField;
 			FieldLayout fl = field.Owner;
@@ -310,20 +309,20 @@ namespace Infragistics.Windows.DataPresenter
 				allow = fl.AllowFieldMovingResolved;
 
 			if (allow == AllowFieldMoving.No && !this._isInFieldChooser)
-				return;
+				return false;
 
 			LayoutInfo snapshot = this.CreateSnapshot(fl);
 			LayoutInfo info = snapshot.Clone();
 			ItemLayoutInfo dragInfo = info[field], targetInfo = info[target];
 
 			if (null == dragInfo || null == targetInfo)
-				return;
+				return false;
 
 			bool vertical = !fl.IsHorizontal;
 
 			if ((allow == AllowFieldMoving.WithinLogicalRow && dragInfo.Row != targetInfo.Row)
 				|| (allow == AllowFieldMoving.WithinLogicalColumn && dragInfo.Column != targetInfo.Column))
-				return;
+				return false;
 
 			// the siblings on the target's line, in order, with the dragged item inserted next to the target
 			List<KeyValuePair<FieldItem, ItemLayoutInfo>> line = new List<KeyValuePair<FieldItem, ItemLayoutInfo>>();
@@ -368,18 +367,30 @@ namespace Infragistics.Windows.DataPresenter
 				}
 			}
 
+			bool show = this._isInFieldChooser && field.Visibility == Visibility.Collapsed;
+			FieldPositionChangeReason reason = show ? FieldPositionChangeReason.Displayed : FieldPositionChangeReason.Moved;
+
+			if (show)
+				dragInfo.IsCollapsed = false;
+
 			dragInfo.UpdateExplicitSetPositionTimeStamp();
 			info.EnsureItemDoesntOverlap(field);
 
-			if (!this.RaiseChanging(FieldPositionChangeReason.Moved))
-				return;
+			if (!this.RaiseChanging(reason))
+				return true;
 
-			this.AddUndo(snapshot, FieldPositionChangeReason.Moved);
+			this.AddUndo(snapshot, reason);
 
 			fl.SetFieldLayoutInfo(info, false, false, null, null);
+
+			if (show)
+				field.SetCurrentValue(FieldItem.VisibilityProperty, Visibility.Visible);
+
 			fl.InvalidateGeneratedStyles(true, false);
 
-			dp.RaiseFieldPositionChanged(new FieldPositionChangedEventArgs(field, FieldPositionChangeReason.Moved));
+			dp.RaiseFieldPositionChanged(new FieldPositionChangedEventArgs(field, reason));
+
+			return true;
 		}
 
 		#endregion //MoveField

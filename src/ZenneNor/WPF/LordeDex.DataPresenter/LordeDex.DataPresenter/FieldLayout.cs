@@ -676,22 +676,11 @@ namespace Infragistics.Windows.DataPresenter
 
             foreach (FieldItem item in this.Fields.GetItems())
             {
-                // if we are not supposed to include fields not in the layout
-                // and the field or its group isn't visible
-                // then keep going
-                if (this.IncludeFieldsNotInLayoutNonTreeView == false &&
-                    FieldLayout.IsHidden(item))
-                    continue;
-
-                // Use the IFieldChooserItemTemplateResolver interface
-                IFieldChooserItemTemplateResolver ft = item as IFieldChooserItemTemplateResolver;
-
-                // if item is Field but not an IFieldChooserItemTemplateResolver
+                // the collapsed fields too: the field chooser is where they are shown again
                 // only return FieldItems if they aren't a group in the enumerator of groups above
-                if ((ft != null || item is Field == false) &&
-                    (item.FieldType != FieldType.Group ||
+                if (item.FieldType != FieldType.Group ||
                         this.IsGroupByResolved == false ||
-                        this.GroupByFields.Contains(item as Field) == false))
+                        this.GroupByFields.Contains(item as Field) == false)
                 {
                     yield return item;
                 }
