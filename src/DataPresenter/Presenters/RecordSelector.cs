@@ -1,15 +1,17 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using Infragistics.Windows.Selection;
 
 namespace Infragistics.Windows.DataPresenter
 {
 	/// <summary>
 	/// The element in front of the cells of a record that shows whether the record is active and selected (collapsed when the
-	/// field layout shows no record selectors). Its data context is the record.
+	/// field layout shows no record selectors). Its data context is the record, which a click selects.
 	/// </summary>
 	/// <seealso cref="DataRecordPresenter"/>
 	/// <seealso cref="RecordSelectorNumber"/>
-	public class RecordSelector : Control
+	public class RecordSelector : Control, ISelectableElement
 	{
 		#region Member Variables
 
@@ -35,6 +37,37 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //Constructor
+
+		#region Base class overrides
+
+		#region OnMouseLeftButtonDown
+
+		/// <summary>
+		/// Selects the record through the data presenter's selection strategy (or activates it when there is none).
+		/// </summary>
+		protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+		{
+			base.OnMouseLeftButtonDown(e);
+
+			Record record = this.DataContext as Record;
+			DataPresenterBase dp = null != record ? record.DataPresenter : null;
+
+			if (e.Handled || null == dp)
+				return;
+
+			SelectionStrategyBase strategy = ((ISelectionHost)dp).GetSelectionStrategyForItem(record);
+
+			if (null != strategy)
+				strategy.HandleMouseDown(record, e);
+			else
+				record.IsActive = true;
+
+			e.Handled = true;
+		}
+
+		#endregion //OnMouseLeftButtonDown
+
+		#endregion //Base class overrides
 
 		#region FieldLayout
 
@@ -71,5 +104,14 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //CoerceVisibility
+
+		#region ISelectableElement Members
+
+		ISelectableItem ISelectableElement.SelectableItem
+		{
+			get { return this.DataContext as Record; }
+		}
+
+		#endregion //ISelectableElement Members
 	}
 }
