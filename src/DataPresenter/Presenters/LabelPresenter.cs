@@ -458,13 +458,11 @@ namespace Infragistics.Windows.DataPresenter
 
 			FieldDragManager manager = new FieldDragManager(dp, fieldItem, dragElement, isInFieldChooser, dragEnded);
 
-			dp.SetFieldDragManagerHelper(manager);
-
+			// registered once the data presenter holds the mouse: the label losing the capture to it must not end the drag
 			if (!manager.StartDrag(e, captureMouse))
-			{
-				dp.SetFieldDragManagerHelper(null);
 				return false;
-			}
+
+			dp.SetFieldDragManagerHelper(manager);
 
 			return true;
 		}
