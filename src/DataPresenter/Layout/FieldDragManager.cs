@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Infragistics.Windows.DataPresenter.Events;
 
@@ -70,6 +71,8 @@ namespace Infragistics.Windows.DataPresenter
 		private FieldItem _dropTarget;
 		private bool _dropAfterTarget;
 		private bool _isEnded;
+		private Popup _dragIndicator;
+		private Popup _dropIndicator;
 
 		/// <summary>
 		/// The last drag move the selection host reported; used as the drop position when the drag ends without one.
@@ -128,6 +131,23 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != lp)
 				lp.IsDragSource = true;
 
+			// the drag indicator: a label of the dragged field or group, shown whatever the field's visibility
+			FieldGroup group = this._dragField as FieldGroup;
+			Control label = null != group ? (Control)new FieldGroupLabelPresenter(group) : new LabelPresenter();
+
+			label.SetValue(DataItemPresenter.IsDragIndicatorProperty, KnownBoxes.TrueBox);
+
+			if (null == group)
+				label.SetValue(DataItemPresenter.FieldProperty, this._dragField);
+
+			// the drop indicator: a line at the edge of the drop target
+			Border line = new Border();
+			line.SetResourceReference(Border.BackgroundProperty, DataPresenterBrushKeys.FieldChooserDragBorderBrushKey);
+
+			this._dragIndicator = this.CreateIndicator(label);
+			this._dropIndicator = this.CreateIndicator(line);
+			this.UpdateIndicators(null);
+
 			return true;
 		}
 
@@ -144,7 +164,7 @@ namespace Infragistics.Windows.DataPresenter
 				return;
 
 			this._lastPoint = new PointInfo(e, this._dataPresenter);
-			this.FindDropTarget(this._lastPoint, out this._dropTarget, out this._dropAfterTarget);
+			this.UpdateIndicators(this.FindDropTarget(this._lastPoint, out this._dropTarget, out this._dropAfterTarget));
 		}
 
 		#endregion //OnMouseMove
@@ -172,6 +192,12 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (null != lp)
 				lp.IsDragSource = false;
+
+			foreach (Popup indicator in new Popup[] { this._dragIndicator, this._dropIndicator })
+			{
+				indicator.IsOpen = false;
+				dp.InternalRemoveLogicalChild(indicator);
+			}
 
 			try
 			{
@@ -236,8 +262,8 @@ namespace Infragistics.Windows.DataPresenter
 		#region FindDropTarget
 
 		// the field (a sibling of the dragged one) whose label or cell is under the point, and whether the point is in
-		// its far half
-		private void FindDropTarget(PointInfo point, out FieldItem target, out bool after)
+		// its far half; returns that label or cell
+		private FrameworkElement FindDropTarget(PointInfo point, out FieldItem target, out bool after)
 		{
 			target = null;
 			after = false;
@@ -247,7 +273,7 @@ namespace Infragistics.Windows.DataPresenter
 			DependencyObject hit = dp.InputHitTest(point.GetPosition(dp)) as DependencyObject;
 
 			if (null == hit || null == fl)
-				return;
+				return null;
 
 			FrameworkElement element = null;
 			FieldItem item = null;
@@ -276,7 +302,7 @@ namespace Infragistics.Windows.DataPresenter
 			}
 
 			if (null == item || item.Owner != fl)
-				return;
+				return null;
 
 			// drop on the ancestor of the hit item that is a sibling of the dragged item
 			FieldGroup parent = this._dragField.ParentFieldGroup;
@@ -285,12 +311,14 @@ namespace Infragistics.Windows.DataPresenter
 				item = item.ParentFieldGroup;
 
 			if (null == item || item == this._dragField)
-				return;
+				return null;
 
 			Point pt = point.GetPosition(element);
 
 			target = item;
 			after = fl.IsHorizontal ? pt.Y > element.ActualHeight / 2 : pt.X > element.ActualWidth / 2;
+
+			return element;
 		}
 
 		#endregion //FindDropTarget
@@ -410,6 +438,51 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //ChangeVisibility
 
 		#region Helpers
+
+		// a popup placed relative to the data presenter, in its logical tree (for its resources) and not clipped by it
+		private Popup CreateIndicator(UIElement child)
+		{
+			Popup popup = new Popup();
+
+			popup.Placement = PlacementMode.Relative;
+			popup.PlacementTarget = this._dataPresenter;
+			popup.Child = child;
+
+			this._dataPresenter.InternalAddLogicalChild(popup);
+
+			return popup;
+		}
+
+		// the drag indicator follows the mouse; the drop indicator spans the near or far edge of the target element, not
+		// clipped (DropIndicatorClipBehavior.NoClip), and is hidden while there is no target
+		private void UpdateIndicators(FrameworkElement targetElement)
+		{
+			DataPresenterBase dp = this._dataPresenter;
+
+			if (null != this._lastPoint)
+			{
+				Point pt = this._lastPoint.GetPosition(dp);
+
+				this._dragIndicator.HorizontalOffset = pt.X;
+				this._dragIndicator.VerticalOffset = pt.Y;
+			}
+
+			this._dragIndicator.IsOpen = true;
+			this._dropIndicator.IsOpen = null != targetElement;
+
+			if (null == targetElement)
+				return;
+
+			bool vertical = !this._dragField.Owner.IsHorizontal;
+			FrameworkElement line = (FrameworkElement)this._dropIndicator.Child;
+			Point edge = PointInfo.TranslatePointHelper(new Point(vertical && this._dropAfterTarget ? targetElement.ActualWidth : 0,
+				!vertical && this._dropAfterTarget ? targetElement.ActualHeight : 0), targetElement, dp);
+
+			line.Width = vertical ? 2 : targetElement.ActualWidth;
+			line.Height = vertical ? targetElement.ActualHeight : 2;
+			this._dropIndicator.HorizontalOffset = vertical ? edge.X - 1 : edge.X;
+			this._dropIndicator.VerticalOffset = vertical ? edge.Y : edge.Y - 1;
+		}
 
 		private void AddUndo(LayoutInfo snapshot, FieldPositionChangeReason reason)
 		{
