@@ -154,6 +154,7 @@ namespace Infragistics.Windows.DataPresenter
 
         void IResizeHost.AddResizerBar(FrameworkElement resizerBar)
         {
+            this._resizerBar = resizerBar;
             this.AddVisualChild(resizerBar);
         }
 
@@ -598,6 +599,7 @@ namespace Infragistics.Windows.DataPresenter
         void IResizeHost.RemoveResizerBar(FrameworkElement resizerBar)
         {
             this.RemoveVisualChild(resizerBar);
+            this._resizerBar = null;
         }
 
         #endregion //RemoveResizerBar

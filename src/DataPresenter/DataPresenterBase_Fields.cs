@@ -108,6 +108,7 @@ namespace Infragistics.Windows.DataPresenter
 		private Queue<RecordPresenter> _recordsPendingNestedContentInitialization;
 		private WeakList<FieldChooser> _registeredFieldChoosers;
 		private ResizeController _resizeController;
+		private FrameworkElement _resizerBar;
 		private RecordListControl _rootRecordListControl;
 		internal TouchScrollHelper _scrollHelper;
 		private SelectedItemHolder _selectedItems;

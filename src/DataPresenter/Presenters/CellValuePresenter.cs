@@ -36,7 +36,7 @@ namespace Infragistics.Windows.DataPresenter
 	[TemplateVisualState(Name = "Unselected", GroupName = "SelectionStates")]
 	[TemplateVisualState(Name = "Editing", GroupName = "EditStates")]
 	[TemplateVisualState(Name = "NotEditing", GroupName = "EditStates")]
-	public class CellValuePresenter : DataItemPresenter, IWeakEventListener, ISelectableElement
+	public class CellValuePresenter : DataItemPresenter, IWeakEventListener, ISelectableElement, Resizing.IResizableElement
 	{
 		#region Member Variables
 
@@ -1245,6 +1245,15 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //ISelectableElement Members
+
+		#region IResizableElement Members
+
+		object Resizing.IResizableElement.ResizeContext
+		{
+			get { return this.Field; }
+		}
+
+		#endregion //IResizableElement Members
 
 		#region CellStyleSelectorHelper Class
 

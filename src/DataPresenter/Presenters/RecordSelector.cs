@@ -9,7 +9,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	/// <seealso cref="DataRecordPresenter"/>
 	/// <seealso cref="RecordSelectorNumber"/>
-	public class RecordSelector : Control
+	public class RecordSelector : Control, Resizing.IResizableElement
 	{
 		#region Member Variables
 
@@ -71,5 +71,14 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //CoerceVisibility
+
+		#region IResizableElement Members
+
+		object Resizing.IResizableElement.ResizeContext
+		{
+			get { return this.DataContext as Record; }
+		}
+
+		#endregion //IResizableElement Members
 	}
 }

@@ -102,6 +102,9 @@ namespace Infragistics.Windows.DataPresenter
 			this._scrollHelper = new TouchScrollHelper(this, this);
 
 			this._cachedRecordContainerRetentionMode = (RecordContainerRetentionMode)RecordContainerRetentionModeProperty.GetMetadata(this).DefaultValue;
+
+			// the resize controller watches the mouse from the start: field edge drags, double-click autosize, record resizing
+			this._resizeController = new ResizeController(this, true);
 		}
 
 		#endregion Constructor /Destructors 
@@ -147,6 +150,33 @@ namespace Infragistics.Windows.DataPresenter
 
 			base.OnApplyTemplate();
         }
+
+		#region VisualChildrenCount
+
+		/// <summary>
+		/// Returns the number of visual children: the template's root and, during a deferred resize, the resizer bar.
+		/// </summary>
+		protected override int VisualChildrenCount
+		{
+			get { return base.VisualChildrenCount + (null != this._resizerBar ? 1 : 0); }
+		}
+
+		#endregion //VisualChildrenCount
+
+		#region GetVisualChild
+
+		/// <summary>
+		/// Returns the visual child at the index: the resizer bar comes after the template's root, so it is drawn over it.
+		/// </summary>
+		protected override System.Windows.Media.Visual GetVisualChild(int index)
+		{
+			if (null != this._resizerBar && index == base.VisualChildrenCount)
+				return this._resizerBar;
+
+			return base.GetVisualChild(index);
+		}
+
+		#endregion //GetVisualChild
 
 		#region OnCreateAutomationPeer
 		/// <summary>
