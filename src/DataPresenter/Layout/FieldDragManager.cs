@@ -115,7 +115,7 @@ namespace Infragistics.Windows.DataPresenter
 		#region StartDrag
 
 		/// <summary>
-		/// Starts the drag at the mouse position, capturing the mouse on the data presenter if asked.
+		/// Starts the drag at the mouse position, capturing the mouse on the data presenter if asked, and shows the indicators.
 		/// </summary>
 		/// <returns>False if the drag could not start.</returns>
 		internal bool StartDrag(MouseEventArgs e, bool captureMouse)
@@ -156,7 +156,7 @@ namespace Infragistics.Windows.DataPresenter
 		#region OnMouseMove
 
 		/// <summary>
-		/// Follows the mouse: finds the field the dragged field would be dropped before or after.
+		/// Follows the mouse: finds the field the dragged field would be dropped before or after, and moves the indicators.
 		/// </summary>
 		internal void OnMouseMove(MouseEventArgs e)
 		{
