@@ -11,7 +11,7 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	/// <seealso cref="DataRecordPresenter"/>
 	/// <seealso cref="RecordSelectorNumber"/>
-	public class RecordSelector : Control, ISelectableElement
+	public class RecordSelector : Control, ISelectableElement, Resizing.IResizableElement
 	{
 		#region Member Variables
 
@@ -113,5 +113,14 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //ISelectableElement Members
+
+		#region IResizableElement Members
+
+		object Resizing.IResizableElement.ResizeContext
+		{
+			get { return this.DataContext as Record; }
+		}
+
+		#endregion //IResizableElement Members
 	}
 }
