@@ -1639,6 +1639,10 @@ namespace Infragistics.Windows.DataPresenter
 
 			bool result = this.SetCellValue( field, value, useConverter, out errorInfo );
 
+			// as the undoable action does, a user's change adds the add record's data item or commits on cell change
+			if ( result && addToUndo )
+				result = this.OnEditValueChanged( false, false );
+
 			if ( null != errorInfo && !suppressErrorMessage && null != dp )
 				dp.RaiseDataError( errorInfo );
 
