@@ -1882,7 +1882,7 @@ namespace Infragistics.Windows.DataPresenter
 				if ( null != pending )
 					return pending;
 
-				return Field.GetDefaultDataForType( field.EditAsTypeResolved, field.DataType );
+				return null;
 			}
 
 			if ( IsFieldUnbound( field ) )
