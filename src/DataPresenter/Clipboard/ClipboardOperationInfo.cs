@@ -192,7 +192,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// <summary>
 		/// Prepares the values for being set: the values of records that were deleted or now hold other data items, of
 		/// cells that don't belong to their record's field layout and (with <paramref name="valueCellsOnly"/>) of cells that
-		/// can't be edited are ignored. With <paramref name="validate"/> each text is checked against the type of its field;
+		/// can't be edited are ignored. With <paramref name="validate"/> each text is converted to the type of its field;
 		/// an error is raised for one that can't be converted.
 		/// </summary>
 		/// <param name="values">The values.</param>
@@ -241,9 +241,10 @@ namespace Infragistics.Windows.DataPresenter
 					}
 
 					string text = holder.Value as string;
+					object converted = null;
 
 					if (validate && !string.IsNullOrEmpty(text)
-						&& null == Utilities.ConvertDataValue(text, field.EditAsTypeResolved, null, null))
+						&& null == (converted = Utilities.ConvertDataValue(text, field.EditAsTypeResolved, null, null)))
 					{
 						ClipboardErrorAction action = null != operation && null != dp
 							? dp.ClipboardOperationInfo.RaiseClipboardError(operation.Value, ClipboardError.ConversionError, ClipboardErrorAction.Continue,
@@ -265,6 +266,8 @@ namespace Infragistics.Windows.DataPresenter
 								continue;
 						}
 					}
+					else if (null != converted)
+						holder.Value = converted;
 
 					allRecordsIgnored = false;
 				}
