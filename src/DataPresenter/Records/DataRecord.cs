@@ -2120,6 +2120,9 @@ namespace Infragistics.Windows.DataPresenter
 				if ( null != descriptor && null != descriptor.DataColumn )
 					value = DBNull.Value;
 			}
+			// a value of the type the cell is edited as is stored as the property's type
+			else if ( !pd.PropertyType.IsInstanceOfType( value ) )
+				value = Utilities.ConvertDataValue( value, pd.PropertyType, field.ConverterCultureResolved, null ) ?? value;
 
 			pd.SetValue( dataItem, value );
 		}
