@@ -847,6 +847,9 @@ namespace Infragistics.Windows.DataPresenter
 			editor.ValueType = field.EditAsTypeResolved;
 
 			field.InitializeEditorProperties(editor, false);
+
+			if (field.InvalidValueBehaviorResolved != InvalidValueBehavior.Default)
+				editor.InvalidValueBehavior = field.InvalidValueBehaviorResolved;
 		}
 
 		#endregion //InitializeEditor
