@@ -78,7 +78,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-				if ( this._isDeleted || this.IsSpecialRecord || this.IsAddRecordTemplate )
+				if ( this._isDeleted || ( this.IsSpecialRecord && !this._isAddRecord ) || this.IsAddRecordTemplate )
 					return false;
 
 				RecordManager rm = this.RecordManager;
