@@ -412,7 +412,17 @@ namespace Infragistics.Windows.DataPresenter
 		/// <param name="e">An instance of the TextCompositionEventArgs</param>
 		protected override void OnPreviewTextInput(TextCompositionEventArgs e)
 		{
-			CheckAutoEnterEditMode();
+			string text = e.Text;
+
+			// the editor's text box takes the focus after edit mode starts: the typed text goes to it then
+			if (CheckAutoEnterEditMode() && !string.IsNullOrEmpty(text))
+			{
+				e.Handled = true;
+				this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate
+				{
+					TextCompositionManager.StartComposition(new TextComposition(InputManager.Current, Keyboard.FocusedElement, text));
+				}));
+			}
 
 			base.OnPreviewTextInput(e);
 		}
