@@ -333,33 +333,48 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		internal sealed class AlternatBindingValueHolder : FrameworkElement
 		{
-			private static readonly DependencyProperty ValueProperty = DependencyProperty.Register( "Value",
+			internal static readonly DependencyProperty ValueProperty = DependencyProperty.Register( "Value",
 				typeof( object ), typeof( AlternatBindingValueHolder ), new FrameworkPropertyMetadata( null ) );
+
+			private BindingBase _binding;
 
 			private AlternatBindingValueHolder( )
 			{
 			}
 
-			// Returns a holder of the field's alternate binding evaluated against the data item, or null if the field has none.
+			// Returns a holder of the field's alternate binding (or of the binding path of an UnboundField) evaluated
+			// against the data item, or null if the field has neither.
 			internal static AlternatBindingValueHolder Create( Field field, object dataItem )
 			{
 				BindingBase binding = null != field ? field.AlternateBinding : null;
+				PropertyPath path = null != field ? field.GetValue( UnboundField.BindingPathProperty ) as PropertyPath : null;
+
+				if ( null == binding && null != path )
+					binding = new Binding { Path = path, Mode = (BindingMode)field.GetValue( UnboundField.BindingModeProperty ) };
 
 				if ( null == binding )
 					return null;
 
 				AlternatBindingValueHolder holder = new AlternatBindingValueHolder( );
 
+				holder._binding = binding;
 				holder.SetBinding( ValueProperty, binding );
 				holder.DataContext = dataItem;
 
 				return holder;
 			}
 
+			// The binding the holder evaluates.
+			internal BindingBase Binding
+			{
+				get { return this._binding; }
+			}
+
 			// The value of the binding for the data item.
 			internal object Value
 			{
 				get { return this.GetValue( ValueProperty ); }
+				set { this.SetCurrentValue( ValueProperty, value ); }
 			}
 		}
 

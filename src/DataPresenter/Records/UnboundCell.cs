@@ -19,7 +19,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		private object _value;
 		private bool _hasValue;
-		private BindingEvaluator _evaluator;
+		private ResolvedRecordFilterCollection.AlternatBindingValueHolder _evaluator;
 
 		#endregion //Member Variables
 
@@ -64,10 +64,10 @@ namespace Infragistics.Windows.DataPresenter
 				if ( null != pd )
 					return pd.GetValue( dataItem );
 
-				BindingBase binding = this.Field.AlternateBinding;
+				ResolvedRecordFilterCollection.AlternatBindingValueHolder evaluator = this.GetEvaluator( dataItem );
 
-				if ( null != binding && !this._hasValue )
-					return this.GetEvaluator( binding, dataItem ).Value;
+				if ( null != evaluator && !this._hasValue )
+					return evaluator.Value;
 			}
 
 			return this._value;
@@ -94,16 +94,16 @@ namespace Infragistics.Windows.DataPresenter
 					return;
 				}
 
-				BindingBase binding = this.Field.AlternateBinding;
+				ResolvedRecordFilterCollection.AlternatBindingValueHolder evaluator = this.GetEvaluator( dataItem );
 
-				if ( null != binding )
+				if ( null != evaluator )
 				{
-					BindingEvaluator evaluator = this.GetEvaluator( binding, dataItem );
+					BindingBase binding = evaluator.Binding;
 
 					evaluator.Value = value;
 
 					// a one way binding can't take the value so keep it here
-					BindingExpressionBase expression = BindingOperations.GetBindingExpressionBase( evaluator, BindingEvaluator.ValueProperty );
+					BindingExpressionBase expression = BindingOperations.GetBindingExpressionBase( evaluator, ResolvedRecordFilterCollection.AlternatBindingValueHolder.ValueProperty );
 
 					if ( null != expression && ( null == ( binding as Binding ) || ( (Binding)binding ).Mode == BindingMode.TwoWay || ( (Binding)binding ).Mode == BindingMode.OneWayToSource ) )
 					{
@@ -127,7 +127,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			if ( null != this._evaluator )
 			{
-				BindingOperations.ClearBinding( this._evaluator, BindingEvaluator.ValueProperty );
+				BindingOperations.ClearBinding( this._evaluator, ResolvedRecordFilterCollection.AlternatBindingValueHolder.ValueProperty );
 				this._evaluator = null;
 			}
 		}
@@ -156,13 +156,16 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region GetEvaluator
 
-		private BindingEvaluator GetEvaluator( BindingBase binding, object dataItem )
+		// Returns the holder evaluating the field's alternate binding or binding path against the data item, or null.
+		private ResolvedRecordFilterCollection.AlternatBindingValueHolder GetEvaluator( object dataItem )
 		{
-			if ( null == this._evaluator || this._evaluator.Binding != binding || this._evaluator.DataContext != dataItem )
+			BindingBase binding = this.Field.AlternateBinding;
+
+			if ( null == this._evaluator || ( null != binding && this._evaluator.Binding != binding ) || this._evaluator.DataContext != dataItem )
 			{
 				this.ReleaseBinding( );
 
-				this._evaluator = new BindingEvaluator( binding, dataItem );
+				this._evaluator = ResolvedRecordFilterCollection.AlternatBindingValueHolder.Create( this.Field, dataItem );
 			}
 
 			return this._evaluator;
@@ -171,38 +174,6 @@ namespace Infragistics.Windows.DataPresenter
 		#endregion //GetEvaluator
 
 		#endregion //Methods
-
-		#region BindingEvaluator Class
-
-		// A bare framework element whose Value property is bound to the data item with the field's binding.
-		private sealed class BindingEvaluator : FrameworkElement
-		{
-			internal static readonly DependencyProperty ValueProperty = DependencyProperty.Register( "Value",
-				typeof( object ), typeof( BindingEvaluator ), new FrameworkPropertyMetadata( null ) );
-
-			private BindingBase _binding;
-
-			internal BindingEvaluator( BindingBase binding, object dataItem )
-			{
-				this._binding = binding;
-				this.DataContext = dataItem;
-
-				BindingOperations.SetBinding( this, ValueProperty, binding );
-			}
-
-			internal BindingBase Binding
-			{
-				get { return this._binding; }
-			}
-
-			internal object Value
-			{
-				get { return this.GetValue( ValueProperty ); }
-				set { this.SetCurrentValue( ValueProperty, value ); }
-			}
-		}
-
-		#endregion //BindingEvaluator Class
 	}
 
 	#endregion //UnboundCell Class
