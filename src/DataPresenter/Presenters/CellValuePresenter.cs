@@ -742,9 +742,8 @@ namespace Infragistics.Windows.DataPresenter
 					break;
 			}
 
-			if (startEdit && cell.IsEditingAllowed && this.StartEditMode())
-				e.Handled = true;
-			else
+			// the click goes on to what is under it (a check box editor, the filter cell's operator drop-down)
+			if (!startEdit || !cell.IsEditingAllowed || !this.StartEditMode())
 				this.FocusCell();
 		}
 

@@ -155,13 +155,14 @@ namespace Infragistics.Windows.Editors
 		}
 
 		/// <summary>
-		/// A click outside edit mode starts edit mode and toggles the check box.
+		/// A click starts edit mode and toggles the check box (a click on the edit mode's check box toggles it itself).
 		/// </summary>
 		protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
 		{
 			base.OnPreviewMouseLeftButtonDown(e);
 
-			if (e.Handled || this.IsInEditMode || this.IsReadOnly)
+			if (e.Handled || this.IsReadOnly || (this.IsInEditMode
+				&& null != Utilities.GetAncestorFromType(e.OriginalSource as DependencyObject, typeof(CheckBox), true, this)))
 				return;
 
 			if (this.StartEditMode())
