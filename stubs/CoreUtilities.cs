@@ -536,90 +536,13 @@ namespace Infragistics
 		/// <param name="format">The format used when converting to string; may be null.</param>
 		public static object ConvertDataValue(object value, Type convertToType, CultureInfo culture, string format)
 		{
-			if (null == convertToType)
-				return value;
+			object result;
+			Exception error;
 
-			if (null == culture)
-				culture = CultureInfo.CurrentCulture;
+			// the editors' conversion, so the data and the editors convert by the same rules
+			Infragistics.Windows.Editors.Internal.ValueConversionHelper.TryConvert(value, convertToType, culture, format, out result, out error);
 
-			if (null == value || value is DBNull)
-				return null;
-
-			Type targetType = CoreUtilities.GetUnderlyingType(convertToType);
-
-			if (targetType.IsInstanceOfType(value))
-				return value;
-
-			try
-			{
-				if (targetType == typeof(string))
-				{
-					IFormattable formattable = value as IFormattable;
-
-					if (null != formattable)
-						return formattable.ToString(string.IsNullOrEmpty(format) ? null : format, culture);
-
-					return value.ToString();
-				}
-
-				string text = value as string;
-
-				if (null != text)
-				{
-					if (text.Length == 0)
-						return null;
-
-					if (targetType.IsEnum)
-						return Enum.Parse(targetType, text, true);
-
-					if (targetType == typeof(DateTime) && !string.IsNullOrEmpty(format))
-					{
-						DateTime date;
-
-						if (DateTime.TryParseExact(text, format, culture, DateTimeStyles.None, out date))
-							return date;
-					}
-
-					if (targetType == typeof(Guid))
-						return new Guid(text);
-
-					if (targetType == typeof(TimeSpan))
-						return TimeSpan.Parse(text, culture);
-				}
-
-				if (targetType.IsEnum)
-					return Enum.ToObject(targetType, System.Convert.ChangeType(value, Enum.GetUnderlyingType(targetType), culture));
-
-				if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(targetType))
-					return System.Convert.ChangeType(value, targetType, culture);
-
-				TypeConverter converter = TypeDescriptor.GetConverter(targetType);
-
-				if (null != converter && converter.CanConvertFrom(value.GetType()))
-					return converter.ConvertFrom(null, culture, value);
-
-				converter = TypeDescriptor.GetConverter(value.GetType());
-
-				if (null != converter && converter.CanConvertTo(targetType))
-					return converter.ConvertTo(null, culture, value, targetType);
-			}
-			catch (FormatException)
-			{
-			}
-			catch (InvalidCastException)
-			{
-			}
-			catch (OverflowException)
-			{
-			}
-			catch (ArgumentException)
-			{
-			}
-			catch (NotSupportedException)
-			{
-			}
-
-			return null;
+			return result is DBNull ? null : result;
 		}
 
 		#endregion //ConvertDataValue
