@@ -78,7 +78,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-				if ( this._isDeleted || this.IsSpecialRecord || this.IsAddRecordTemplate )
+				if ( this._isDeleted || ( this.IsSpecialRecord && !this._isAddRecord ) || this.IsAddRecordTemplate )
 					return false;
 
 				RecordManager rm = this.RecordManager;
@@ -1639,6 +1639,10 @@ namespace Infragistics.Windows.DataPresenter
 
 			bool result = this.SetCellValue( field, value, useConverter, out errorInfo );
 
+			// as the undoable action does, a user's change adds the add record's data item or commits on cell change
+			if ( result && addToUndo )
+				result = this.OnEditValueChanged( false, false );
+
 			if ( null != errorInfo && !suppressErrorMessage && null != dp )
 				dp.RaiseDataError( errorInfo );
 
@@ -1878,7 +1882,7 @@ namespace Infragistics.Windows.DataPresenter
 				if ( null != pending )
 					return pending;
 
-				return Field.GetDefaultDataForType( field.EditAsTypeResolved, field.DataType );
+				return null;
 			}
 
 			if ( IsFieldUnbound( field ) )
@@ -2116,6 +2120,9 @@ namespace Infragistics.Windows.DataPresenter
 				if ( null != descriptor && null != descriptor.DataColumn )
 					value = DBNull.Value;
 			}
+			// a value of the type the cell is edited as is stored as the property's type
+			else if ( !pd.PropertyType.IsInstanceOfType( value ) )
+				value = Utilities.ConvertDataValue( value, pd.PropertyType, field.ConverterCultureResolved, null ) ?? value;
 
 			pd.SetValue( dataItem, value );
 		}
