@@ -25,6 +25,8 @@ namespace Infragistics.Windows.DataPresenter
 			FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(XamDataPresenter), new FrameworkPropertyMetadata(typeof(XamDataPresenter)));
 
 			DataPresenterCommands.LoadCommands();
+
+			Infragistics.Themes.ThemeManager.RegisterControl(typeof(XamDataPresenter));
 		}
 
 		/// <summary>
@@ -41,9 +43,40 @@ namespace Infragistics.Windows.DataPresenter
 			{
 			}
 
-			this.CurrentViewInternal = new GridView();
+			this.CoerceValue(XamDataPresenter.ViewProperty);
 		}
 
 		#endregion //Constructors
+
+		#region View
+
+		/// <summary>
+		/// Identifies the <see cref="View"/> dependency property
+		/// </summary>
+		public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View",
+			typeof(ViewBase), typeof(XamDataPresenter), new FrameworkPropertyMetadata(null,
+			new PropertyChangedCallback(XamDataPresenter.OnViewChanged), new CoerceValueCallback(XamDataPresenter.OnCoerceView)));
+
+		private static object OnCoerceView(DependencyObject d, object value)
+		{
+			return value ?? new GridView();
+		}
+
+		private static void OnViewChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			((XamDataPresenter)d).CurrentViewInternal = (ViewBase)e.NewValue;
+		}
+
+		/// <summary>
+		/// Returns or sets the view that shows the records (a <see cref="GridView"/> by default; e.g. a
+		/// <see cref="TreeView"/> or a <see cref="CardView"/>).
+		/// </summary>
+		public ViewBase View
+		{
+			get { return (ViewBase)this.GetValue(XamDataPresenter.ViewProperty); }
+			set { this.SetValue(XamDataPresenter.ViewProperty, value); }
+		}
+
+		#endregion //View
 	}
 }
