@@ -947,10 +947,11 @@ namespace Infragistics.Windows.DataPresenter
 				DataPresenterBase dp = record.DataPresenter;
 
 				// keep the space of the data records' indicators so the labels line up with the cells
-				if (null != fl && null != dp && dp.IsNestedDataDisplayEnabled && fl.Fields.NotCollapsedExpandableFieldsCount > 0)
+				if (null != fl && null != dp && dp.IsNestedDataDisplayEnabled && !dp.IsTreeView && fl.Fields.NotCollapsedExpandableFieldsCount > 0)
 					visibility = Visibility.Hidden;
 			}
-			else if (null != record)
+			// in a tree view a data record shows its expansion indicator in its tree cell (TreeCellValuePresenter)
+			else if (null != record && !(record is DataRecord && record.DataPresenter.IsTreeView))
 				visibility = record.ExpansionIndicatorVisibility;
 
 			this.SetValue(ExpansionIndicatorVisibilityPropertyKey, KnownBoxes.FromValue(visibility));
