@@ -13,8 +13,8 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	/// <remarks>
 	/// <p class="body">A record presenter shows, from its template, the header of its field layout when it has header content
-	/// (PART_HeaderContentSite), the record itself (PART_RecordContentSite) and, while its record is expanded, the child records
-	/// in a nested <see cref="RecordListControl"/> (PART_NestedContentSite).</p>
+	/// (PART_HeaderContentSite), the record itself (PART_RecordContentSite) and the site of nested content
+	/// (PART_NestedContentSite), whose chrome the field layout measures for the indent of the records.</p>
 	/// </remarks>
 	/// <seealso cref="DataRecordPresenter"/>
 	/// <seealso cref="GroupByRecordPresenter"/>
@@ -308,7 +308,7 @@ namespace Infragistics.Windows.DataPresenter
 		public static readonly DependencyProperty NestedContentProperty = NestedContentPropertyKey.DependencyProperty;
 
 		/// <summary>
-		/// Returns the content that shows the child records while the record is expanded (a <see cref="RecordListControl"/>), or null.
+		/// Returns the nested content of the presenter (set on the presenters that measure the chrome of the nested content), or null.
 		/// </summary>
 		public object NestedContent
 		{
@@ -572,7 +572,6 @@ namespace Infragistics.Windows.DataPresenter
 				record.AssociatedRecordPresenter = null;
 
 			this.InitializeHeaderContent(false);
-			this.ReleaseNestedContent();
 
 			this._record = null;
 			this._isRecordContentVisible = true;
@@ -697,9 +696,6 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		internal void InitializeNestedContent(object nestedContent)
 		{
-			if (this.NestedContent is RecordListControl && nestedContent != this.NestedContent)
-				this.ReleaseNestedContent();
-
 			if (null == nestedContent)
 				this.ClearValue(NestedContentPropertyKey);
 			else
@@ -711,34 +707,12 @@ namespace Infragistics.Windows.DataPresenter
 		#region InitializeNestedDataContent
 
 		/// <summary>
-		/// Creates the nested <see cref="RecordListControl"/> that shows the child records while the record is expanded
-		/// (requested through the data presenter after a layout pass), or releases it when the record is collapsed.
+		/// Called by the data presenter after a layout pass for the presenters queued for nested content: no view shows
+		/// child records in nested panels (<see cref="ViewBase.IsNestedPanelsSupported"/>), so none is queued and the child
+		/// records are listed flat by the view's panel.
 		/// </summary>
 		internal void InitializeNestedDataContent()
 		{
-			Record record = this._record;
-			DataPresenterBase dp = null != record ? record.DataPresenter : null;
-
-			if (null == dp || !record.IsExpanded || !this.SupportsNestedContent(dp))
-			{
-				this.ReleaseNestedContent();
-				return;
-			}
-
-			ViewableRecordCollection childRecords = record.ViewableChildRecords;
-
-			if (null == childRecords)
-				return;
-
-			RecordListControl rlc = this.NestedContent as RecordListControl;
-
-			if (null == rlc)
-			{
-				rlc = new RecordListControl(dp, false);
-				this.SetValue(NestedContentPropertyKey, rlc);
-			}
-
-			rlc.SetBinding(ItemsControl.ItemsSourceProperty, Utilities.CreateBindingObject("ViewableChildRecords", BindingMode.OneWay, record));
 		}
 
 		#endregion //InitializeNestedDataContent
@@ -895,21 +869,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //OnRecordPropertyChanged
 
-		#region ReleaseNestedContent
-
-		private void ReleaseNestedContent()
-		{
-			RecordListControl rlc = this.NestedContent as RecordListControl;
-
-			if (null == rlc)
-				return;
-
-			this.ClearValue(NestedContentPropertyKey);
-			BindingOperations.ClearBinding(rlc, ItemsControl.ItemsSourceProperty);
-		}
-
-		#endregion //ReleaseNestedContent
-
 		#region SetRecordContentVisible
 
 		private void SetRecordContentVisible(bool visible)
@@ -921,18 +880,6 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //SetRecordContentVisible
-
-		#region SupportsNestedContent
-
-		// child records are shown in a nested record list unless the view shows the hierarchy flattened
-		private bool SupportsNestedContent(DataPresenterBase dp)
-		{
-			ViewBase view = dp.CurrentViewInternal;
-
-			return !this.IsTemplateRecordPresenter && null != view && !dp.IsFlatView && view.IsNestedPanelsSupported;
-		}
-
-		#endregion //SupportsNestedContent
 
 		#region SynchronizeExpansionIndicatorVisibility
 
@@ -1004,7 +951,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region SynchronizeIsExpanded
 
-		// the presenter follows the record's expanded state and shows or releases the child records
+		// the presenter follows the record's expanded state
 		private void SynchronizeIsExpanded()
 		{
 			Record record = this._record;
@@ -1023,13 +970,6 @@ namespace Infragistics.Windows.DataPresenter
 					this._isSynchronizingIsExpanded = false;
 				}
 			}
-
-			DataPresenterBase dp = null != record ? record.DataPresenter : null;
-
-			if (!isExpanded || null == dp || !this.SupportsNestedContent(dp))
-				this.ReleaseNestedContent();
-			else if (!(this.NestedContent is RecordListControl))
-				dp.QueueNestedContentInitializationRequest(this);
 		}
 
 		#endregion //SynchronizeIsExpanded

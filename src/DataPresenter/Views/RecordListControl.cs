@@ -10,8 +10,8 @@ namespace Infragistics.Windows.DataPresenter
 	/// <summary>
 	/// The items control that shows records of a <see cref="DataPresenterBase"/>: its items are the records, its
 	/// containers the <see cref="RecordPresenter"/>s each record creates, and its items panel the panel of the current
-	/// view. The root one lists the data presenter's viewable records and scrolls them; a nested one lists the child
-	/// records of an expanded record.
+	/// view. It lists the data presenter's viewable records (the child records of expanded records flattened among them)
+	/// and scrolls them.
 	/// </summary>
 	public class RecordListControl : ItemsControl
 	{
@@ -41,13 +41,6 @@ namespace Infragistics.Windows.DataPresenter
 
 			this._dataPresenter = dataPresenter;
 			this._isRoot = isRoot;
-
-			// a nested list grows with its records inside its parent record: it never shows scroll bars of its own
-			if (!isRoot)
-			{
-				this.SetValue(RecordListControl.HorizontalScrollBarVisibilityProperty, KnownBoxes.FromValue(ScrollBarVisibility.Hidden));
-				this.SetValue(RecordListControl.VerticalScrollBarVisibilityProperty, KnownBoxes.FromValue(ScrollBarVisibility.Hidden));
-			}
 		}
 
 		#endregion //Constructors
