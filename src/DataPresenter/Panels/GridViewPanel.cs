@@ -753,12 +753,13 @@ namespace Infragistics.Windows.DataPresenter
 		// the merged cells are shown over the records by a panel added once a field layout merges cells
 		private void MeasureMergedCells(DataPresenterBase dp, Size availableSize)
 		{
-			FieldLayout fl = dp.DefaultFieldLayout;
-
-			if (null == this._mergedCellPanel && null != fl && fl.Fields.MergedCellFieldCount > 0)
+			foreach (FieldLayout fl in dp.FieldLayouts)
 			{
-				this._mergedCellPanel = new MergedCellOverlayPanel(this, dp);
-				this.AddVisualChild(this._mergedCellPanel);
+				if (null == this._mergedCellPanel && fl.Fields.MergedCellFieldCount > 0)
+				{
+					this._mergedCellPanel = new MergedCellOverlayPanel(this, dp);
+					this.AddVisualChild(this._mergedCellPanel);
+				}
 			}
 
 			if (null != this._mergedCellPanel)
@@ -849,6 +850,10 @@ namespace Infragistics.Windows.DataPresenter
 			this._offsetAcross = offset;
 			this.SynchronizeFixedFieldInfo();
 			this.InvalidateArrange();
+
+			// the merged cells follow the cells they lie over (the overlay is arranged with the same rect)
+			if (null != this._mergedCellPanel)
+				this._mergedCellPanel.InvalidateArrange();
 
 			if (null != this._scrollOwner)
 				this._scrollOwner.InvalidateScrollInfo();

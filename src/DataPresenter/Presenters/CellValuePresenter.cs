@@ -1083,7 +1083,8 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			Cell cell = this.Cell;
 
-			if (null != cell)
+			// the copy a merged cell shows of one of its cells doesn't take the cell over (it isn't the one edited)
+			if (null != cell && !(this.TemplatedParent is MergedCellPresenter))
 				cell.AssociatedCellValuePresenterInternal = this;
 
 			// the cell reports its active, selected and value changes
