@@ -53,8 +53,11 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != treeReportView && null != sourceTreeView)
 				treeReportView.InitializeSourceViewSettings(sourceTreeView.ViewSettings);
 
+			// initialized as a control set up in XAML is: the records of a report control load once it is initialized
+			this.BeginInit();
 			this.CurrentViewInternal = view;
 			this.InitializeFromSource(source, view);
+			this.EndInit();
 		}
 
 		#endregion //Constructors

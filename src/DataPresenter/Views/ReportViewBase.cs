@@ -36,6 +36,18 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //HasLogicalOrientation
 
+		#region HorizontalScrollBarVisibility
+
+		/// <summary>
+		/// Returns Disabled: a printed page shows no scroll bar; the panel is given the page.
+		/// </summary>
+		internal protected override ScrollBarVisibility HorizontalScrollBarVisibility
+		{
+			get { return ScrollBarVisibility.Disabled; }
+		}
+
+		#endregion //HorizontalScrollBarVisibility
+
 		#region IsGroupBySupported
 
 		/// <summary>
@@ -83,6 +95,18 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //SupportedDataDisplayMode
+
+		#region VerticalScrollBarVisibility
+
+		/// <summary>
+		/// Returns Disabled: a printed page shows no scroll bar; the panel is given the page.
+		/// </summary>
+		internal protected override ScrollBarVisibility VerticalScrollBarVisibility
+		{
+			get { return ScrollBarVisibility.Disabled; }
+		}
+
+		#endregion //VerticalScrollBarVisibility
 
 		#region GetFieldLayoutTemplateGenerator
 
