@@ -916,7 +916,7 @@ namespace Infragistics.Windows.DataPresenter
 				return label;
 			}
 
-			if (this._elementsAreCellPresenters)
+			if (this._elementsAreCellPresenters && !this._elementsAreFilterCells)
 				return new CellPresenter(field);
 
 			Field f = field as Field;
