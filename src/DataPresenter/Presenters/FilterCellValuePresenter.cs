@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.Editors;
 
@@ -148,6 +150,42 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //InitializeEditor
 
+		#region InitializeOperatorDropDown
+
+		// The operator drop down (PART_OperatorDropDown) lists the operators of the field's FilterOperatorDropDownItemsResolved;
+		// its bound selected operator is taken again once the operators are there.
+		private void InitializeOperatorDropDown()
+		{
+			Selector dropDown = this.GetTemplateChild("PART_OperatorDropDown") as Selector;
+			Field field = this.Field;
+
+			if (null == dropDown || null == field)
+				return;
+
+			dropDown.ItemsSource = ComparisonCondition.GetComparisonOperators(field.FilterOperatorDropDownItemsResolved);
+
+			BindingExpression selectedItem = dropDown.GetBindingExpression(Selector.SelectedItemProperty);
+
+			if (null != selectedItem)
+				selectedItem.UpdateTarget();
+		}
+
+		#endregion //InitializeOperatorDropDown
+
+		#region OnApplyTemplate
+
+		/// <summary>
+		/// Called when the template has been applied: fills the operator drop down with the field's operators.
+		/// </summary>
+		public override void OnApplyTemplate()
+		{
+			base.OnApplyTemplate();
+
+			this.InitializeOperatorDropDown();
+		}
+
+		#endregion //OnApplyTemplate
+
 		#region OnDataSourceChanging
 
 		// Called before the data source of the data presenter changes while the filter cell is edited: the entered operand
@@ -208,6 +246,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (e.Property == FrameworkElement.DataContextProperty || e.Property == DataItemPresenter.FieldProperty)
 				this.SynchronizeOperator();
+
+			if (e.Property == DataItemPresenter.FieldProperty)
+				this.InitializeOperatorDropDown();
 		}
 
 		#endregion //OnPropertyChanged
