@@ -3,8 +3,10 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Infragistics.Collections;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.Editors;
+using Infragistics.Windows.Editors.Events;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -146,6 +148,17 @@ namespace Infragistics.Windows.DataPresenter
 
 			field.InitializeEditorProperties(editor, true);
 			field.InitializeFilterCellEditor(editor);
+
+			// the operand drop down lists the values of the field's records (and blanks), loaded as edit mode starts
+			XamComboEditor comboEditor = editor as XamComboEditor;
+
+			if (null != comboEditor && null == comboEditor.ItemsProvider && null == comboEditor.ItemsSource)
+			{
+				comboEditor.DisplayMemberPath = "DisplayText";
+				comboEditor.ValuePath = "Value";
+				comboEditor.ItemsSource = new ObservableCollectionExtended<FilterDropDownItem>();
+				comboEditor.AddHandler(ValueEditor.EditModeStartedEvent, new EventHandler<EditorEditModeEventArgs>(this.OnOperandEditModeStarted));
+			}
 		}
 
 		#endregion //InitializeEditor
@@ -233,6 +246,30 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //OnCellPropertyChanged
+
+		#region OnOperandEditModeStarted
+
+		// Fills the operand drop down from the field's filter drop down loader: the values of the records that the other
+		// fields' filters keep.
+		private void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
+		{
+			XamComboEditor comboEditor = sender as XamComboEditor;
+			ObservableCollectionExtended<FilterDropDownItem> items = null != comboEditor ? comboEditor.ItemsSource as ObservableCollectionExtended<FilterDropDownItem> : null;
+			FilterCell cell = this.Cell as FilterCell;
+			RecordManager rm = null != cell ? cell.Record.RecordManager : null;
+
+			if (null == items || comboEditor != this.Editor || null == rm)
+				return;
+
+			ResolvedRecordFilterCollection.FilterDropDownItemLoader loader = new ResolvedRecordFilterCollection.FilterDropDownItemLoader(
+				items, new ResolvedRecordFilterCollection.FieldFilterInfo(rm.RecordFiltersResolved, cell.Field),
+				null, false, cell.Field.ExcelStyleFilterUniqueValueComparer, false);
+
+			loader.PopulatePhase1();
+			loader.PopulatePhase2(false);
+		}
+
+		#endregion //OnOperandEditModeStarted
 
 		#region OnPropertyChanged
 
