@@ -31,6 +31,25 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //OnApplyTemplate
 
+		#region OnPreviewMouseLeftButtonDown
+
+		/// <summary>
+		/// Checks the unchecked button when it is clicked: the filter menu (PART_FilterMenu) has no items, and so does not
+		/// open by itself, until the button is checked and the drop down's items are loaded into it.
+		/// </summary>
+		protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+		{
+			base.OnPreviewMouseLeftButtonDown(e);
+
+			if (e.Handled || this.IsChecked == true)
+				return;
+
+			this.IsChecked = true;
+			e.Handled = true;
+		}
+
+		#endregion //OnPreviewMouseLeftButtonDown
+
 		#endregion //Base class overrides
 
 		#region Methods

@@ -198,7 +198,8 @@ namespace Infragistics.Windows.DataPresenter
 			if (field == null)
 				return;
 
-			if (field.FilterOperandUITypeResolved == FilterOperandUIType.ExcelStyle)
+			if (field.FilterOperandUITypeResolved == FilterOperandUIType.ExcelStyle ||
+				field.FilterOperandUITypeResolved != FilterOperandUIType.None && field.Owner.FilterUITypeResolved == FilterUIType.LabelIcons)
 				this.SetCurrentValue(UIElement.VisibilityProperty, Visibility.Visible);
 			else
 				this.SetCurrentValue(UIElement.VisibilityProperty, Visibility.Collapsed);
