@@ -283,9 +283,6 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (e.Property == FrameworkElement.DataContextProperty || e.Property == DataItemPresenter.FieldProperty)
 				this.SynchronizeOperator();
-
-			if (e.Property == DataItemPresenter.FieldProperty)
-				this.InitializeOperatorDropDown();
 		}
 
 		#endregion //OnPropertyChanged
