@@ -1,8 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using Infragistics.Collections;
 using Infragistics.Windows.Controls;
 using Infragistics.Windows.Editors;
+using Infragistics.Windows.Editors.Events;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -144,9 +148,56 @@ namespace Infragistics.Windows.DataPresenter
 
 			field.InitializeEditorProperties(editor, true);
 			field.InitializeFilterCellEditor(editor);
+
+			// the operand drop down lists the values of the field's records (and blanks), loaded as edit mode starts
+			XamComboEditor comboEditor = editor as XamComboEditor;
+
+			if (null != comboEditor && null == comboEditor.ItemsProvider && null == comboEditor.ItemsSource)
+			{
+				comboEditor.DisplayMemberPath = "DisplayText";
+				comboEditor.ValuePath = "Value";
+				comboEditor.ItemsSource = new ObservableCollectionExtended<FilterDropDownItem>();
+				comboEditor.AddHandler(ValueEditor.EditModeStartedEvent, new EventHandler<EditorEditModeEventArgs>(this.OnOperandEditModeStarted));
+			}
 		}
 
 		#endregion //InitializeEditor
+
+		#region InitializeOperatorDropDown
+
+		// The operator drop down (PART_OperatorDropDown) lists the operators of the field's FilterOperatorDropDownItemsResolved;
+		// its bound selected operator is taken again once the operators are there.
+		private void InitializeOperatorDropDown()
+		{
+			Selector dropDown = this.GetTemplateChild("PART_OperatorDropDown") as Selector;
+			Field field = this.Field;
+
+			if (null == dropDown || null == field)
+				return;
+
+			dropDown.ItemsSource = ComparisonCondition.GetComparisonOperators(field.FilterOperatorDropDownItemsResolved);
+
+			BindingExpression selectedItem = dropDown.GetBindingExpression(Selector.SelectedItemProperty);
+
+			if (null != selectedItem)
+				selectedItem.UpdateTarget();
+		}
+
+		#endregion //InitializeOperatorDropDown
+
+		#region OnApplyTemplate
+
+		/// <summary>
+		/// Called when the template has been applied: fills the operator drop down with the field's operators.
+		/// </summary>
+		public override void OnApplyTemplate()
+		{
+			base.OnApplyTemplate();
+
+			this.InitializeOperatorDropDown();
+		}
+
+		#endregion //OnApplyTemplate
 
 		#region OnDataSourceChanging
 
@@ -195,6 +246,30 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //OnCellPropertyChanged
+
+		#region OnOperandEditModeStarted
+
+		// Fills the operand drop down from the field's filter drop down loader: the values of the records that the other
+		// fields' filters keep.
+		private void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
+		{
+			XamComboEditor comboEditor = sender as XamComboEditor;
+			ObservableCollectionExtended<FilterDropDownItem> items = null != comboEditor ? comboEditor.ItemsSource as ObservableCollectionExtended<FilterDropDownItem> : null;
+			FilterCell cell = this.Cell as FilterCell;
+			RecordManager rm = null != cell ? cell.Record.RecordManager : null;
+
+			if (null == items || comboEditor != this.Editor || null == rm)
+				return;
+
+			ResolvedRecordFilterCollection.FilterDropDownItemLoader loader = new ResolvedRecordFilterCollection.FilterDropDownItemLoader(
+				items, new ResolvedRecordFilterCollection.FieldFilterInfo(rm.RecordFiltersResolved, cell.Field),
+				null, false, cell.Field.ExcelStyleFilterUniqueValueComparer, false);
+
+			loader.PopulatePhase1();
+			loader.PopulatePhase2(false);
+		}
+
+		#endregion //OnOperandEditModeStarted
 
 		#region OnPropertyChanged
 
