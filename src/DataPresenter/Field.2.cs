@@ -97,6 +97,30 @@ namespace Infragistics.Windows.DataPresenter
 
         #endregion // SummaryUITypeResolved
 
+		#region SummaryDisplayAreaResolved
+
+		// Where the results of the field's summaries are displayed: the field's, the field layout's or the data
+		// presenter's FieldSettings.SummaryDisplayArea, else every area.
+		internal SummaryDisplayAreas SummaryDisplayAreaResolved
+		{
+			get
+			{
+				SummaryDisplayAreas? value = null != this._settings ? this._settings.SummaryDisplayArea : null;
+
+				if ( !value.HasValue && null != this._owner && null != this._owner.FieldSettingsIfAllocated )
+					value = this._owner.FieldSettingsIfAllocated.SummaryDisplayArea;
+
+				DataPresenterBase dp = null != this._owner ? this._owner.DataPresenter : null;
+
+				if ( !value.HasValue && null != dp && null != dp.FieldSettingsIfAllocated )
+					value = dp.FieldSettingsIfAllocated.SummaryDisplayArea;
+
+				return value ?? ( SummaryDisplayAreas.TopLevel | SummaryDisplayAreas.InGroupByRecords );
+			}
+		}
+
+		#endregion // SummaryDisplayAreaResolved
+
         #region ValueConstraint
 
         private static void OnValueConstraintChanged( DependencyObject target, DependencyPropertyChangedEventArgs e )

@@ -1507,14 +1507,17 @@ namespace Infragistics.Windows.DataPresenter
 
 			#region Summary record
 
-			if ( null != parentGroup && holdsDataRecords )
+			// the summaries of the top level records (over all of them, through their groups) and of each group's data records
+			if ( isRootOfRecordManager || holdsDataRecords )
 			{
 				SummaryDefinitionCollection summaries = fl.SummaryDefinitionsIfAllocated;
 
 				if ( null != summaries && summaries.Count > 0 )
 				{
 					if ( null == this._summaryRecord )
-						this._summaryRecord = parentGroup.CreateSummaryRecord( );
+						this._summaryRecord = isRootOfRecordManager
+							? new SummaryRecord( fl, records, SummaryDisplayAreaContext.TopLevelSummariesContext )
+							: parentGroup.CreateSummaryRecord( );
 
 					bottom.Add( this._summaryRecord );
 				}

@@ -2245,6 +2245,32 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //SortComparisonType
 
+		#region SummaryDisplayArea
+
+		/// <summary>
+		/// Identifies the <see cref="SummaryDisplayArea"/> dependency property
+		/// </summary>
+		public static readonly DependencyProperty SummaryDisplayAreaProperty = DependencyProperty.Register("SummaryDisplayArea",
+			typeof(SummaryDisplayAreas?), typeof(FieldSettings), new FrameworkPropertyMetadata((object)null, new PropertyChangedCallback(OnSettingChanged)));
+
+		/// <summary>
+		/// Determines where the results of the summaries of the field are displayed. An unset value defers to the field layout's and the data presenter's settings, and else displays them in every area.
+		/// </summary>
+		/// <seealso cref="SummaryDisplayAreaProperty"/>
+		public SummaryDisplayAreas? SummaryDisplayArea
+		{
+			get
+			{
+				return (SummaryDisplayAreas?)this.GetValue(FieldSettings.SummaryDisplayAreaProperty);
+			}
+			set
+			{
+				this.SetValue(FieldSettings.SummaryDisplayAreaProperty, value);
+			}
+		}
+
+		#endregion //SummaryDisplayArea
+
 		#region SummaryUIType
 
 		/// <summary>

@@ -7,8 +7,10 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	/// <remarks>
 	/// <para class="body">The summary records of the groups and the descriptions of the group-by records use
-	/// <see cref="InGroupByRecordsSummariesContext"/>: they show the results of the visible summary definitions whose
-	/// source field exists in the field layout. The context also keys the caches of the summary cells of summary records.</para>
+	/// <see cref="InGroupByRecordsSummariesContext"/>, the summary record of the top level records
+	/// <see cref="TopLevelSummariesContext"/>: each shows the results of the visible summary definitions whose source
+	/// field exists in the field layout and displays them in its area (<see cref="Field.SummaryDisplayAreaResolved"/>).
+	/// The context also keys the caches of the summary cells of summary records.</para>
 	/// </remarks>
 	/// <seealso cref="SummaryRecord"/>
 	/// <seealso cref="SummaryResult"/>
@@ -20,14 +22,22 @@ namespace Infragistics.Windows.DataPresenter
 		/// The context of the summaries of the records of a group: in the group's summary record and in the description
 		/// of its group-by record.
 		/// </summary>
-		internal static readonly SummaryDisplayAreaContext InGroupByRecordsSummariesContext = new SummaryDisplayAreaContext();
+		internal static readonly SummaryDisplayAreaContext InGroupByRecordsSummariesContext = new SummaryDisplayAreaContext(SummaryDisplayAreas.InGroupByRecords);
+
+		/// <summary>
+		/// The context of the summaries of the top level records of a record manager, in its summary record.
+		/// </summary>
+		internal static readonly SummaryDisplayAreaContext TopLevelSummariesContext = new SummaryDisplayAreaContext(SummaryDisplayAreas.TopLevel);
+
+		private SummaryDisplayAreas _area;
 
 		#endregion //Member Variables
 
 		#region Constructor
 
-		private SummaryDisplayAreaContext()
+		private SummaryDisplayAreaContext(SummaryDisplayAreas area)
 		{
+			this._area = area;
 		}
 
 		#endregion //Constructor
@@ -44,7 +54,9 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			foreach (SummaryResult result in results)
 			{
-				if (result.SummaryDefinition.IsVisible && null != result.SourceField)
+				Field field = result.SourceField;
+
+				if (result.SummaryDefinition.IsVisible && null != field && 0 != (field.SummaryDisplayAreaResolved & this._area))
 					yield return result;
 			}
 		}
