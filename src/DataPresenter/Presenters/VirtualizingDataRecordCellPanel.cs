@@ -135,7 +135,7 @@ namespace Infragistics.Windows.DataPresenter
 				this._elementRects.TryGetValue(pair.Key, out rect);
 
 				if (null != summaryRecord && pair.Key is Field)
-					((ContentControl)pair.Value).Content = GetSummaryText(summaryRecord, (Field)pair.Key);
+					SetSummaryResults((ItemsControl)pair.Value, summaryRecord, (Field)pair.Key);
 
 				pair.Value.Measure(rect.Size);
 			}
@@ -927,9 +927,10 @@ namespace Infragistics.Windows.DataPresenter
 			// a summary record shows the texts of the summary results placed at the field
 			if (this._elementsAreSummaryCells)
 			{
-				ContentControl summaryCell = new ContentControl();
+				ItemsControl summaryCell = new ItemsControl();
 				summaryCell.Focusable = false;
-				summaryCell.Content = GetSummaryText((SummaryRecord)this.Record, f);
+				summaryCell.DisplayMemberPath = "DisplayText";
+				SetSummaryResults(summaryCell, (SummaryRecord)this.Record, f);
 
 				return summaryCell;
 			}
@@ -942,27 +943,27 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //CreateElement
 
-		#region GetSummaryText
+		#region SetSummaryResults
 
-		private static string GetSummaryText(SummaryRecord record, Field field)
+		// Shows in the summary cell the summary results placed at the field, each bound to its DisplayText; the list is
+		// set again only when the results change.
+		private static void SetSummaryResults(ItemsControl summaryCell, SummaryRecord record, Field field)
 		{
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			List<SummaryResult> results = new List<SummaryResult>();
 
 			foreach (SummaryResult result in record.SummaryResults)
 			{
-				if (result.PositionFieldResolved != field)
-					continue;
-
-				if (sb.Length > 0)
-					sb.AppendLine();
-
-				sb.Append(result.DisplayText);
+				if (result.PositionFieldResolved == field)
+					results.Add(result);
 			}
 
-			return sb.ToString();
+			List<SummaryResult> oldResults = summaryCell.ItemsSource as List<SummaryResult>;
+
+			if (null == oldResults || !System.Linq.Enumerable.SequenceEqual(oldResults, results))
+				summaryCell.ItemsSource = results;
 		}
 
-		#endregion //GetSummaryText
+		#endregion //SetSummaryResults
 
 		#region GetLayoutManager
 

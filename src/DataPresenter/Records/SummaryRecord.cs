@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Text;
 
 namespace Infragistics.Windows.DataPresenter
 {
@@ -55,7 +54,7 @@ namespace Infragistics.Windows.DataPresenter
 		#region Description
 
 		/// <summary>
-		/// Returns or sets the description of the record; by default the text of its summary results.
+		/// Returns or sets the description of the record.
 		/// </summary>
 		public override string Description
 		{
@@ -63,25 +62,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				string description = base.Description;
 
-				if ( !string.IsNullOrEmpty( description ) )
-					return description;
-
-				StringBuilder sb = new StringBuilder( );
-
-				foreach ( SummaryResult result in this.SummaryResults )
-				{
-					string text = result.DisplayText;
-
-					if ( string.IsNullOrEmpty( text ) )
-						continue;
-
-					if ( sb.Length > 0 )
-						sb.Append( ", " );
-
-					sb.Append( text );
-				}
-
-				return sb.Length > 0 ? sb.ToString( ) : DataPresenterBase.GetString( "SummaryRecordDescription" );
+				return !string.IsNullOrEmpty( description ) ? description : DataPresenterBase.GetString( "SummaryRecordDescription" );
 			}
 			set { base.Description = value; }
 		}
