@@ -51,7 +51,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Field
 
-		private static readonly DependencyPropertyKey FieldPropertyKey = DependencyProperty.RegisterReadOnly("Field",
+		internal static readonly DependencyPropertyKey FieldPropertyKey = DependencyProperty.RegisterReadOnly("Field",
 			typeof(Field), typeof(SummaryCalculatorSelectionControl), new FrameworkPropertyMetadata(null, new PropertyChangedCallback(OnFieldChanged)));
 
 		/// <summary>
