@@ -384,6 +384,8 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (entry.IsIncluded(CustomizationType.Summaries) && null != (element = entry.Element["summaryDefinitions"]))
 			{
+				// a saved calculator of the application's own is the one of the field layout's summaries of that name
+				serializer.RegisterInfo(typeof(SummaryDefinition), new SummaryDefinition.SerializationInfo(new List<SummaryDefinition>(fieldLayout.SummaryDefinitions)));
 				fieldLayout.SummaryDefinitions.Clear();
 
 				foreach (XmlElement summaryElement in element.ChildNodes)

@@ -118,13 +118,23 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region FromName
 
-		// Returns the registered calculator of the specified name (the names are compared ignoring the case), or null.
-		internal static SummaryCalculator FromName(string name)
+		// Returns the calculator of the specified name (the names are compared ignoring the case) among the registered
+		// ones and those of the specified summaries (an application's own calculators), or null.
+		internal static SummaryCalculator FromName(string name, IEnumerable<SummaryDefinition> definitions)
 		{
 			foreach (SummaryCalculator calculator in _registered)
 			{
 				if (string.Equals(calculator.Name, name, StringComparison.OrdinalIgnoreCase))
 					return calculator;
+			}
+
+			if (null != definitions)
+			{
+				foreach (SummaryDefinition definition in definitions)
+				{
+					if (null != definition.Calculator && string.Equals(definition.Calculator.Name, name, StringComparison.OrdinalIgnoreCase))
+						return definition.Calculator;
+				}
 			}
 
 			return null;

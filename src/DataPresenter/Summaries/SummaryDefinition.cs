@@ -229,10 +229,16 @@ namespace Infragistics.Windows.DataPresenter
 		#region SerializationInfo
 
 		// Saves and loads a summary definition with the customizations of the data presenter; the calculator is saved
-		// by name.
+		// by name and loaded from the registered calculators and those of the specified summaries.
 		internal class SerializationInfo : ObjectSerializationInfo
 		{
 			private PropertySerializationInfo[] _props;
+			private IEnumerable<SummaryDefinition> _knownDefinitions;
+
+			internal SerializationInfo(IEnumerable<SummaryDefinition> knownDefinitions = null)
+			{
+				this._knownDefinitions = knownDefinitions;
+			}
 
 			public override IEnumerable<PropertySerializationInfo> SerializedProperties
 			{
@@ -290,7 +296,7 @@ namespace Infragistics.Windows.DataPresenter
 					definition.PositionFieldName = (string)value;
 
 				if (values.TryGetValue("Calculator", out value))
-					definition.Calculator = SummaryCalculator.FromName(value as string);
+					definition.Calculator = SummaryCalculator.FromName(value as string, this._knownDefinitions);
 
 				if (values.TryGetValue("IsVisible", out value) && value is bool)
 					definition.IsVisible = (bool)value;
