@@ -1507,8 +1507,11 @@ namespace Infragistics.Windows.DataPresenter
 
 			#region Summary record
 
-			// the summaries of the top level records (over all of them, through their groups) and of each group's data records
-			if ( isRootOfRecordManager || holdsDataRecords )
+			// the summaries of the top level records (over all of them, through their groups) and of each group's data records,
+			// in a view that shows summary records
+			ViewBase view = null != rm.DataPresenter ? rm.DataPresenter.CurrentViewInternal : null;
+
+			if ( ( isRootOfRecordManager || holdsDataRecords ) && ( null == view || view.IsSummaryRecordSupported ) )
 			{
 				SummaryDefinitionCollection summaries = fl.SummaryDefinitionsIfAllocated;
 
