@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -43,6 +44,7 @@ namespace Infragistics.Windows.DataPresenter
 		private FixedFieldSplitter _farSplitter;
 		private double _nearFixedExtent;
 		private double _farFixedStart = double.NaN;
+		private SummaryResultCollection _summaryResults;
 
 		#endregion //Member Variables
 
@@ -128,6 +130,19 @@ namespace Infragistics.Windows.DataPresenter
 			this.VerifyElements();
 
 			SummaryRecord summaryRecord = this._elementsAreSummaryCells ? this.Record as SummaryRecord : null;
+			SummaryResultCollection summaryResults = null != summaryRecord ? summaryRecord.ParentCollection.SummaryResultsInternal : null;
+
+			// the summary cells are measured again when the record's summaries change
+			if (summaryResults != this._summaryResults)
+			{
+				if (null != this._summaryResults)
+					CollectionChangedEventManager.RemoveHandler(this._summaryResults, this.OnSummaryResultsChanged);
+
+				this._summaryResults = summaryResults;
+
+				if (null != summaryResults)
+					CollectionChangedEventManager.AddHandler(summaryResults, this.OnSummaryResultsChanged);
+			}
 
 			foreach (KeyValuePair<FieldItem, FrameworkElement> pair in this._elements)
 			{
@@ -942,6 +957,15 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //CreateElement
+
+		#region OnSummaryResultsChanged
+
+		private void OnSummaryResultsChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			this.InvalidateMeasure();
+		}
+
+		#endregion //OnSummaryResultsChanged
 
 		#region SetSummaryResults
 

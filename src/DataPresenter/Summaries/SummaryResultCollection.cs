@@ -48,7 +48,7 @@ namespace Infragistics.Windows.DataPresenter
 		#region Events
 
 		/// <summary>
-		/// Occurs when results are added or removed.
+		/// Occurs when results are added or removed, or when their definitions change.
 		/// </summary>
 		public event NotifyCollectionChangedEventHandler CollectionChanged;
 
@@ -195,11 +195,6 @@ namespace Infragistics.Windows.DataPresenter
 				}
 			}
 
-			bool changed = results.Count != this._results.Count;
-
-			for (int i = 0; !changed && i < results.Count; i++)
-				changed = results[i] != this._results[i];
-
 			this._results = results;
 
 			if (!this._isInitialized)
@@ -211,7 +206,8 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != parentGroup)
 				parentGroup.DirtyDescriptionWithSummaries();
 
-			if (changed && null != this.CollectionChanged)
+			// what the summary records display changes with the results and with their definitions
+			if (null != this.CollectionChanged)
 				this.CollectionChanged(this, GridUtilities.NotifyCollectionChangedEventArgs_Reset);
 		}
 
