@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -43,6 +44,7 @@ namespace Infragistics.Windows.DataPresenter
 		private FixedFieldSplitter _farSplitter;
 		private double _nearFixedExtent;
 		private double _farFixedStart = double.NaN;
+		private SummaryResultCollection _summaryResults;
 
 		#endregion //Member Variables
 
@@ -128,6 +130,19 @@ namespace Infragistics.Windows.DataPresenter
 			this.VerifyElements();
 
 			SummaryRecord summaryRecord = this._elementsAreSummaryCells ? this.Record as SummaryRecord : null;
+			SummaryResultCollection summaryResults = null != summaryRecord ? summaryRecord.ParentCollection.SummaryResultsInternal : null;
+
+			// the summary cells are measured again when the record's summaries change
+			if (summaryResults != this._summaryResults)
+			{
+				if (null != this._summaryResults)
+					CollectionChangedEventManager.RemoveHandler(this._summaryResults, this.OnSummaryResultsChanged);
+
+				this._summaryResults = summaryResults;
+
+				if (null != summaryResults)
+					CollectionChangedEventManager.AddHandler(summaryResults, this.OnSummaryResultsChanged);
+			}
 
 			foreach (KeyValuePair<FieldItem, FrameworkElement> pair in this._elements)
 			{
@@ -135,7 +150,7 @@ namespace Infragistics.Windows.DataPresenter
 				this._elementRects.TryGetValue(pair.Key, out rect);
 
 				if (null != summaryRecord && pair.Key is Field)
-					((ContentControl)pair.Value).Content = GetSummaryText(summaryRecord, (Field)pair.Key);
+					SetSummaryResults((ItemsControl)pair.Value, summaryRecord, (Field)pair.Key);
 
 				pair.Value.Measure(rect.Size);
 			}
@@ -927,9 +942,10 @@ namespace Infragistics.Windows.DataPresenter
 			// a summary record shows the texts of the summary results placed at the field
 			if (this._elementsAreSummaryCells)
 			{
-				ContentControl summaryCell = new ContentControl();
+				ItemsControl summaryCell = new ItemsControl();
 				summaryCell.Focusable = false;
-				summaryCell.Content = GetSummaryText((SummaryRecord)this.Record, f);
+				summaryCell.DisplayMemberPath = "DisplayText";
+				SetSummaryResults(summaryCell, (SummaryRecord)this.Record, f);
 
 				return summaryCell;
 			}
@@ -942,27 +958,36 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //CreateElement
 
-		#region GetSummaryText
+		#region OnSummaryResultsChanged
 
-		private static string GetSummaryText(SummaryRecord record, Field field)
+		private void OnSummaryResultsChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			this.InvalidateMeasure();
+		}
+
+		#endregion //OnSummaryResultsChanged
+
+		#region SetSummaryResults
+
+		// Shows in the summary cell the summary results placed at the field, each bound to its DisplayText; the list is
+		// set again only when the results change.
+		private static void SetSummaryResults(ItemsControl summaryCell, SummaryRecord record, Field field)
+		{
+			List<SummaryResult> results = new List<SummaryResult>();
 
 			foreach (SummaryResult result in record.SummaryResults)
 			{
-				if (result.PositionFieldResolved != field)
-					continue;
-
-				if (sb.Length > 0)
-					sb.AppendLine();
-
-				sb.Append(result.DisplayText);
+				if (result.PositionFieldResolved == field)
+					results.Add(result);
 			}
 
-			return sb.ToString();
+			List<SummaryResult> oldResults = summaryCell.ItemsSource as List<SummaryResult>;
+
+			if (null == oldResults || !System.Linq.Enumerable.SequenceEqual(oldResults, results))
+				summaryCell.ItemsSource = results;
 		}
 
-		#endregion //GetSummaryText
+		#endregion //SetSummaryResults
 
 		#region GetLayoutManager
 

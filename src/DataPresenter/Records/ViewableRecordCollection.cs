@@ -1624,14 +1624,20 @@ namespace Infragistics.Windows.DataPresenter
 
 			#region Summary record
 
-			if ( null != parentGroup && holdsDataRecords )
+			// the summaries of the top level records (over all of them, through their groups) and of each group's data records,
+			// in a view that shows summary records
+			ViewBase view = null != rm.DataPresenter ? rm.DataPresenter.CurrentViewInternal : null;
+
+			if ( ( isRootOfRecordManager || holdsDataRecords ) && ( null == view || view.IsSummaryRecordSupported ) )
 			{
 				SummaryDefinitionCollection summaries = fl.SummaryDefinitionsIfAllocated;
 
 				if ( null != summaries && summaries.Count > 0 )
 				{
 					if ( null == this._summaryRecord )
-						this._summaryRecord = parentGroup.CreateSummaryRecord( );
+						this._summaryRecord = isRootOfRecordManager
+							? new SummaryRecord( fl, records, SummaryDisplayAreaContext.TopLevelSummariesContext )
+							: parentGroup.CreateSummaryRecord( );
 
 					bottom.Add( this._summaryRecord );
 				}
