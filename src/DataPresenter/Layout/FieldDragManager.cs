@@ -126,11 +126,6 @@ namespace Infragistics.Windows.DataPresenter
 			if (captureMouse && !this._dataPresenter.IsMouseCaptured && !this._dataPresenter.CaptureMouse())
 				return false;
 
-			LabelPresenter lp = this._dragElement as LabelPresenter;
-
-			if (null != lp)
-				lp.IsDragSource = true;
-
 			// the drag indicator: a label of the dragged field or group, shown whatever the field's visibility
 			FieldGroup group = this._dragField as FieldGroup;
 			Control label = null != group ? (Control)new FieldGroupLabelPresenter(group) : new LabelPresenter();
@@ -187,11 +182,6 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (dp.IsMouseCaptured)
 				dp.ReleaseMouseCapture();
-
-			LabelPresenter lp = this._dragElement as LabelPresenter;
-
-			if (null != lp)
-				lp.IsDragSource = false;
 
 			foreach (Popup indicator in new Popup[] { this._dragIndicator, this._dropIndicator })
 			{
