@@ -554,8 +554,8 @@ namespace Infragistics.Windows.DataPresenter
 			}
 		}
 
-		// Sets the field's SortStatus, SortStatusGroupBy and IsGroupBy from its description (null if it has none),
-		// raising PropertyChanged for each that changed (the labels listen to it).
+		// Sets the field's SortStatus, SortStatusGroupBy and IsGroupBy from its description (null if it has none); the field
+		// raises PropertyChanged for each that changed (the labels listen to it).
 		internal static void SetSortStatus(Field field, FieldSortDescription fsd)
 		{
 			SortStatus status = null == fsd ? SortStatus.NotSorted
@@ -564,16 +564,10 @@ namespace Infragistics.Windows.DataPresenter
 			SortStatus groupByStatus = isGroupBy ? status : SortStatus.NotSorted;
 
 			if (field.SortStatus != status)
-			{
 				field.SortStatus = status;
-				field.RaisePropertyChangedEventHelper("SortStatus");
-			}
 
 			if (field.SortStatusGroupBy != groupByStatus)
-			{
 				field.SortStatusGroupBy = groupByStatus;
-				field.RaisePropertyChangedEventHelper("SortStatusGroupBy");
-			}
 
 			if (field.IsGroupBy != isGroupBy)
 				field.SetIsGroupBy(isGroupBy);
