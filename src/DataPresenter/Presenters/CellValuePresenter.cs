@@ -1003,7 +1003,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (!this._editor.IsInEditMode)
 				this.CommitEditValue(e.NewValue);
 			else if (this.Cell is FilterCell && FilterEvaluationTrigger.OnCellValueChange == this.Field.FilterEvaluationTriggerResolved)
-				((FilterCell)this.Cell).ApplyOperand(e.NewValue, false);
+				((FilterCell)this.Cell).ApplyTypedOperand(e.NewValue);
 		}
 
 		#endregion //OnEditorValueChanged

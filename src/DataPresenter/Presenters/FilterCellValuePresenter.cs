@@ -120,6 +120,21 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //CommitEditValue
 
+		#region OnEditModeEnded
+
+		// The state the filter had before the operand was applied as typed is of no use once edit mode ended.
+		internal override void OnEditModeEnded(bool changesAccepted)
+		{
+			base.OnEditModeEnded(changesAccepted);
+
+			FilterCell cell = this.Cell as FilterCell;
+
+			if (null != cell)
+				cell.EndTyping();
+		}
+
+		#endregion //OnEditModeEnded
+
 		#region GetCellValue
 
 		internal override object GetCellValue()

@@ -17,6 +17,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		private ComparisonOperator _operator;
 		private bool _isOperatorSet;
+		private RecordFilter _filterBeforeTyping;
 
 		#endregion //Member Variables
 
@@ -193,6 +194,22 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //ApplyOperand
 
+		#region ApplyTypedOperand
+
+		// Applies the operand as it is typed (FilterEvaluationTrigger.OnCellValueChange). The first time in an edit, the
+		// state of the filter is kept: the undoable apply at the end of edit mode records it as the state undo restores.
+		internal void ApplyTypedOperand( object operand )
+		{
+			RecordFilter filter = this.RecordFilter;
+
+			if ( null != filter && null == this._filterBeforeTyping )
+				this._filterBeforeTyping = filter.Clone( true, filter.ParentCollection, true );
+
+			this.ApplyOperand( operand, false );
+		}
+
+		#endregion //ApplyTypedOperand
+
 		#region GetOperand
 
 		// The operand shown in the cell: the value of the comparison condition of the field's record filter.
@@ -220,6 +237,10 @@ namespace Infragistics.Windows.DataPresenter
 
 			if ( addToUndo && null != dp && dp.IsUndoEnabled )
 			{
+				// an operand applied as it was typed goes back first, so that the action records the state before the edit
+				if ( null != this._filterBeforeTyping )
+					filter.InitializeFrom( this._filterBeforeTyping, false, false );
+
 				// the action applies the new filter state and records the old one for undo
 				RecordFilterCollection filters = filter.ParentCollection;
 				object owner = null != filters ? filters.Owner : null;
@@ -229,11 +250,24 @@ namespace Infragistics.Windows.DataPresenter
 			else
 				filter.InitializeFrom( clone, false, true );
 
+			if ( addToUndo )
+				this._filterBeforeTyping = null;
+
 			this.OnDataChanged( true );
 			this.RaisePropertyChangedEvent( "HasActiveFilters" );
 		}
 
 		#endregion //ChangeFilter
+
+		#region EndTyping
+
+		// Edit mode ended: the state kept by ApplyTypedOperand is forgotten.
+		internal void EndTyping( )
+		{
+			this._filterBeforeTyping = null;
+		}
+
+		#endregion //EndTyping
 
 		#region GetComparisonCondition
 
