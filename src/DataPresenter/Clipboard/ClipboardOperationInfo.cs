@@ -266,8 +266,8 @@ namespace Infragistics.Windows.DataPresenter
 								continue;
 						}
 					}
-					else if (null != converted)
-						holder.Value = converted;
+					else if (null != converted || (validate && "" == text && typeof(string) != field.EditAsTypeResolved))
+						holder.Value = converted; // empty text is no value for a field that isn't edited as a string
 
 					allRecordsIgnored = false;
 				}
