@@ -1145,11 +1145,56 @@ namespace Infragistics.Windows.DataPresenter
 		#region DoesRecordMeetFilters
 
 		// True if the record meets the record filters (but that of the skipped field, if any) and the cross-field filters of
-		// its field layout. The record filters are combined by the field layout's RecordFiltersLogicalOperator: with Or the
-		// record meets them when it meets one that has conditions.
+		// its field layout (see MeetsFilters).
 		internal static bool DoesRecordMeetFilters( RecordManager rm, DataRecord record, Field skippedField )
 		{
-			FieldLayout fl = record.FieldLayout;
+			return MeetsFilters( rm, record.FieldLayout, record, skippedField,
+				delegate( RecordFilter filter ) { return filter.MeetsCriteria( record ); },
+				delegate( Field field ) { return record.GetCellValue( field, CellValueType.EditAsType ); } );
+		}
+
+		#endregion //DoesRecordMeetFilters
+
+		#region DoesItemMeetFilters
+
+		// With FilterEvaluationMode.UseCollectionView: true if the data item meets the criteria of the record manager's field
+		// layout, with the values read from the item as its record reads them (the filters of fields that the item has no
+		// property for take no part).
+		private static bool DoesItemMeetFilters( RecordManager rm, object item )
+		{
+			FieldLayout fl = rm.FieldLayout;
+			FieldLayout.LayoutPropertyDescriptorProvider provider = null != fl && null != rm.GetRecordFiltersResolved( fl )
+				? fl.GetProvider( item, rm.DataSource ) : null;
+
+			if ( null == provider )
+				return true;
+
+			Func<Field, object> getValue = delegate( Field field )
+			{
+				FieldLayout.FieldDescriptor descriptor = provider.GetFieldDescriptor( field );
+
+				return null != descriptor && null != descriptor.PropertyDescriptor ? descriptor.PropertyDescriptor.GetValue( item ) : DependencyProperty.UnsetValue;
+			};
+
+			return MeetsFilters( rm, fl, item, null, delegate( RecordFilter filter )
+				{
+					object value = getValue( filter.Field );
+
+					return DependencyProperty.UnsetValue == value ? (bool?)null : filter.Conditions.IsMet( value );
+				}, getValue );
+		}
+
+		#endregion //DoesItemMeetFilters
+
+		#region MeetsFilters
+
+		// True if the item (a record, or a data item) meets the record filters of the field layout (but that of the skipped
+		// field, if any), combined by its RecordFiltersLogicalOperator (with Or, meeting one filter with conditions is
+		// enough), and its cross-field filters. meetsFilter tells whether the item meets a filter with conditions (null: the
+		// filter takes no part); getValue gives the item's value of a field (UnsetValue: it has none).
+		private static bool MeetsFilters( RecordManager rm, FieldLayout fl, object item, Field skippedField,
+			Func<RecordFilter, bool?> meetsFilter, Func<Field, object> getValue )
+		{
 			RecordFilterCollection recordFilters = rm.GetRecordFiltersResolved( fl );
 
 			if ( null != recordFilters )
@@ -1159,23 +1204,23 @@ namespace Infragistics.Windows.DataPresenter
 
 				foreach ( RecordFilter filter in recordFilters )
 				{
-					if ( null == filter || filter.Field == skippedField )
+					bool? isMet = null != filter && null != filter.Field && filter.Field != skippedField && filter.HasConditions
+						&& filter.Field.Owner == fl ? meetsFilter( filter ) : null;
+
+					if ( null == isMet )
 						continue;
 
 					if ( !isOr )
 					{
-						if ( !filter.MeetsCriteria( record ) )
+						if ( !isMet.Value )
 							return false;
 					}
-					else if ( filter.HasConditions && null != filter.Field && filter.Field.Owner == fl )
+					else
 					{
-						if ( filter.MeetsCriteria( record ) )
-						{
-							orFailed = false;
-							break;
-						}
+						orFailed = !isMet.Value;
 
-						orFailed = true;
+						if ( isMet.Value )
+							break;
 					}
 				}
 
@@ -1185,87 +1230,16 @@ namespace Infragistics.Windows.DataPresenter
 
 			CrossFieldRecordFilterGroup crossFieldFilters = rm.GetCrossFieldRecordFilters( fl );
 
-			if ( null != crossFieldFilters && crossFieldFilters.Filters.Count > 0 )
-			{
-				Func<object, Field, ComparisonCondition, bool> meetsCriteria = delegate( object item, Field field, ComparisonCondition condition )
-				{
-					DataRecord dr = item as DataRecord;
-
-					if ( null == dr || null == field || null == condition )
-						return true;
-
-					return condition.IsMet( dr.GetCellValue( field, CellValueType.EditAsType ) );
-				};
-
-				if ( !crossFieldFilters.MeetsCriteria( record, meetsCriteria ) )
-					return false;
-			}
-
-			return true;
-		}
-
-		#endregion //DoesRecordMeetFilters
-
-		#region DoesItemMeetFilters
-
-		// With FilterEvaluationMode.UseCollectionView: true if the data item meets the criteria of the record manager's field
-		// layout, combined as DoesRecordMeetFilters combines them, with the values read from the item as its record reads
-		// them (the filters of fields that the item has no property for take no part).
-		private static bool DoesItemMeetFilters( RecordManager rm, object item )
-		{
-			FieldLayout fl = rm.FieldLayout;
-			RecordFilterCollection recordFilters = null != fl ? rm.GetRecordFiltersResolved( fl ) : null;
-			FieldLayout.LayoutPropertyDescriptorProvider provider = null != recordFilters ? fl.GetProvider( item, rm.DataSource ) : null;
-
-			if ( null == provider )
-				return true;
-
-			Func<Field, object> getValue = delegate( Field field )
-			{
-				FieldLayout.FieldDescriptor descriptor = null != field ? provider.GetFieldDescriptor( field ) : null;
-
-				return null != descriptor && null != descriptor.PropertyDescriptor ? descriptor.PropertyDescriptor.GetValue( item ) : DependencyProperty.UnsetValue;
-			};
-
-			bool isOr = LogicalOperator.Or == fl.RecordFiltersLogicalOperatorResolved;
-			bool orFailed = false;
-
-			foreach ( RecordFilter filter in recordFilters )
-			{
-				object value = null != filter && filter.HasConditions ? getValue( filter.Field ) : DependencyProperty.UnsetValue;
-
-				if ( DependencyProperty.UnsetValue == value )
-					continue;
-
-				bool isMet = filter.Conditions.IsMet( value );
-
-				if ( !isOr && !isMet )
-					return false;
-
-				if ( isOr )
-				{
-					orFailed = !isMet;
-
-					if ( isMet )
-						break;
-				}
-			}
-
-			if ( orFailed )
-				return false;
-
-			CrossFieldRecordFilterGroup crossFieldFilters = rm.GetCrossFieldRecordFilters( fl );
-
 			return null == crossFieldFilters || crossFieldFilters.Filters.Count == 0 ||
 				crossFieldFilters.MeetsCriteria( item, delegate( object x, Field field, ComparisonCondition condition )
 				{
-					object value = getValue( field );
+					object value = null != field && null != condition ? getValue( field ) : DependencyProperty.UnsetValue;
 
-					return null == condition || DependencyProperty.UnsetValue == value || condition.IsMet( value );
+					return DependencyProperty.UnsetValue == value || condition.IsMet( value );
 				} );
 		}
 
-		#endregion //DoesItemMeetFilters
+		#endregion //MeetsFilters
 
 		#region EnsureList
 
