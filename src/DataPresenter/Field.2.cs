@@ -105,17 +105,8 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-				SummaryDisplayAreas? value = null != this._settings ? this._settings.SummaryDisplayArea : null;
-
-				if ( !value.HasValue && null != this._owner && null != this._owner.FieldSettingsIfAllocated )
-					value = this._owner.FieldSettingsIfAllocated.SummaryDisplayArea;
-
-				DataPresenterBase dp = null != this._owner ? this._owner.DataPresenter : null;
-
-				if ( !value.HasValue && null != dp && null != dp.FieldSettingsIfAllocated )
-					value = dp.FieldSettingsIfAllocated.SummaryDisplayArea;
-
-				return value ?? ( SummaryDisplayAreas.TopLevel | SummaryDisplayAreas.InGroupByRecords );
+				return this.GetResolvedValue<SummaryDisplayAreas?>( FieldSettings.SummaryDisplayAreaProperty, null,
+					SummaryDisplayAreas.TopLevel | SummaryDisplayAreas.InGroupByRecords ).Value;
 			}
 		}
 
