@@ -11,7 +11,7 @@ using Infragistics.Windows.Internal;
 
 namespace Infragistics.Windows.DataPresenter
 {
-	public partial class Field
+	public partial class Field : IFieldChooserItemTemplateResolver
 	{
 		#region Member Variables
 

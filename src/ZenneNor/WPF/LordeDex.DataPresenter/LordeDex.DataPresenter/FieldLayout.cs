@@ -677,10 +677,16 @@ namespace Infragistics.Windows.DataPresenter
             foreach (FieldItem item in this.Fields.GetItems())
             {
                 // the collapsed fields too: the field chooser is where they are shown again
+
+                // Use the IFieldChooserItemTemplateResolver interface
+                IFieldChooserItemTemplateResolver ft = item as IFieldChooserItemTemplateResolver;
+
+                // if item is Field but not an IFieldChooserItemTemplateResolver
                 // only return FieldItems if they aren't a group in the enumerator of groups above
-                if (item.FieldType != FieldType.Group ||
+                if ((ft != null || item is Field == false) &&
+                    (item.FieldType != FieldType.Group ||
                         this.IsGroupByResolved == false ||
-                        this.GroupByFields.Contains(item as Field) == false)
+                        this.GroupByFields.Contains(item as Field) == false))
                 {
                     yield return item;
                 }
