@@ -104,7 +104,7 @@ namespace Infragistics.Windows.DataPresenter
 			this._cachedRecordContainerRetentionMode = (RecordContainerRetentionMode)RecordContainerRetentionModeProperty.GetMetadata(this).DefaultValue;
 
 			// the resize controller watches the mouse from the start: field edge drags, double-click autosize, record resizing
-			this._resizeController = new ResizeController(this, true);
+			_ = ((IResizeHost)this).Controller;
 		}
 
 		#endregion Constructor /Destructors 
