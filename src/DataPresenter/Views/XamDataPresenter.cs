@@ -5,8 +5,8 @@ using Infragistics.Windows.Licensing;
 namespace Infragistics.Windows.DataPresenter
 {
 	/// <summary>
-	/// A data presenter that shows its records through a grid view: the counterpart of <see cref="XamDataGrid"/>
-	/// among the <see cref="DataPresenterBase"/> controls.
+	/// A data presenter that shows its records through its current <see cref="View"/>, a grid view by default: the
+	/// counterpart of <see cref="XamDataGrid"/> among the <see cref="DataPresenterBase"/> controls.
 	/// </summary>
 	[TemplatePart(Name = "PART_ContentSiteGrid", Type = typeof(System.Windows.Controls.Grid))]
 	[DesignTimeVisible(true)]
@@ -30,8 +30,8 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		/// <summary>
-		/// Initializes a new <see cref="XamDataPresenter"/> that shows its records in a <see cref="GridView"/>; its licence
-		/// is validated as <see cref="XamDataGrid"/>'s is.
+		/// Initializes a new <see cref="XamDataPresenter"/> that shows its records in its current <see cref="View"/>, a
+		/// <see cref="GridView"/> by default; its licence is validated as <see cref="XamDataGrid"/>'s is.
 		/// </summary>
 		public XamDataPresenter()
 		{
