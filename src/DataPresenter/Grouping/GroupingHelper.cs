@@ -221,7 +221,7 @@ namespace Infragistics.Windows.DataPresenter
 						sortedFields.RemoveAt(i);
 				}
 
-				// inserting a description takes out the previous one of the same field
+				// inserting a description takes out the previous one of the same field and kind
 				for (int i = 0; i < groups.Length; i++)
 				{
 					if (i >= sortedFields.Count || sortedFields[i] != groups[i])

@@ -202,7 +202,7 @@ namespace Infragistics.Windows.DataPresenter
 			this._direction = this.GetToggleDirection();
 
 			if (null != this._field)
-				FieldSortDescriptionCollection.SetSortStatus(this._field, this);
+				FieldSortDescriptionCollection.SetSortStatus(this._field, this._isGroupBy, this);
 		}
 
 		#endregion //ToggleDirection

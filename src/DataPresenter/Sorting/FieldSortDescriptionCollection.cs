@@ -12,9 +12,9 @@ namespace Infragistics.Windows.DataPresenter
 	/// objects, the group by descriptions first, followed by the descriptions that only sort.
 	/// </summary>
 	/// <remarks>
-	/// <para class="body">A field appears at most once: adding a description for a field that is already in the
-	/// collection replaces the existing one. A group by description is always kept among the leading group by
-	/// descriptions, and a sort-only description after them. Each change raises <see cref="ObservableCollection{T}.CollectionChanged"/>
+	/// <para class="body">A field has at most one group by description and one sort-only description: adding a
+	/// description for a field replaces the existing one of the same kind. A group by description is always kept among
+	/// the leading group by descriptions, and a sort-only description after them. Each change raises <see cref="ObservableCollection{T}.CollectionChanged"/>
 	/// (one Reset for the changes made between <see cref="BeginUpdate"/> and <see cref="EndUpdate"/>), and a change of
 	/// the group by fields or their order raises PropertyChanged for <see cref="CountOfGroupByFields"/>, on which the
 	/// field layout bumps its GroupByVersion. Each change also sets the sort and group by state of the fields.</para>
@@ -275,7 +275,7 @@ namespace Infragistics.Windows.DataPresenter
 		#region InsertItem
 
 		/// <summary>
-		/// Inserts a description, replacing any description of the same field and keeping the group by descriptions first.
+		/// Inserts a description, replacing any description of the same field and kind and keeping the group by descriptions first.
 		/// </summary>
 		protected override void InsertItem(int index, FieldSortDescription item)
 		{
@@ -286,7 +286,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			this.ResolveField(item);
 
-			// a field is described once: take out a previous description of it
+			// a field is described once by each kind: take out a previous description of it of the same kind
 			int existing = this.IndexOfField(item);
 			if (existing >= 0)
 			{
@@ -441,6 +441,9 @@ namespace Infragistics.Windows.DataPresenter
 				if (fsd == item)
 					return i;
 
+				if (fsd.IsGroupBy != item.IsGroupBy)
+					continue;
+
 				if (null != item.Field)
 				{
 					if (IsForField(fsd, item.Field))
@@ -493,19 +496,18 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region RemoveDuplicateFields
 
-		// After names were resolved two descriptions may denote the same field: keep the first.
+		// After names were resolved two descriptions of the same kind may denote the same field: keep the first.
 		private void RemoveDuplicateFields()
 		{
-			HashSet<Field> seen = new HashSet<Field>();
-
 			for (int i = 0; i < this.Items.Count; i++)
 			{
 				Field field = this.Items[i].Field;
+				FieldSortDescription first;
 
 				if (null == field)
 					continue;
 
-				if (!seen.Add(field))
+				if (this.TryGetValue(field, this.Items[i].IsGroupBy, out first) < i)
 				{
 					this.Items.RemoveAt(i);
 					i--;
@@ -549,28 +551,34 @@ namespace Infragistics.Windows.DataPresenter
 			foreach (Field field in fields)
 			{
 				FieldSortDescription fsd;
-				this.TryGetValue(field, null, out fsd);
-				SetSortStatus(field, fsd);
+				this.TryGetValue(field, false, out fsd);
+				SetSortStatus(field, false, fsd);
+				this.TryGetValue(field, true, out fsd);
+				SetSortStatus(field, true, fsd);
 			}
 		}
 
-		// Sets the field's SortStatus, SortStatusGroupBy and IsGroupBy from its description (null if it has none); the field
-		// raises PropertyChanged for each that changed (the labels listen to it).
-		internal static void SetSortStatus(Field field, FieldSortDescription fsd)
+		// Sets the field's SortStatus from its sort-only description, or its SortStatusGroupBy and IsGroupBy from its group
+		// by description (null if it has none of that kind); the field raises PropertyChanged for each that changed (the
+		// labels listen to it).
+		internal static void SetSortStatus(Field field, bool isGroupBy, FieldSortDescription fsd)
 		{
 			SortStatus status = null == fsd ? SortStatus.NotSorted
 				: (ListSortDirection.Descending == fsd.Direction ? SortStatus.Descending : SortStatus.Ascending);
-			bool isGroupBy = null != fsd && fsd.IsGroupBy;
-			SortStatus groupByStatus = isGroupBy ? status : SortStatus.NotSorted;
 
-			if (field.SortStatus != status)
-				field.SortStatus = status;
+			if (!isGroupBy)
+			{
+				if (field.SortStatus != status)
+					field.SortStatus = status;
+			}
+			else
+			{
+				if (field.SortStatusGroupBy != status)
+					field.SortStatusGroupBy = status;
 
-			if (field.SortStatusGroupBy != groupByStatus)
-				field.SortStatusGroupBy = groupByStatus;
-
-			if (field.IsGroupBy != isGroupBy)
-				field.SetIsGroupBy(isGroupBy);
+				if (field.IsGroupBy != (null != fsd))
+					field.SetIsGroupBy(null != fsd);
+			}
 		}
 
 		#endregion //SetFieldsSortStatus
