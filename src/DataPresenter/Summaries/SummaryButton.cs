@@ -12,7 +12,8 @@ namespace Infragistics.Windows.DataPresenter
 	/// </summary>
 	/// <remarks>
 	/// <para class="body">A click raises the data presenter's <see cref="DataPresenterBase.SummarySelectionControlOpening"/>
-	/// event and, unless it is canceled, drops the control down below the button.</para>
+	/// event and, unless it is canceled, drops the control down below the button; its closing raises
+	/// <see cref="DataPresenterBase.SummarySelectionControlClosed"/>.</para>
 	/// </remarks>
 	/// <seealso cref="LabelPresenter"/>
 	public class SummaryButton : Button
@@ -83,6 +84,10 @@ namespace Infragistics.Windows.DataPresenter
 			popup.Child = control;
 			popup.PlacementTarget = this;
 			popup.StaysOpen = false;
+			popup.Closed += delegate
+			{
+				dp.RaiseSummarySelectionControlClosed(new SummarySelectionControlClosedEventArgs(field, control._summariesChanged));
+			};
 			popup.IsOpen = true;
 		}
 

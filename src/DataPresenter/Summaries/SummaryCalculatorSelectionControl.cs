@@ -29,6 +29,9 @@ namespace Infragistics.Windows.DataPresenter
 		private ButtonBase _okButton;
 		private ButtonBase _cancelButton;
 
+		// True once the OK button applied a change of the summaries (read when the popup closes).
+		internal bool _summariesChanged;
+
 		#endregion //Member Variables
 
 		#region Constructor
@@ -273,7 +276,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		private void OnOkButtonClick(object sender, RoutedEventArgs e)
 		{
-			this.Apply();
+			this._summariesChanged = this.Apply();
 			this.Close();
 		}
 
