@@ -1613,7 +1613,9 @@ namespace Infragistics.Windows.DataPresenter
 							? new SummaryRecord( fl, records, SummaryDisplayAreaContext.TopLevelSummariesContext )
 							: parentGroup.CreateSummaryRecord( );
 
-					bottom.Add( this._summaryRecord );
+					// only where its context keeps a result (its fields' SummaryDisplayAreaResolved include its area)
+					if ( GridUtilities.HasItems( this._summaryRecord.SummaryResults ) )
+						bottom.Add( this._summaryRecord );
 				}
 			}
 

@@ -89,7 +89,8 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region BumpSummariesVersion
 
-		// The definitions changed: the result collections take in the new definitions and the displays are updated.
+		// The definitions changed: the result collections take in the new definitions and the displays are updated; the
+		// summary records are shown or taken away where results come or go.
 		internal void BumpSummariesVersion()
 		{
 			this._summariesVersion++;
@@ -98,20 +99,12 @@ namespace Infragistics.Windows.DataPresenter
 				results.VerifyResults();
 
 			this.OnPropertyChanged(new PropertyChangedEventArgs("SummariesVersion"));
-		}
 
-		#endregion //BumpSummariesVersion
-
-		#region BumpSpecialRecordsVersion
-
-		// The definitions went from or to none: the summary records are shown or taken away.
-		private void BumpSpecialRecordsVersion()
-		{
 			if (null != this._fieldLayout)
 				this._fieldLayout.BumpSpecialRecordsVersion();
 		}
 
-		#endregion //BumpSpecialRecordsVersion
+		#endregion //BumpSummariesVersion
 
 		#region Refresh
 
@@ -164,13 +157,8 @@ namespace Infragistics.Windows.DataPresenter
 			foreach (SummaryDefinition definition in this)
 				definition.InitializeOwner(null);
 
-			bool hadItems = this.Count > 0;
-
 			base.ClearItems();
 			this.BumpSummariesVersion();
-
-			if (hadItems)
-				this.BumpSpecialRecordsVersion();
 		}
 
 		#endregion //ClearItems
@@ -191,9 +179,6 @@ namespace Infragistics.Windows.DataPresenter
 			item.InitializeOwner(this);
 			base.InsertItem(index, item);
 			this.BumpSummariesVersion();
-
-			if (this.Count == 1)
-				this.BumpSpecialRecordsVersion();
 		}
 
 		#endregion //InsertItem
@@ -208,9 +193,6 @@ namespace Infragistics.Windows.DataPresenter
 			this[index].InitializeOwner(null);
 			base.RemoveItem(index);
 			this.BumpSummariesVersion();
-
-			if (this.Count == 0)
-				this.BumpSpecialRecordsVersion();
 		}
 
 		#endregion //RemoveItem
