@@ -479,7 +479,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		/// <summary>
 		/// Returns a comparer that orders data records by the sort criteria of their field layout and group-by records
-		/// by their first data record.
+		/// by the GroupByComparerResolved of their field, or else by their first data record.
 		/// </summary>
 		internal static IComparer CreateSortComparer( )
 		{
@@ -820,7 +820,8 @@ namespace Infragistics.Windows.DataPresenter
 
 		/// <summary>
 		/// Sorts the records again if the sort criteria of the field layout changed since they were last sorted: data
-		/// records by the sorted fields, group-by records by their first data record.
+		/// records by the sorted fields, group-by records by the GroupByComparerResolved of their field, or else by their
+		/// first data record.
 		/// </summary>
 		/// <param name="recursive">True to also verify the child records of the group-by records.</param>
 		internal void VerifySortOrderHelper( bool recursive )
