@@ -742,7 +742,7 @@ namespace Infragistics.Windows.DataPresenter
 					break;
 			}
 
-			// the click goes on to what is under it (a check box editor, the filter cell's operator drop-down)
+			// the click goes on to what is under it (the filter cell's operator drop-down)
 			if (!startEdit || !cell.IsEditingAllowed || !this.StartEditMode())
 				this.FocusCell();
 		}

@@ -155,21 +155,19 @@ namespace Infragistics.Windows.Editors
 		}
 
 		/// <summary>
-		/// A click starts edit mode and toggles the check box (a click on the edit mode's check box toggles it itself).
+		/// A click in edit mode (which the cell presenter starts on the same click) toggles the check box (a click on the edit
+		/// mode's check box toggles it itself).
 		/// </summary>
 		protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
 		{
 			base.OnPreviewMouseLeftButtonDown(e);
 
-			if (e.Handled || this.IsReadOnly || (this.IsInEditMode
-				&& null != Utilities.GetAncestorFromType(e.OriginalSource as DependencyObject, typeof(CheckBox), true, this)))
+			if (e.Handled || this.IsReadOnly || !this.IsInEditMode
+				|| null != Utilities.GetAncestorFromType(e.OriginalSource as DependencyObject, typeof(CheckBox), true, this))
 				return;
 
-			if (this.StartEditMode())
-			{
-				this.SetCurrentValue(XamCheckEditor.IsCheckedProperty, this.GetNextState());
-				e.Handled = true;
-			}
+			this.SetCurrentValue(XamCheckEditor.IsCheckedProperty, this.GetNextState());
+			e.Handled = true;
 		}
 
 		/// <summary>
