@@ -358,8 +358,8 @@ namespace Infragistics.Windows.DataPresenter
 				AlternatBindingValueHolder holder = new AlternatBindingValueHolder( );
 
 				holder._binding = binding;
-				holder.SetBinding( ValueProperty, binding );
 				holder.DataContext = dataItem;
+				holder.SetBinding( ValueProperty, binding );
 
 				return holder;
 			}
