@@ -980,7 +980,8 @@ namespace Infragistics.Windows.DataPresenter
 
 			object original = record.GetCellValue(field, true);
 
-			if (object.Equals(original, value))
+			// the empty text an editor gives for no value changes nothing
+			if (object.Equals(original, value) || (GridUtilities.IsNullOrEmpty(original) && GridUtilities.IsNullOrEmpty(value)))
 				return;
 
 			if (!record.SetCellValue(field, value, true, true, false, original, true))
