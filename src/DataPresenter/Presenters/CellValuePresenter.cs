@@ -979,9 +979,10 @@ namespace Infragistics.Windows.DataPresenter
 				return;
 
 			object original = record.GetCellValue(field, true);
+			object current = record.GetCellValue(field, CellValueType.EditAsType);
 
-			// the empty text an editor gives for no value changes nothing
-			if (object.Equals(original, value) || (GridUtilities.IsNullOrEmpty(original) && GridUtilities.IsNullOrEmpty(value)))
+			// the editor's value is of the type the cell is edited as, and the empty text it gives for no value changes nothing
+			if (object.Equals(current, value) || (GridUtilities.IsNullOrEmpty(current) && GridUtilities.IsNullOrEmpty(value)))
 				return;
 
 			if (!record.SetCellValue(field, value, true, true, false, original, true))
