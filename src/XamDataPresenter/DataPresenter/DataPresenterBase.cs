@@ -444,8 +444,9 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			string text = e.Text;
 
-			// the editor's text box takes the focus after edit mode starts: the typed text goes to it then
-			if (CheckAutoEnterEditMode() && !string.IsNullOrEmpty(text))
+			// the editor's text box takes the focus after edit mode starts: the typed text goes to it then (only once edit
+			// mode started, else the text would start the same round again)
+			if (CheckAutoEnterEditMode() && !string.IsNullOrEmpty(text) && null != this.EditHelper.CellValuePresenter)
 			{
 				e.Handled = true;
 				this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate
