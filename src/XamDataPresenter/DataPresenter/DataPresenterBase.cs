@@ -443,14 +443,16 @@ namespace Infragistics.Windows.DataPresenter
 		protected override void OnPreviewTextInput(TextCompositionEventArgs e)
 		{
 			string text = e.Text;
+			CellValuePresenter cvp = CheckAutoEnterEditMode() ? this.EditHelper.CellValuePresenter : null;
 
-			// the editor's text box takes the focus after edit mode starts: the typed text goes to it then (only once edit
-			// mode started, else the text would start the same round again)
-			if (CheckAutoEnterEditMode() && !string.IsNullOrEmpty(text) && null != this.EditHelper.CellValuePresenter)
+			// the editor's text box takes the focus after edit mode starts: the typed text replaces the cell's text in it
+			// then (only once edit mode started, else the text would start the same round again)
+			if (null != cvp && !string.IsNullOrEmpty(text))
 			{
 				e.Handled = true;
 				this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate
 				{
+					cvp.FocusIfAppropriate(true);
 					TextCompositionManager.StartComposition(new TextComposition(InputManager.Current, Keyboard.FocusedElement, text));
 				}));
 			}
