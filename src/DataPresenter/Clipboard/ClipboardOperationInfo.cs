@@ -266,8 +266,15 @@ namespace Infragistics.Windows.DataPresenter
 								continue;
 						}
 					}
-					else if (null != converted || (validate && "" == text && typeof(string) != field.EditAsTypeResolved))
-						holder.Value = converted; // empty text is no value for a field that isn't edited as a string
+					else if (null != converted)
+						holder.Value = converted;
+					else if (validate && "" == text)
+					{
+						// empty text is no value for a field that isn't edited as a string
+						object value = text;
+						record.CoerceNullEditValue(field, ref value);
+						holder.Value = value;
+					}
 
 					allRecordsIgnored = false;
 				}

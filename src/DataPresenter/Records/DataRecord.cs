@@ -1879,10 +1879,7 @@ namespace Infragistics.Windows.DataPresenter
 				RecordManager rm = this.RecordManager;
 				object pending = null != rm ? rm.GetAddRecordCellData( field ) : null;
 
-				if ( null != pending )
-					return pending;
-
-				return null;
+				return pending;
 			}
 
 			if ( IsFieldUnbound( field ) )
