@@ -742,7 +742,7 @@ namespace Infragistics.Windows.DataPresenter
 					break;
 			}
 
-			// the click goes on to what is under it (a check box editor, the filter cell's operator drop-down)
+			// the click goes on to what is under it (the filter cell's operator drop-down)
 			if (!startEdit || !cell.IsEditingAllowed || !this.StartEditMode())
 				this.FocusCell();
 		}
@@ -979,8 +979,10 @@ namespace Infragistics.Windows.DataPresenter
 				return;
 
 			object original = record.GetCellValue(field, true);
+			object current = record.GetCellValue(field, CellValueType.EditAsType);
 
-			if (object.Equals(original, value))
+			// the editor's value is of the type the cell is edited as, and the empty text it gives for no value changes nothing
+			if (object.Equals(current, value) || (GridUtilities.IsNullOrEmpty(current) && GridUtilities.IsNullOrEmpty(value)))
 				return;
 
 			if (!record.SetCellValue(field, value, true, true, false, original, true))
