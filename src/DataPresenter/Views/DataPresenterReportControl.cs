@@ -104,7 +104,13 @@ namespace Infragistics.Windows.DataPresenter
 			IEmbeddedVisualPaginator paginator = this.Paginator;
 
 			if (null != paginator)
+			{
+				// the pages show the flattened records, which the data presenter binds to the record list of no export control
+				this.VerifyInternalRecords();
+				this.RootRecordListControl.ItemsSource = this.InternalRecords;
+
 				paginator.BeginPagination(section);
+			}
 		}
 
 		object IEmbeddedVisualPaginator.CurrentPageDataContext
