@@ -97,6 +97,18 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //BypassInitializeRecordEvent
 
+		#region ExportOptions
+
+		/// <summary>
+		/// Returns the options of the export (which state of the source's records the copy's leave out), or null.
+		/// </summary>
+		internal IExportOptions ExportOptions
+		{
+			get { return this._exportOptions; }
+		}
+
+		#endregion //ExportOptions
+
 		#region FieldLayoutBeingCloned
 
 		/// <summary>

@@ -98,6 +98,10 @@ namespace Infragistics.Windows.DataPresenter
 			if ( null != other && other != this && index < other.SparseArray.Count && null == other.SparseArray[index] )
 				other.SparseArray[index] = record;
 
+			// in its own slot before its InitializeRecord too: an export copy that maps its records then finds it there
+			if ( null == this.SparseArray[index] )
+				this.SparseArray[index] = record;
+
 			if ( created )
 				record.FireInitializeRecord( );
 

@@ -2205,6 +2205,10 @@ namespace Infragistics.Windows.DataPresenter
 
 				if (this.HasGroups && associatedRm.HasGroups)
 					this.MapAssociatedGroupByRecords(this.Groups, associatedRm.Groups);
+
+				// the records and groups whose InitializeRecord came before the map had them take the source's state now
+				foreach (KeyValuePair<Record, Record> pair in this._associatedRecordMap)
+					pair.Key.CloneAssociatedRecordSettings(pair.Value, exportDP.ExportOptions);
 			}
 
 			Record associatedRecord;
@@ -3031,7 +3035,6 @@ namespace Infragistics.Windows.DataPresenter
 			this.IsInVerifySort = true;
 
 			DataPresenterExportControlBase exportDP = this.DataPresenter as DataPresenterExportControlBase;
-			bool associatedRecordMapCreated = false;
 
 			if (null != exportDP && null == this._associatedRecordMap && exportDP.BypassInitializeRecordEvent && this._unsortedRecords.Count > 0)
 			{
@@ -3051,8 +3054,6 @@ namespace Infragistics.Windows.DataPresenter
 						}
 					}
 				}
-
-				associatedRecordMapCreated = null != this._associatedRecordMap;
 			}
 
 			bool clearGroups = true;
@@ -3151,7 +3152,8 @@ namespace Infragistics.Windows.DataPresenter
 				else if (this._isGroupBySupported &&
 					(this._hasMultipleFieldLayouts && this.DataPresenter.SortRecordsByDataType || sortGroupByStatus.HasGroupByFields))
 				{
-					if (associatedRecordMapCreated)
+					// a copy maps its records again once its new groups are built (the first one's InitializeRecord does)
+					if (null != exportDP)
 						this._associatedRecordMap = null;
 
 					if (!collectionViewSynchronized)
