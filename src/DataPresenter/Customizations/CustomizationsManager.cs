@@ -209,6 +209,10 @@ namespace Infragistics.Windows.DataPresenter
 						fieldElement.SetAttribute(ExtentAttributes[i], Format(size.Value) + "," + size.Type);
 				}
 
+				// hiding or fixing a field need not give it position info
+				fieldElement.SetAttribute("visibility", field.Visibility.ToString());
+				fieldElement.SetAttribute("fixedLocation", field.FixedLocation.ToString());
+
 				ItemLayoutInfo itemInfo;
 
 				if (null != layoutInfo && layoutInfo.TryGetValue(field, out itemInfo))
@@ -218,8 +222,6 @@ namespace Infragistics.Windows.DataPresenter
 					fieldElement.SetAttribute("columnSpan", Format(itemInfo.ColumnSpan));
 					fieldElement.SetAttribute("rowSpan", Format(itemInfo.RowSpan));
 					fieldElement.SetAttribute("isCollapsed", itemInfo.IsCollapsed.ToString());
-					fieldElement.SetAttribute("visibility", field.Visibility.ToString());
-					fieldElement.SetAttribute("fixedLocation", field.FixedLocation.ToString());
 				}
 
 				if (null != field.CalculationSettings)
@@ -306,6 +308,12 @@ namespace Infragistics.Windows.DataPresenter
 						}
 					}
 
+					if (entry.IsIncluded(CustomizationType.FieldPosition))
+					{
+						field.Visibility = (Visibility)Enum.Parse(typeof(Visibility), fieldElement.GetAttribute("visibility"));
+						field.FixedLocation = (FixedFieldLocation)Enum.Parse(typeof(FixedFieldLocation), fieldElement.GetAttribute("fixedLocation"));
+					}
+
 					if (entry.IsIncluded(CustomizationType.FieldPosition) && fieldElement.HasAttribute("column"))
 					{
 						ItemLayoutInfo itemInfo = new ItemLayoutInfo(ParseInt(fieldElement, "column"), ParseInt(fieldElement, "row"),
@@ -317,8 +325,6 @@ namespace Infragistics.Windows.DataPresenter
 							layoutInfo = new LayoutInfo(fieldLayout);
 
 						layoutInfo.Add(field, itemInfo);
-						field.Visibility = (Visibility)Enum.Parse(typeof(Visibility), fieldElement.GetAttribute("visibility"));
-						field.FixedLocation = (FixedFieldLocation)Enum.Parse(typeof(FixedFieldLocation), fieldElement.GetAttribute("fixedLocation"));
 					}
 
 					XmlElement calculationElement = fieldElement.FirstChild as XmlElement;
