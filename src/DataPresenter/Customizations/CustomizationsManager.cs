@@ -375,6 +375,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (entry.IsIncluded(CustomizationType.RecordFilters) && null != (element = entry.Element["recordFilters"]))
 			{
+				foreach (RecordFilter filter in fieldLayout.RecordFilters)
+					filter.Clear();
+
 				foreach (XmlElement filterElement in element.ChildNodes)
 				{
 					RecordFilter filter = serializer.ParseXml(filterElement.OuterXml, typeof(RecordFilter)) as RecordFilter;
@@ -385,8 +388,10 @@ namespace Infragistics.Windows.DataPresenter
 				}
 			}
 
-			if (entry.IsIncluded(CustomizationType.CrossFieldRecordFilters) && null != (element = entry.Element["crossFieldRecordFilters"]) && null != element.FirstChild)
-				fieldLayout.CrossFieldRecordFilters = serializer.ParseXml(element.FirstChild.OuterXml, typeof(CrossFieldRecordFilterGroup)) as CrossFieldRecordFilterGroup;
+			// the element is saved only for a field layout that has cross field record filters
+			if (entry.IsIncluded(CustomizationType.CrossFieldRecordFilters))
+				fieldLayout.CrossFieldRecordFilters = null != (element = entry.Element["crossFieldRecordFilters"]) && null != element.FirstChild
+					? serializer.ParseXml(element.FirstChild.OuterXml, typeof(CrossFieldRecordFilterGroup)) as CrossFieldRecordFilterGroup : null;
 
 			if (entry.IsIncluded(CustomizationType.Summaries) && null != (element = entry.Element["summaryDefinitions"]))
 			{
