@@ -381,7 +381,7 @@ namespace Infragistics.Windows.DataPresenter
 				foreach (XmlElement filterElement in element.ChildNodes)
 				{
 					RecordFilter filter = serializer.ParseXml(filterElement.OuterXml, typeof(RecordFilter)) as RecordFilter;
-					Field field = null != filter ? GetField(fieldLayout, filter._serializedFieldId, filter.FieldName) : null;
+					Field field = null != filter ? filter.ResolveField(fieldLayout) : null;
 
 					if (null != field)
 						fieldLayout.RecordFilters[field].InitializeFrom(filter, false, true);
@@ -437,18 +437,6 @@ namespace Infragistics.Windows.DataPresenter
 		private static string Format(double value)
 		{
 			return value.ToString(CultureInfo.InvariantCulture);
-		}
-
-		// the field of a saved filter: by its saved id, else by name
-		private static Field GetField(FieldLayout fieldLayout, int id, string name)
-		{
-			foreach (KeyValuePair<Field, int> pair in fieldLayout.FieldIdMap)
-			{
-				if (id >= 0 && pair.Value == id)
-					return pair.Key;
-			}
-
-			return string.IsNullOrEmpty(name) ? null : GridUtilities.GetField(fieldLayout, name, false);
 		}
 
 		private static int ParseInt(XmlElement element, string name)

@@ -85,7 +85,7 @@ namespace Infragistics.Windows.DataPresenter
 			get
 			{
 				if ( null == this._field )
-					this.ResolveField( );
+					this.ResolveField( null != this._parentCollection ? this._parentCollection.FieldLayout : null );
 
 				return this._field;
 			}
@@ -453,13 +453,12 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region ResolveField
 
-		// Looks the field up in the field layout of the parent collection: by the serialized field id, else by name.
-		private void ResolveField( )
+		// Looks the field up in the field layout (that of the parent collection, or the one loaded customizations are
+		// applied to): by the serialized field id, else by name.
+		internal Field ResolveField( FieldLayout fl )
 		{
-			FieldLayout fl = null != this._parentCollection ? this._parentCollection.FieldLayout : null;
-
 			if ( null == fl || ( null == this._fieldName && this._serializedFieldId < 0 ) )
-				return;
+				return this._field;
 
 			if ( this._serializedFieldId >= 0 )
 			{
@@ -469,13 +468,15 @@ namespace Infragistics.Windows.DataPresenter
 					{
 						this._field = pair.Key;
 						this._fieldName = pair.Key.Name;
-						return;
+						return this._field;
 					}
 				}
 			}
 
 			if ( null != this._fieldName )
 				this._field = GridUtilities.GetField( fl, this._fieldName, false );
+
+			return this._field;
 		}
 
 		#endregion //ResolveField
