@@ -209,6 +209,10 @@ namespace Infragistics.Windows.DataPresenter
 						fieldElement.SetAttribute(ExtentAttributes[i], Format(size.Value) + "," + size.Type);
 				}
 
+				// hiding or fixing a field need not give it position info
+				fieldElement.SetAttribute("visibility", field.Visibility.ToString());
+				fieldElement.SetAttribute("fixedLocation", field.FixedLocation.ToString());
+
 				ItemLayoutInfo itemInfo;
 
 				if (null != layoutInfo && layoutInfo.TryGetValue(field, out itemInfo))
@@ -218,8 +222,6 @@ namespace Infragistics.Windows.DataPresenter
 					fieldElement.SetAttribute("columnSpan", Format(itemInfo.ColumnSpan));
 					fieldElement.SetAttribute("rowSpan", Format(itemInfo.RowSpan));
 					fieldElement.SetAttribute("isCollapsed", itemInfo.IsCollapsed.ToString());
-					fieldElement.SetAttribute("visibility", field.Visibility.ToString());
-					fieldElement.SetAttribute("fixedLocation", field.FixedLocation.ToString());
 				}
 
 				if (null != field.CalculationSettings)
@@ -306,6 +308,12 @@ namespace Infragistics.Windows.DataPresenter
 						}
 					}
 
+					if (entry.IsIncluded(CustomizationType.FieldPosition))
+					{
+						field.Visibility = (Visibility)Enum.Parse(typeof(Visibility), fieldElement.GetAttribute("visibility"));
+						field.FixedLocation = (FixedFieldLocation)Enum.Parse(typeof(FixedFieldLocation), fieldElement.GetAttribute("fixedLocation"));
+					}
+
 					if (entry.IsIncluded(CustomizationType.FieldPosition) && fieldElement.HasAttribute("column"))
 					{
 						ItemLayoutInfo itemInfo = new ItemLayoutInfo(ParseInt(fieldElement, "column"), ParseInt(fieldElement, "row"),
@@ -317,8 +325,6 @@ namespace Infragistics.Windows.DataPresenter
 							layoutInfo = new LayoutInfo(fieldLayout);
 
 						layoutInfo.Add(field, itemInfo);
-						field.Visibility = (Visibility)Enum.Parse(typeof(Visibility), fieldElement.GetAttribute("visibility"));
-						field.FixedLocation = (FixedFieldLocation)Enum.Parse(typeof(FixedFieldLocation), fieldElement.GetAttribute("fixedLocation"));
 					}
 
 					XmlElement calculationElement = fieldElement.FirstChild as XmlElement;
@@ -369,18 +375,23 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (entry.IsIncluded(CustomizationType.RecordFilters) && null != (element = entry.Element["recordFilters"]))
 			{
+				foreach (RecordFilter filter in fieldLayout.RecordFilters)
+					filter.Clear();
+
 				foreach (XmlElement filterElement in element.ChildNodes)
 				{
 					RecordFilter filter = serializer.ParseXml(filterElement.OuterXml, typeof(RecordFilter)) as RecordFilter;
-					Field field = null != filter ? GetField(fieldLayout, filter._serializedFieldId, filter.FieldName) : null;
+					Field field = null != filter ? filter.ResolveField(fieldLayout) : null;
 
 					if (null != field)
 						fieldLayout.RecordFilters[field].InitializeFrom(filter, false, true);
 				}
 			}
 
-			if (entry.IsIncluded(CustomizationType.CrossFieldRecordFilters) && null != (element = entry.Element["crossFieldRecordFilters"]) && null != element.FirstChild)
-				fieldLayout.CrossFieldRecordFilters = serializer.ParseXml(element.FirstChild.OuterXml, typeof(CrossFieldRecordFilterGroup)) as CrossFieldRecordFilterGroup;
+			// the element is saved only for a field layout that has cross field record filters
+			if (entry.IsIncluded(CustomizationType.CrossFieldRecordFilters))
+				fieldLayout.CrossFieldRecordFilters = null != (element = entry.Element["crossFieldRecordFilters"]) && null != element.FirstChild
+					? serializer.ParseXml(element.FirstChild.OuterXml, typeof(CrossFieldRecordFilterGroup)) as CrossFieldRecordFilterGroup : null;
 
 			if (entry.IsIncluded(CustomizationType.Summaries) && null != (element = entry.Element["summaryDefinitions"]))
 			{
@@ -426,18 +437,6 @@ namespace Infragistics.Windows.DataPresenter
 		private static string Format(double value)
 		{
 			return value.ToString(CultureInfo.InvariantCulture);
-		}
-
-		// the field of a saved filter: by its saved id, else by name
-		private static Field GetField(FieldLayout fieldLayout, int id, string name)
-		{
-			foreach (KeyValuePair<Field, int> pair in fieldLayout.FieldIdMap)
-			{
-				if (id >= 0 && pair.Value == id)
-					return pair.Key;
-			}
-
-			return string.IsNullOrEmpty(name) ? null : GridUtilities.GetField(fieldLayout, name, false);
 		}
 
 		private static int ParseInt(XmlElement element, string name)
