@@ -64,7 +64,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		private DataPresenterBase _dataPresenter;
 		private FieldItem _dragField;
-		private FrameworkElement _dragElement;
 		private bool _isInFieldChooser;
 		private Action _dragEnded;
 		private PointInfo _lastPoint;
@@ -83,15 +82,13 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Constructor
 
-		internal FieldDragManager(DataPresenterBase dataPresenter, FieldItem dragField, FrameworkElement dragElement,
-			bool isInFieldChooser, Action dragEnded)
+		internal FieldDragManager(DataPresenterBase dataPresenter, FieldItem dragField, bool isInFieldChooser, Action dragEnded)
 		{
 			GridUtilities.ValidateNotNull(dataPresenter);
 			GridUtilities.ValidateNotNull(dragField);
 
 			this._dataPresenter = dataPresenter;
 			this._dragField = dragField;
-			this._dragElement = dragElement;
 			this._isInFieldChooser = isInFieldChooser;
 			this._dragEnded = dragEnded;
 		}

@@ -456,7 +456,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (!dp.VerifyOperationIsAllowed(UIOperation.FieldMoving))
 				return false;
 
-			FieldDragManager manager = new FieldDragManager(dp, fieldItem, dragElement, isInFieldChooser, dragEnded);
+			FieldDragManager manager = new FieldDragManager(dp, fieldItem, isInFieldChooser, dragEnded);
 
 			// registered once the data presenter holds the mouse: the label losing the capture to it must not end the drag
 			if (!manager.StartDrag(e, captureMouse))
