@@ -269,7 +269,14 @@ namespace Infragistics.Windows.DataPresenter
 			if (null == item || !this._currentFields.Contains(item))
 				return;
 
-			item.Visibility = true == toggle.IsChecked ? Visibility.Visible : Visibility.Collapsed;
+			bool show = true == toggle.IsChecked;
+
+			// the same change as a drop, a field that can't be hidden keeps its visibility
+			if (show || AllowFieldHiding.Never != item.AllowHidingResolved)
+				new FieldDragManager(item.DataPresenter, item, true, null).ChangeVisibility(show);
+
+			// the check box shows the field's visibility again where the change was refused
+			toggle.InvalidateProperty(ToggleButton.IsCheckedProperty);
 			this.SelectFieldHelper(item);
 			e.Handled = true;
 		}

@@ -220,7 +220,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				// dropped outside: hide the field (not when it comes from the field chooser)
 				if (!this._isInFieldChooser && field.AllowHidingResolved != AllowFieldHiding.Never && field.Visibility != Visibility.Collapsed)
-					this.ChangeVisibility(Visibility.Collapsed, FieldPositionChangeReason.Hidden);
+					this.ChangeVisibility(false);
 
 				return;
 			}
@@ -239,7 +239,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			// a collapsed field from the field chooser is moved and shown in one change
 			if ((null == target || !this.MoveField(target, after)) && this._isInFieldChooser && field.Visibility == Visibility.Collapsed)
-				this.ChangeVisibility(Visibility.Visible, FieldPositionChangeReason.Displayed);
+				this.ChangeVisibility(true);
 		}
 
 		#endregion //Drop
@@ -412,10 +412,14 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region ChangeVisibility
 
-		private void ChangeVisibility(Visibility visibility, FieldPositionChangeReason reason)
+		// shows or hides the field (a drop, or a click on its check box in the field chooser): the changing event, which
+		// the FieldVisibility operation check can cancel, an undo step, the layout info and the changed event
+		internal void ChangeVisibility(bool show)
 		{
 			FieldItem field = this._dragField;
 			FieldLayout fl = field.Owner;
+			Visibility visibility = show ? Visibility.Visible : Visibility.Collapsed;
+			FieldPositionChangeReason reason = show ? FieldPositionChangeReason.Displayed : FieldPositionChangeReason.Hidden;
 
 			if (null == fl || !this.RaiseChanging(reason))
 				return;
