@@ -219,7 +219,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (!new Rect(dp.RenderSize).Contains(pt))
 			{
 				// dropped outside: hide the field (not when it comes from the field chooser)
-				if (!this._isInFieldChooser && field.AllowHidingResolved != AllowFieldHiding.Never && field.Visibility != Visibility.Collapsed)
+				if (!this._isInFieldChooser && field.AllowHidingResolved != AllowFieldHiding.Never && field.Visibility == Visibility.Visible)
 					this.ChangeVisibility(false);
 
 				return;
@@ -237,8 +237,8 @@ namespace Infragistics.Windows.DataPresenter
 				after = this._dropAfterTarget;
 			}
 
-			// a collapsed field from the field chooser is moved and shown in one change
-			if ((null == target || !this.MoveField(target, after)) && this._isInFieldChooser && field.Visibility == Visibility.Collapsed)
+			// a hidden field from the field chooser is moved and shown in one change
+			if ((null == target || !this.MoveField(target, after)) && this._isInFieldChooser && field.Visibility != Visibility.Visible)
 				this.ChangeVisibility(true);
 		}
 
@@ -382,7 +382,7 @@ namespace Infragistics.Windows.DataPresenter
 				}
 			}
 
-			bool show = this._isInFieldChooser && field.Visibility == Visibility.Collapsed;
+			bool show = this._isInFieldChooser && field.Visibility != Visibility.Visible;
 			FieldPositionChangeReason reason = show ? FieldPositionChangeReason.Displayed : FieldPositionChangeReason.Moved;
 
 			if (show)
@@ -418,7 +418,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			FieldItem field = this._dragField;
 			FieldLayout fl = field.Owner;
-			Visibility visibility = show ? Visibility.Visible : Visibility.Collapsed;
+			Visibility visibility = show ? Visibility.Visible : LayoutInfo.GetHiddenVisibility(field);
 			FieldPositionChangeReason reason = show ? FieldPositionChangeReason.Displayed : FieldPositionChangeReason.Hidden;
 
 			if (null == fl || !this.RaiseChanging(reason))
@@ -430,7 +430,7 @@ namespace Infragistics.Windows.DataPresenter
 			ItemLayoutInfo ili = null != info ? info[field] : null;
 
 			if (null != ili)
-				ili.IsCollapsed = visibility == Visibility.Collapsed;
+				ili.IsCollapsed = !show;
 
 			field.SetCurrentValue(FieldItem.VisibilityProperty, visibility);
 
@@ -501,7 +501,7 @@ namespace Infragistics.Windows.DataPresenter
 			LayoutInfo snapshot = fl.GetFieldLayoutInfo(true, true).Clone();
 
 			foreach (KeyValuePair<FieldItem, ItemLayoutInfo> pair in snapshot.Items)
-				pair.Value.IsCollapsed = pair.Key.Visibility == Visibility.Collapsed;
+				pair.Value.IsCollapsed = pair.Key.Visibility != Visibility.Visible;
 
 			return snapshot;
 		}

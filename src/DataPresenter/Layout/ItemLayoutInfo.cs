@@ -42,7 +42,7 @@ namespace Infragistics.Windows.DataPresenter
 		internal int RowSpan { get { return this._rowSpan; } }
 
 		/// <summary>
-		/// Gets/sets whether the item is hidden (collapsed) in the layout.
+		/// Gets/sets whether the item is hidden (Hidden or Collapsed) in the layout.
 		/// </summary>
 		internal bool IsCollapsed
 		{
@@ -74,14 +74,14 @@ namespace Infragistics.Windows.DataPresenter
 		#region Create
 
 		/// <summary>
-		/// Returns an item layout info at the position, collapsed if the field item is.
+		/// Returns an item layout info at the position, collapsed if the field item isn't visible.
 		/// </summary>
 		internal static ItemLayoutInfo Create(FieldItem fieldItem, FieldPosition position)
 		{
 			ItemLayoutInfo info = new ItemLayoutInfo(position.Column, position.Row, position.ColumnSpan, position.RowSpan);
 
 			if (null != fieldItem)
-				info._isCollapsed = fieldItem.Visibility == Visibility.Collapsed;
+				info._isCollapsed = fieldItem.Visibility != Visibility.Visible;
 
 			return info;
 		}

@@ -248,6 +248,19 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //FlipFieldPositions
 
+		#region GetHiddenVisibility
+
+		/// <summary>
+		/// Returns the visibility of a field item the user hides: Hidden, keeping its space, where its AllowHiding is Hide,
+		/// else Collapsed.
+		/// </summary>
+		internal static Visibility GetHiddenVisibility(FieldItem fieldItem)
+		{
+			return AllowFieldHiding.Hide == fieldItem.AllowHidingResolved ? Visibility.Hidden : Visibility.Collapsed;
+		}
+
+		#endregion //GetHiddenVisibility
+
 		#region Merge
 
 		/// <summary>
@@ -273,17 +286,17 @@ namespace Infragistics.Windows.DataPresenter
 		#region SynchronizeFieldVisibility
 
 		/// <summary>
-		/// Shows or hides the field items as their item layout infos say.
+		/// Shows or hides the field items as their item layout infos say (a hidden item keeps its Hidden or Collapsed).
 		/// </summary>
 		internal void SynchronizeFieldVisibility()
 		{
 			foreach (KeyValuePair<FieldItem, ItemLayoutInfo> pair in this._items)
 			{
 				FieldItem fi = pair.Key;
-				bool isCollapsed = fi.Visibility == Visibility.Collapsed;
+				bool isCollapsed = fi.Visibility != Visibility.Visible;
 
 				if (isCollapsed != pair.Value.IsCollapsed)
-					fi.SetCurrentValue(FieldItem.VisibilityProperty, pair.Value.IsCollapsed ? Visibility.Collapsed : Visibility.Visible);
+					fi.SetCurrentValue(FieldItem.VisibilityProperty, pair.Value.IsCollapsed ? GetHiddenVisibility(fi) : Visibility.Visible);
 			}
 		}
 
