@@ -340,8 +340,8 @@ namespace Infragistics.Windows.DataPresenter
 		#region FixedFieldInfo
 
 		/// <summary>
-		/// Returns the scroll state across the records that the record presenters with fixed fields share: their
-		/// scrollable cells are offset by it while the presenters stay in place.
+		/// Returns the scroll state across the records that the record presenters with fixed fields share: the presenters
+		/// are scrolled by its offset and move their fixed cells and the elements before the cells back by it.
 		/// </summary>
 		internal FixedFieldInfo FixedFieldInfo
 		{
@@ -539,8 +539,8 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			Size desired = rp.DesiredSize;
 			double indent = null != rp.Record ? this.GetRecordIndent(rp.Record) : 0;
-			// the presenters with fixed fields stay in place: their cell area offsets the scrollable cells
-			double across = null != rp.GetValue(RecordPresenter.FixedFieldInfoProperty) ? indent : indent - this._offsetAcross;
+			// with fixed fields the fixed cells and the elements before the cells are moved back into view (FixedFieldInfo)
+			double across = indent - this._offsetAcross;
 			double acrossExtent = Math.Max(vertical ? desired.Width : desired.Height, finalAcross - across);
 			double along = Along(desired, vertical);
 

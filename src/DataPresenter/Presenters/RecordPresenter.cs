@@ -54,9 +54,10 @@ namespace Infragistics.Windows.DataPresenter
 
 		static RecordPresenter()
 		{
-			RecordPresenter.FixedFieldOffsetProperty = FixedFieldInfo.OffsetProperty.AddOwner(typeof(RecordPresenter), new FrameworkPropertyMetadata(0d, new PropertyChangedCallback(OnFixedFieldOffsetsChanged)));
-			RecordPresenter.FixedFieldExtentProperty = FixedFieldInfo.ExtentProperty.AddOwner(typeof(RecordPresenter), new FrameworkPropertyMetadata(0d, new PropertyChangedCallback(OnFixedFieldOffsetsChanged)));
-			RecordPresenter.FixedFieldViewportExtentProperty = FixedFieldInfo.ViewportExtentProperty.AddOwner(typeof(RecordPresenter), new FrameworkPropertyMetadata(0d, new PropertyChangedCallback(OnFixedFieldOffsetsChanged)));
+			// the cell panel's inherited properties: a cell panel outside a cell area (the summary cells) inherits them from here
+			RecordPresenter.FixedFieldOffsetProperty = VirtualizingDataRecordCellPanel.FixedFieldOffsetProperty.AddOwner(typeof(RecordPresenter), new FrameworkPropertyMetadata(0d, new PropertyChangedCallback(OnFixedFieldOffsetsChanged)));
+			RecordPresenter.FixedFieldExtentProperty = VirtualizingDataRecordCellPanel.FixedFieldExtentProperty.AddOwner(typeof(RecordPresenter), new FrameworkPropertyMetadata(0d, new PropertyChangedCallback(OnFixedFieldOffsetsChanged)));
+			RecordPresenter.FixedFieldViewportExtentProperty = VirtualizingDataRecordCellPanel.FixedFieldViewportExtentProperty.AddOwner(typeof(RecordPresenter), new FrameworkPropertyMetadata(0d, new PropertyChangedCallback(OnFixedFieldOffsetsChanged)));
 		}
 
 		/// <summary>
@@ -179,7 +180,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		/// <summary>
 		/// Returns the transform of the elements before the cells (expansion indicator, record selector, description) that stay
-		/// in place while the presenter is scrolled.
+		/// in place while the presenter is scrolled (with fixed fields).
 		/// </summary>
 		public Transform FixedNearElementTransform
 		{
@@ -396,9 +397,8 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region FixedFieldInfo
 
-		internal static readonly DependencyProperty FixedFieldInfoProperty = DependencyProperty.Register("FixedFieldInfo",
-			typeof(FixedFieldInfo), typeof(RecordPresenter), new FrameworkPropertyMetadata(null,
-				FrameworkPropertyMetadataOptions.Inherits, new PropertyChangedCallback(OnFixedFieldInfoChanged)));
+		internal static readonly DependencyProperty FixedFieldInfoProperty = VirtualizingDataRecordCellPanel.FixedFieldInfoProperty.AddOwner(
+			typeof(RecordPresenter), new FrameworkPropertyMetadata(null, new PropertyChangedCallback(OnFixedFieldInfoChanged)));
 
 		private static readonly DependencyProperty FixedFieldOffsetProperty;
 		private static readonly DependencyProperty FixedFieldExtentProperty;
@@ -427,7 +427,19 @@ namespace Infragistics.Windows.DataPresenter
 
 		private static void OnFixedFieldOffsetsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			((RecordPresenter)d).VerifyFixedFarTransform();
+			RecordPresenter rp = (RecordPresenter)d;
+
+			// the panel arranges the presenter scrolled by the offset: the elements before the cells are moved back by it to
+			// stay in view, as the cell panel moves the fields fixed to the near edge
+			if (e.Property == FixedFieldOffsetProperty)
+			{
+				FieldLayout fl = rp.FieldLayout;
+				double offset = (double)e.NewValue;
+
+				rp.SetValue(FixedNearElementTransformPropertyKey, null != fl && fl.IsHorizontal ? new TranslateTransform(0, offset) : new TranslateTransform(offset, 0));
+			}
+
+			rp.VerifyFixedFarTransform();
 		}
 
 		/// <summary>

@@ -92,7 +92,11 @@ namespace Infragistics.Windows.DataPresenter
 				else
 					pair.Value.Arrange(new Rect());
 
-				pair.Value.CoerceValue(UIElement.ClipProperty);
+				// a summary cell (an items control, whose clip isn't coerced) is clipped here
+				if (this._elementsAreSummaryCells)
+					pair.Value.Clip = this.GetCellClip(pair.Value, pair.Key);
+				else
+					pair.Value.CoerceValue(UIElement.ClipProperty);
 			}
 
 			this.ArrangeSplitter(this._nearSplitter, this._nearFixedExtent, FixedFieldLocation.FixedToNearEdge, finalSize);
@@ -467,23 +471,25 @@ namespace Infragistics.Windows.DataPresenter
 			FrameworkElement element = d as FrameworkElement;
 			VirtualizingDataRecordCellPanel panel = null != element ? VisualTreeHelper.GetParent(element) as VirtualizingDataRecordCellPanel : null;
 
-			if (null == panel || (double.IsNaN(panel._farFixedStart) && panel._nearFixedExtent <= 0))
-				return value;
+			return null != panel ? panel.GetCellClip(element, GridUtilities.GetFieldFromControl(element)) : value;
+		}
 
-			FieldItem field = GridUtilities.GetFieldFromControl(element);
+		// the clip of the field's element, or null where it needs none (fixed, or within the scrollable area)
+		private Geometry GetCellClip(FrameworkElement element, FieldItem field)
+		{
+			if ((double.IsNaN(this._farFixedStart) && this._nearFixedExtent <= 0) || null == field
+				|| field.ActualFixedLocation != FixedFieldLocation.Scrollable)
+				return null;
 
-			if (null == field || field.ActualFixedLocation != FixedFieldLocation.Scrollable)
-				return value;
-
-			Rect scrollable = panel.ScrollableAreaRect;
+			Rect scrollable = this.ScrollableAreaRect;
 
 			if (scrollable.IsEmpty)
-				return value;
+				return null;
 
-			Rect elementRect = new Rect(element.TranslatePoint(new Point(), panel), element.RenderSize);
+			Rect elementRect = new Rect(element.TranslatePoint(new Point(), this), element.RenderSize);
 
 			if (scrollable.Contains(elementRect))
-				return value;
+				return null;
 
 			Rect clip = Rect.Intersect(scrollable, elementRect);
 
