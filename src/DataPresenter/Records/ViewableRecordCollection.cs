@@ -1405,7 +1405,8 @@ namespace Infragistics.Windows.DataPresenter
 					}
 				}
 
-				// special records on the bottom: the fixed ones last
+				// special records on the bottom: those that scroll before the records fixed on the bottom, the fixed ones last,
+				// so that all the fixed records are at the edge
 				int fixedSpecialOnBottom = 0;
 				int specialOnBottom = 0;
 
@@ -1416,7 +1417,7 @@ namespace Infragistics.Windows.DataPresenter
 						if ( IsSpecialRecordFixed( special ) != fixedPass || !IsViewable( special ) )
 							continue;
 
-						list.Add( special );
+						list.Insert( fixedPass ? list.Count : list.Count - fixedDataOnBottom, special );
 						specialOnBottom++;
 
 						if ( fixedPass )
@@ -1428,9 +1429,9 @@ namespace Infragistics.Windows.DataPresenter
 				this._countOfSpecialRecordsOnBottom = specialOnBottom;
 				this._countOfNonSpecialRecords = nonSpecial;
 
-				// the fixed records on top/bottom are only fixed as a block starting at the edge
+				// the fixed records on top are only fixed as a block starting at the edge
 				this._countOfFixedRecordsOnTop = fixedSpecialOnTop + ( fixedSpecialOnTop == specialOnTop ? fixedDataOnTop : 0 );
-				this._countOfFixedRecordsOnBottom = fixedSpecialOnBottom + ( fixedSpecialOnBottom == specialOnBottom ? fixedDataOnBottom : 0 );
+				this._countOfFixedRecordsOnBottom = fixedSpecialOnBottom + fixedDataOnBottom;
 
 				this._list = list;
 				this._scrollPositions = null;
