@@ -64,7 +64,6 @@ namespace Infragistics.Windows.DataPresenter
 
 		private DataPresenterBase _dataPresenter;
 		private FieldItem _dragField;
-		private FrameworkElement _dragElement;
 		private bool _isInFieldChooser;
 		private Action _dragEnded;
 		private PointInfo _lastPoint;
@@ -83,15 +82,13 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Constructor
 
-		internal FieldDragManager(DataPresenterBase dataPresenter, FieldItem dragField, FrameworkElement dragElement,
-			bool isInFieldChooser, Action dragEnded)
+		internal FieldDragManager(DataPresenterBase dataPresenter, FieldItem dragField, bool isInFieldChooser, Action dragEnded)
 		{
 			GridUtilities.ValidateNotNull(dataPresenter);
 			GridUtilities.ValidateNotNull(dragField);
 
 			this._dataPresenter = dataPresenter;
 			this._dragField = dragField;
-			this._dragElement = dragElement;
 			this._isInFieldChooser = isInFieldChooser;
 			this._dragEnded = dragEnded;
 		}
@@ -222,8 +219,8 @@ namespace Infragistics.Windows.DataPresenter
 			if (!new Rect(dp.RenderSize).Contains(pt))
 			{
 				// dropped outside: hide the field (not when it comes from the field chooser)
-				if (!this._isInFieldChooser && field.AllowHidingResolved != AllowFieldHiding.Never && field.Visibility != Visibility.Collapsed)
-					this.ChangeVisibility(Visibility.Collapsed, FieldPositionChangeReason.Hidden);
+				if (!this._isInFieldChooser && field.AllowHidingResolved != AllowFieldHiding.Never && field.Visibility == Visibility.Visible)
+					this.ChangeVisibility(false);
 
 				return;
 			}
@@ -240,9 +237,9 @@ namespace Infragistics.Windows.DataPresenter
 				after = this._dropAfterTarget;
 			}
 
-			// a collapsed field from the field chooser is moved and shown in one change
-			if ((null == target || !this.MoveField(target, after)) && this._isInFieldChooser && field.Visibility == Visibility.Collapsed)
-				this.ChangeVisibility(Visibility.Visible, FieldPositionChangeReason.Displayed);
+			// a hidden field from the field chooser is moved and shown in one change
+			if ((null == target || !this.MoveField(target, after)) && this._isInFieldChooser && field.Visibility != Visibility.Visible)
+				this.ChangeVisibility(true);
 		}
 
 		#endregion //Drop
@@ -385,7 +382,7 @@ namespace Infragistics.Windows.DataPresenter
 				}
 			}
 
-			bool show = this._isInFieldChooser && field.Visibility == Visibility.Collapsed;
+			bool show = this._isInFieldChooser && field.Visibility != Visibility.Visible;
 			FieldPositionChangeReason reason = show ? FieldPositionChangeReason.Displayed : FieldPositionChangeReason.Moved;
 
 			if (show)
@@ -415,10 +412,14 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region ChangeVisibility
 
-		private void ChangeVisibility(Visibility visibility, FieldPositionChangeReason reason)
+		// shows or hides the field (a drop, or a click on its check box in the field chooser): the changing event, which
+		// the FieldVisibility operation check can cancel, an undo step, the layout info and the changed event
+		internal void ChangeVisibility(bool show)
 		{
 			FieldItem field = this._dragField;
 			FieldLayout fl = field.Owner;
+			Visibility visibility = show ? Visibility.Visible : LayoutInfo.GetHiddenVisibility(field);
+			FieldPositionChangeReason reason = show ? FieldPositionChangeReason.Displayed : FieldPositionChangeReason.Hidden;
 
 			if (null == fl || !this.RaiseChanging(reason))
 				return;
@@ -429,7 +430,7 @@ namespace Infragistics.Windows.DataPresenter
 			ItemLayoutInfo ili = null != info ? info[field] : null;
 
 			if (null != ili)
-				ili.IsCollapsed = visibility == Visibility.Collapsed;
+				ili.IsCollapsed = !show;
 
 			field.SetCurrentValue(FieldItem.VisibilityProperty, visibility);
 
@@ -500,7 +501,7 @@ namespace Infragistics.Windows.DataPresenter
 			LayoutInfo snapshot = fl.GetFieldLayoutInfo(true, true).Clone();
 
 			foreach (KeyValuePair<FieldItem, ItemLayoutInfo> pair in snapshot.Items)
-				pair.Value.IsCollapsed = pair.Key.Visibility == Visibility.Collapsed;
+				pair.Value.IsCollapsed = pair.Key.Visibility != Visibility.Visible;
 
 			return snapshot;
 		}
