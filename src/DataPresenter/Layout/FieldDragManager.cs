@@ -345,7 +345,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			foreach (KeyValuePair<FieldItem, ItemLayoutInfo> pair in info.Items)
 			{
-				if (pair.Key == field || pair.Key.ParentFieldGroup != field.ParentFieldGroup || pair.Value.IsCollapsed)
+				if (pair.Key == field || pair.Key.ParentFieldGroup != field.ParentFieldGroup || pair.Key.Visibility == Visibility.Collapsed)
 					continue;
 
 				if (vertical ? pair.Value.Row == targetInfo.Row : pair.Value.Column == targetInfo.Column)

@@ -216,7 +216,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				ItemLayoutInfo childInfo = this[child];
 
-				if (null == childInfo || childInfo.IsCollapsed)
+				if (null == childInfo || IsWithoutSpace(child, childInfo))
 					continue;
 
 				FieldGroup childGroup = child as FieldGroup;
@@ -260,6 +260,16 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GetHiddenVisibility
+
+		#region IsWithoutSpace
+
+		// a hidden item gives up its space where it is (or becomes) Collapsed; a Hidden one keeps it
+		private static bool IsWithoutSpace(FieldItem fieldItem, ItemLayoutInfo info)
+		{
+			return info.IsCollapsed && Visibility.Collapsed == (Visibility.Visible == fieldItem.Visibility ? GetHiddenVisibility(fieldItem) : fieldItem.Visibility);
+		}
+
+		#endregion //IsWithoutSpace
 
 		#region Merge
 
@@ -382,7 +392,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				ItemLayoutInfo info = this._items[fi];
 
-				if (info.IsCollapsed)
+				if (IsWithoutSpace(fi, info))
 					continue;
 
 				bool moved = false;
