@@ -221,7 +221,7 @@ namespace Infragistics.Windows.DataPresenter
 					fieldElement.SetAttribute("row", Format(itemInfo.Row));
 					fieldElement.SetAttribute("columnSpan", Format(itemInfo.ColumnSpan));
 					fieldElement.SetAttribute("rowSpan", Format(itemInfo.RowSpan));
-					fieldElement.SetAttribute("isCollapsed", itemInfo.IsCollapsed.ToString());
+					fieldElement.SetAttribute("isCollapsed", (field.Visibility != Visibility.Visible).ToString());
 				}
 
 				if (null != field.CalculationSettings)
