@@ -18,7 +18,6 @@ namespace Infragistics.Windows.DataPresenter
 		#region Member Variables
 
 		private DataPresenterBase _dataPresenter;
-		private bool _isRoot;
 		private Panel _panel;
 
 		// the item whose container is being generated: GetContainerForItemOverride gets no item, but the generator
@@ -40,7 +39,6 @@ namespace Infragistics.Windows.DataPresenter
 			GridUtilities.ValidateNotNull(dataPresenter, "dataPresenter");
 
 			this._dataPresenter = dataPresenter;
-			this._isRoot = isRoot;
 		}
 
 		#endregion //Constructors
@@ -138,8 +136,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != rp)
 				rp.PrepareContainerForItem(item);
 
-			if (this._isRoot)
-				this._dataPresenter.VerifyCurrentPanel(item, element);
+			this._dataPresenter.VerifyCurrentPanel(item, element);
 		}
 
 		#endregion //PrepareContainerForItemOverride
