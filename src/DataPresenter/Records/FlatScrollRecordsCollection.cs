@@ -18,7 +18,7 @@ namespace Infragistics.Windows.DataPresenter
 		private ViewableRecordCollection _viewableRecords;
 		private NotifyCollectionChangedEventHandler _collectionChanged;
 		private PropertyChangedEventHandler _propertyChanged;
-		private int _lastCount = -1;
+		private List<Record> _lastRecords;
 
 		#endregion //Member Variables
 
@@ -37,7 +37,8 @@ namespace Infragistics.Windows.DataPresenter
 		#region Events
 
 		/// <summary>
-		/// Occurs when the records change; always a reset since one change moves all the following scroll positions.
+		/// Occurs when the records change: the records between those that stay at the start and at the end are removed and
+		/// added one at a time, so the records that stay keep their presenters (a reset when none stays).
 		/// </summary>
 		public event NotifyCollectionChangedEventHandler CollectionChanged
 		{
@@ -179,6 +180,10 @@ namespace Infragistics.Windows.DataPresenter
 					rm.PropertyChanged += this.OnRecordManagerPropertyChanged;
 			}
 
+			// the records the listeners start from, which the changes are reported against
+			if ( null == this._viewableRecords || null == records )
+				this._lastRecords = null != records ? new List<Record>( this ) : null;
+
 			this._viewableRecords = records;
 		}
 
@@ -188,34 +193,55 @@ namespace Infragistics.Windows.DataPresenter
 			if ( e.PropertyName == "Current" || e.PropertyName == "Sorted" || e.PropertyName == "Groups" || string.IsNullOrEmpty( e.PropertyName ) )
 			{
 				this.HookUnhook( );
-				this.RaiseReset( );
+				this.RaiseChanges( );
 			}
 		}
 
 		private void OnViewableRecordsCollectionChanged( object sender, NotifyCollectionChangedEventArgs e )
 		{
-			this.RaiseReset( );
+			this.RaiseChanges( );
 		}
 
 		private void OnViewableRecordsPropertyChanged( object sender, PropertyChangedEventArgs e )
 		{
 			if ( e.PropertyName == "ScrollCount" )
-				this.RaiseReset( );
+				this.RaiseChanges( );
 		}
 
-		private void RaiseReset( )
+		// Reports the records as they are now against those last reported; the list is read before the last reported
+		// records are, since reading it may evaluate the filters, which reports the change first.
+		private void RaiseChanges( )
 		{
 			NotifyCollectionChangedEventHandler handler = this._collectionChanged;
+			List<Record> newRecords = new List<Record>( this );
+			List<Record> oldRecords = this._lastRecords;
+			int start = 0, oldEnd = null != oldRecords ? oldRecords.Count : 0, newEnd = newRecords.Count;
 
-			if ( null != handler )
-				handler( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Reset ) );
+			this._lastRecords = newRecords;
 
-			int count = this.Count;
+			while ( start < oldEnd && start < newEnd && oldRecords[start] == newRecords[start] )
+				start++;
 
-			if ( count != this._lastCount )
+			while ( oldEnd > start && newEnd > start && oldRecords[oldEnd - 1] == newRecords[newEnd - 1] )
 			{
-				this._lastCount = count;
+				oldEnd--;
+				newEnd--;
+			}
 
+			if ( null != handler && ( null == oldRecords || ( 0 == start && oldEnd == oldRecords.Count ) ) )
+				handler( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Reset ) );
+			else if ( null != handler )
+			{
+				// each removed at the first changed index, so that the index lies within the list as it is now
+				for ( int i = start; i < oldEnd; i++ )
+					handler( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Remove, oldRecords[i], start ) );
+
+				for ( int i = start; i < newEnd; i++ )
+					handler( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Add, newRecords[i], i ) );
+			}
+
+			if ( null == oldRecords || oldRecords.Count != newRecords.Count )
+			{
 				PropertyChangedEventHandler propertyHandler = this._propertyChanged;
 
 				if ( null != propertyHandler )
