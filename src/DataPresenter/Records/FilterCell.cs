@@ -146,6 +146,9 @@ namespace Infragistics.Windows.DataPresenter
 		/// <param name="addToUndo">True to make the change undoable.</param>
 		public void ClearActiveFilters( bool addToUndo )
 		{
+			// an operand being edited is dropped first: ending edit mode would apply it again
+			this.EndEditMode( false, true );
+
 			RecordFilter filter = this.RecordFilter;
 
 			if ( null == filter || !filter.HasConditions )
