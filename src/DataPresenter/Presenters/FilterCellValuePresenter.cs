@@ -115,6 +115,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			cell.ApplyOperand(value, true);
 
+			// the value goes by the entry first, so that a refused entry (the operand stays as it was) is replaced by the
+			// operand in the editor too
+			this.SetValueInternal(value, false);
 			this.SetValueInternal(cell.GetOperand(), false);
 		}
 
