@@ -334,7 +334,7 @@ namespace Infragistics.Windows.DataPresenter
 						menuItem.Command = new MenuCommand( this, false );
 					}
 					else
-						dropDownItem = new FilterDropDownItem( cellValue, text );
+						dropDownItem = new FilterDropDownItem( BlankValue == value ? SpecialFilterOperands.Blanks : value, text );
 
 					if ( null != dp )
 					{
