@@ -54,6 +54,18 @@ namespace Infragistics.Windows.DataPresenter
 
 			base.OnItemAdded( itemAdded );
 
+			// a field has one filter: the added one takes the place of an empty one of its field (e.g. a filter cell's)
+			Field field = itemAdded.Field;
+
+			foreach ( RecordFilter filter in this )
+			{
+				if ( filter != itemAdded && null != field && filter.Field == field && !filter.HasConditions )
+				{
+					this.Remove( filter );
+					break;
+				}
+			}
+
 			if ( itemAdded.HasConditions )
 				this.BumpVersion( );
 		}
