@@ -268,7 +268,7 @@ namespace Infragistics.Windows.DataPresenter
 		#region OnOperandEditModeStarted
 
 		// Fills the operand drop down from the field's filter drop down loader: the values of the records that the other
-		// fields' filters keep.
+		// fields' filters keep (of all the records when the fields' filters are combined with Or, as the label's filter button).
 		private void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
 		{
 			XamComboEditor comboEditor = sender as XamComboEditor;
@@ -284,7 +284,7 @@ namespace Infragistics.Windows.DataPresenter
 				null, false, cell.Field.ExcelStyleFilterUniqueValueComparer, false);
 
 			loader.PopulatePhase1();
-			loader.PopulatePhase2(false);
+			loader.PopulatePhase2(cell.Field.Owner.RecordFiltersLogicalOperatorResolved == LogicalOperator.Or);
 		}
 
 		#endregion //OnOperandEditModeStarted
