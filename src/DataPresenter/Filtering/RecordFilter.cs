@@ -220,9 +220,10 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region ApplyUserChange
 
-		// Replaces the conditions by those of a change the user made: through an undoable action when undo is enabled,
-		// raising the RecordFilterChanging (which may cancel it) and RecordFilterChanged events.
-		internal void ApplyUserChange( ConditionGroup newConditions )
+		// Replaces the conditions by those of a change the user made, raising the RecordFilterChanging (which may cancel
+		// it) and RecordFilterChanged events: when addToUndo, through an undoable action if undo is enabled, which hands
+		// the filter cell the change was made in (if any) to the action.
+		internal void ApplyUserChange( ConditionGroup newConditions, bool addToUndo = true, FilterCell cell = null )
 		{
 			RecordFilter clone = this.Clone( false, this._parentCollection, true );
 
@@ -234,8 +235,8 @@ namespace Infragistics.Windows.DataPresenter
 
 			DataPresenterBase dp = this.DataPresenter;
 
-			if ( null != dp && dp.IsUndoEnabled && this._isInParentCollection )
-				dp.History.PerformAction( new RecordFiltersAction( new RecordFilter[] { clone }, this._parentCollection.Owner, null, dp ), null );
+			if ( addToUndo && null != dp && dp.IsUndoEnabled && this._isInParentCollection )
+				dp.History.PerformAction( new RecordFiltersAction( new RecordFilter[] { clone }, this._parentCollection.Owner, cell, dp ), null );
 			else
 				this.InitializeFrom( clone, false, true );
 		}

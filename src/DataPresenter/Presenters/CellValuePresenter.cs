@@ -1157,6 +1157,9 @@ namespace Infragistics.Windows.DataPresenter
 			editor.RemoveHandler(ValueEditor.EditModeValidationErrorEvent, new EventHandler<EditorValidationErrorEventArgs>(this.OnEditorValidationError));
 			editor.RemoveHandler(ValueEditor.ValueChangedEvent, new RoutedPropertyChangedEventHandler<object>(this.OnEditorValueChanged));
 
+			if (this is FilterCellValuePresenter)
+				editor.RemoveHandler(ValueEditor.EditModeStartedEvent, new EventHandler<EditorEditModeEventArgs>(((FilterCellValuePresenter)this).OnOperandEditModeStarted));
+
 			this._editor = null;
 			this._editorType = null;
 

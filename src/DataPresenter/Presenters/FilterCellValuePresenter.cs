@@ -269,7 +269,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		// Fills the operand drop down from the field's filter drop down loader: the values of the records that the other
 		// fields' filters keep (of all the records when the fields' filters are combined with Or, as the label's filter button).
-		private void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
+		internal void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
 		{
 			XamComboEditor comboEditor = sender as XamComboEditor;
 			ObservableCollectionExtended<FilterDropDownItem> items = null != comboEditor ? comboEditor.ItemsSource as ObservableCollectionExtended<FilterDropDownItem> : null;

@@ -230,28 +230,16 @@ namespace Infragistics.Windows.DataPresenter
 		private void ChangeFilter( RecordFilter filter, ComparisonCondition newCondition, bool addToUndo )
 		{
 			DataPresenterBase dp = this.DataPresenter;
-
-			// the new filter state, taken over with one version change and the RecordFilterChanging/Changed events
-			RecordFilter clone = filter.Clone( true, filter.ParentCollection, true );
-			clone.Conditions.Clear( );
+			ConditionGroup conditions = new ConditionGroup( );
 
 			if ( null != newCondition )
-				clone.Conditions.Add( newCondition );
+				conditions.Add( newCondition );
 
-			if ( addToUndo && null != dp && dp.IsUndoEnabled )
-			{
-				// an operand applied as it was typed goes back first, so that the action records the state before the edit
-				if ( null != this._filterBeforeTyping )
-					filter.InitializeFrom( this._filterBeforeTyping, false, false );
+			// an operand applied as it was typed goes back first, so that the undo action records the state before the edit
+			if ( addToUndo && null != this._filterBeforeTyping && null != dp && dp.IsUndoEnabled )
+				filter.InitializeFrom( this._filterBeforeTyping, false, false );
 
-				// the action applies the new filter state and records the old one for undo
-				RecordFilterCollection filters = filter.ParentCollection;
-				object owner = null != filters ? filters.Owner : null;
-
-				dp.History.PerformAction( new RecordFiltersAction( new RecordFilter[] { clone }, owner, this, dp ), null );
-			}
-			else
-				filter.InitializeFrom( clone, false, true );
+			filter.ApplyUserChange( conditions, addToUndo, this );
 
 			if ( addToUndo )
 				this._filterBeforeTyping = null;
