@@ -115,8 +115,8 @@ namespace Infragistics.Windows.DataPresenter
 
 			cell.ApplyOperand(value, true);
 
-			// the value goes by the entry first, so that a refused entry (the operand stays as it was) is replaced by the
-			// operand in the editor too
+			// the value takes the entry first: when the entry was refused the operand stays as it was, differs from the
+			// value and so is given to the editor again
 			this.SetValueInternal(value, false);
 			this.SetValueInternal(cell.GetOperand(), false);
 		}
