@@ -115,6 +115,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			cell.ApplyOperand(value, true);
 
+			// the value takes the entry first: when the entry was refused the operand stays as it was, differs from the
+			// value and so is given to the editor again
+			this.SetValueInternal(value, false);
 			this.SetValueInternal(cell.GetOperand(), false);
 		}
 
@@ -265,8 +268,8 @@ namespace Infragistics.Windows.DataPresenter
 		#region OnOperandEditModeStarted
 
 		// Fills the operand drop down from the field's filter drop down loader: the values of the records that the other
-		// fields' filters keep.
-		private void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
+		// fields' filters keep (of all the records when the fields' filters are combined with Or, as the label's filter button).
+		internal void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
 		{
 			XamComboEditor comboEditor = sender as XamComboEditor;
 			ObservableCollectionExtended<FilterDropDownItem> items = null != comboEditor ? comboEditor.ItemsSource as ObservableCollectionExtended<FilterDropDownItem> : null;
@@ -281,7 +284,7 @@ namespace Infragistics.Windows.DataPresenter
 				null, false, cell.Field.ExcelStyleFilterUniqueValueComparer, false);
 
 			loader.PopulatePhase1();
-			loader.PopulatePhase2(false);
+			loader.PopulatePhase2(cell.Field.Owner.RecordFiltersLogicalOperatorResolved == LogicalOperator.Or);
 		}
 
 		#endregion //OnOperandEditModeStarted
