@@ -432,6 +432,10 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != ili)
 				ili.IsCollapsed = !show;
 
+			// a collapsed field shown again takes back its place from the fields moved into it
+			if (null != ili && show)
+				info.EnsureItemDoesntOverlap(field);
+
 			field.SetCurrentValue(FieldItem.VisibilityProperty, visibility);
 
 			this._dataPresenter.RaiseFieldPositionChanged(new FieldPositionChangedEventArgs(field, reason));

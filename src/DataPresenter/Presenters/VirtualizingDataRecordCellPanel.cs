@@ -477,8 +477,9 @@ namespace Infragistics.Windows.DataPresenter
 		// the clip of the field's element, or null where it needs none (fixed, or within the scrollable area)
 		private Geometry GetCellClip(FrameworkElement element, FieldItem field)
 		{
-			if ((double.IsNaN(this._farFixedStart) && this._nearFixedExtent <= 0) || null == field
-				|| field.ActualFixedLocation != FixedFieldLocation.Scrollable)
+			// a summary cell has no record cell area to clip it where its presenter is scrolled
+			if ((double.IsNaN(this._farFixedStart) && this._nearFixedExtent <= 0 && !(this._elementsAreSummaryCells && null != GetFixedFieldInfo(this)))
+				|| null == field || field.ActualFixedLocation != FixedFieldLocation.Scrollable)
 				return null;
 
 			Rect scrollable = this.ScrollableAreaRect;
