@@ -308,7 +308,7 @@ namespace Infragistics.Windows.DataPresenter
 						}
 					}
 
-					if (entry.IsIncluded(CustomizationType.FieldPosition))
+					if (entry.IsIncluded(CustomizationType.FieldPosition) && fieldElement.HasAttribute("visibility"))
 					{
 						field.Visibility = (Visibility)Enum.Parse(typeof(Visibility), fieldElement.GetAttribute("visibility"));
 						field.FixedLocation = (FixedFieldLocation)Enum.Parse(typeof(FixedFieldLocation), fieldElement.GetAttribute("fixedLocation"));

@@ -164,7 +164,7 @@ namespace Infragistics.Windows.DataPresenter
 				case MergedCellMode.Never:
 					return false;
 				case MergedCellMode.OnlyWhenSorted:
-					return field.SortStatus != SortStatus.NotSorted;
+					return field.IsSortOrGroupBy;
 				default:
 					return true;
 			}
