@@ -272,7 +272,7 @@ namespace Infragistics.Windows.DataPresenter
 					{
 						// empty text is no value for a field that isn't edited as a string
 						object value = text;
-						record.CoerceNullEditValue(field, ref value);
+						(record ?? recordManager.CurrentAddRecord).CoerceNullEditValue(field, ref value);
 						holder.Value = value;
 					}
 

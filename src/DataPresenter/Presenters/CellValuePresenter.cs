@@ -1160,7 +1160,7 @@ namespace Infragistics.Windows.DataPresenter
 			editor.RemoveHandler(ValueEditor.ValueChangedEvent, new RoutedPropertyChangedEventHandler<object>(this.OnEditorValueChanged));
 
 			if (this is FilterCellValuePresenter)
-				editor.RemoveHandler(ValueEditor.EditModeStartedEvent, new EventHandler<EditorEditModeEventArgs>(((FilterCellValuePresenter)this).OnOperandEditModeStarted));
+				editor.RemoveHandler(ValueEditor.EditModeStartingEvent, new EventHandler<EditorEditModeEventArgs>(((FilterCellValuePresenter)this).OnOperandEditModeStarting));
 
 			this._editor = null;
 			this._editorType = null;

@@ -175,7 +175,7 @@ namespace Infragistics.Windows.DataPresenter
 				comboEditor.DisplayMemberPath = "DisplayText";
 				comboEditor.ValuePath = "Value";
 				comboEditor.ItemsSource = new ObservableCollectionExtended<FilterDropDownItem>();
-				comboEditor.AddHandler(ValueEditor.EditModeStartedEvent, new EventHandler<EditorEditModeEventArgs>(this.OnOperandEditModeStarted));
+				comboEditor.AddHandler(ValueEditor.EditModeStartingEvent, new EventHandler<EditorEditModeEventArgs>(this.OnOperandEditModeStarting));
 			}
 		}
 
@@ -265,11 +265,12 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //OnCellPropertyChanged
 
-		#region OnOperandEditModeStarted
+		#region OnOperandEditModeStarting
 
-		// Fills the operand drop down from the field's filter drop down loader: the values of the records that the other
-		// fields' filters keep (of all the records when the fields' filters are combined with Or, as the label's filter button).
-		internal void OnOperandEditModeStarted(object sender, EditorEditModeEventArgs e)
+		// Fills the operand drop down, before edit mode shows the operand's text (so "(Blanks)" is found), from the field's
+		// filter drop down loader: the values of the records that the other fields' filters keep (of all the records when
+		// the fields' filters are combined with Or, as the label's filter button).
+		internal void OnOperandEditModeStarting(object sender, EditorEditModeEventArgs e)
 		{
 			XamComboEditor comboEditor = sender as XamComboEditor;
 			ObservableCollectionExtended<FilterDropDownItem> items = null != comboEditor ? comboEditor.ItemsSource as ObservableCollectionExtended<FilterDropDownItem> : null;
@@ -287,7 +288,7 @@ namespace Infragistics.Windows.DataPresenter
 			loader.PopulatePhase2(cell.Field.Owner.RecordFiltersLogicalOperatorResolved == LogicalOperator.Or);
 		}
 
-		#endregion //OnOperandEditModeStarted
+		#endregion //OnOperandEditModeStarting
 
 		#region OnPropertyChanged
 
