@@ -3035,6 +3035,7 @@ namespace Infragistics.Windows.DataPresenter
 			this.IsInVerifySort = true;
 
 			DataPresenterExportControlBase exportDP = this.DataPresenter as DataPresenterExportControlBase;
+			bool associatedRecordMapCreated = false;
 
 			if (null != exportDP && null == this._associatedRecordMap && exportDP.BypassInitializeRecordEvent && this._unsortedRecords.Count > 0)
 			{
@@ -3054,6 +3055,8 @@ namespace Infragistics.Windows.DataPresenter
 						}
 					}
 				}
+
+				associatedRecordMapCreated = null != this._associatedRecordMap;
 			}
 
 			bool clearGroups = true;
@@ -3153,7 +3156,7 @@ namespace Infragistics.Windows.DataPresenter
 					(this._hasMultipleFieldLayouts && this.DataPresenter.SortRecordsByDataType || sortGroupByStatus.HasGroupByFields))
 				{
 					// a copy maps its records again once its new groups are built (the first one's InitializeRecord does)
-					if (null != exportDP)
+					if (associatedRecordMapCreated || null != exportDP)
 						this._associatedRecordMap = null;
 
 					if (!collectionViewSynchronized)
