@@ -805,6 +805,42 @@ namespace Infragistics.Windows.DataPresenter
 
 		#endregion //ScrollAlong
 
+		#region ScrollAcrossIntoView
+
+		// scrolls across the records until the rect (of the visual, in the panel's coordinates) is in view; the cell or label
+		// of a scrollable field is brought within its cell panel's ScrollableAreaRect, out from under the fixed fields and the
+		// elements before the cells, which cover it (and clip it, GetCellClip) elsewhere
+		private void ScrollAcrossIntoView(Visual visual, Rect rect)
+		{
+			bool vertical = this.IsVertical;
+			double near = vertical ? rect.Left : rect.Top;
+			double far = vertical ? rect.Right : rect.Bottom;
+			double start = 0, end = this._viewportAcross;
+
+			// the element of the cell panel that holds the visual
+			DependencyObject element = visual;
+			while (element != this && !(VisualTreeHelper.GetParent(element) is VirtualizingDataRecordCellPanel))
+				element = VisualTreeHelper.GetParent(element);
+
+			FieldItem field = GridUtilities.GetFieldFromControl(element);
+			VirtualizingDataRecordCellPanel cellPanel = VisualTreeHelper.GetParent(element) as VirtualizingDataRecordCellPanel;
+			Rect scrollable = null != field && field.ActualFixedLocation == FixedFieldLocation.Scrollable ? cellPanel.ScrollableAreaRect : Rect.Empty;
+
+			if (!scrollable.IsEmpty)
+			{
+				scrollable = cellPanel.TransformToAncestor(this).TransformBounds(scrollable);
+				start = Math.Max(start, vertical ? scrollable.Left : scrollable.Top);
+				end = Math.Min(end, vertical ? scrollable.Right : scrollable.Bottom);
+			}
+
+			if (far > end)
+				this.SetAcrossOffset(this._offsetAcross + Math.Min(far - end, near - start));
+			else if (near < start)
+				this.SetAcrossOffset(this._offsetAcross + near - start);
+		}
+
+		#endregion //ScrollAcrossIntoView
+
 		#region SetAlongOffset / SetAcrossOffset
 
 		private double AlongOffset
@@ -954,16 +990,7 @@ namespace Infragistics.Windows.DataPresenter
 				return false;
 
 			// scroll the cell into view across the records
-			bool vertical = this.IsVertical;
-			Rect rect = cvp.TransformToAncestor(this).TransformBounds(new Rect(cvp.RenderSize));
-			double near = vertical ? rect.Left : rect.Top;
-			double far = vertical ? rect.Right : rect.Bottom;
-			double viewport = this._viewportAcross;
-
-			if (far > viewport)
-				this.SetAcrossOffset(this._offsetAcross + Math.Min(far - viewport, near));
-			else if (near < 0)
-				this.SetAcrossOffset(this._offsetAcross + near);
+			this.ScrollAcrossIntoView(cvp, cvp.TransformToAncestor(this).TransformBounds(new Rect(cvp.RenderSize)));
 
 			return true;
 		}
@@ -1264,15 +1291,9 @@ namespace Infragistics.Windows.DataPresenter
 			if (!this.IsAncestorOf(visual))
 				return rectangle;
 
-			bool vertical = this.IsVertical;
 			Rect rect = visual.TransformToAncestor(this).TransformBounds(rectangle);
-			double near = vertical ? rect.Left : rect.Top;
-			double far = vertical ? rect.Right : rect.Bottom;
 
-			if (far > this._viewportAcross)
-				this.SetAcrossOffset(this._offsetAcross + Math.Min(far - this._viewportAcross, near));
-			else if (near < 0)
-				this.SetAcrossOffset(this._offsetAcross + near);
+			this.ScrollAcrossIntoView(visual, rect);
 
 			return rect;
 		}
