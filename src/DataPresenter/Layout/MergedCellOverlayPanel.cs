@@ -125,6 +125,7 @@ namespace Infragistics.Windows.DataPresenter
 						mcp.Measure(rect.Size);
 
 					mcp.Arrange(rect);
+					mcp.Clip = this.GetMergedClip(mcp, rect);
 				}
 			}
 
@@ -210,6 +211,48 @@ namespace Infragistics.Windows.DataPresenter
 			this.InternalChildren.Add(mcp);
 
 			return mcp;
+		}
+
+		// the clip of a scrollable field's merged cell, arranged in the rect, to the scrollable area of its cells' panel (across
+		// the records), as its cells are clipped (VirtualizingDataRecordCellPanel.GetCellClip); null where it needs none
+		private Geometry GetMergedClip(MergedCellPresenter mcp, Rect rect)
+		{
+			Field field = mcp.Field;
+
+			if (field.ActualFixedLocation != FixedFieldLocation.Scrollable)
+				return null;
+
+			foreach (DataRecord dr in mcp.DataRecords)
+			{
+				VirtualizingDataRecordCellPanel panel = GridUtilities.GetCellPanel(dr.AssociatedRecordPresenter as DataRecordPresenter, false);
+				Rect scrollable = null != panel && this.IsAncestorOfHostElement(panel) ? panel.ScrollableAreaRect : Rect.Empty;
+
+				if (scrollable.IsEmpty)
+					continue;
+
+				scrollable = panel.TransformToVisual(this).TransformBounds(scrollable);
+
+				Rect clip = field.Owner.IsHorizontal
+					? new Rect(rect.X, scrollable.Y, rect.Width, scrollable.Height)
+					: new Rect(scrollable.X, rect.Y, scrollable.Width, rect.Height);
+
+				if (clip.Contains(rect))
+					return null;
+
+				clip.Intersect(rect);
+
+				if (clip.IsEmpty)
+					return Geometry.Empty;
+
+				clip.Offset(-rect.X, -rect.Y);
+
+				RectangleGeometry geometry = new RectangleGeometry(clip);
+				geometry.Freeze();
+
+				return geometry;
+			}
+
+			return null;
 		}
 
 		// the union of the rectangles of the run's cells, relative to this panel
