@@ -1329,14 +1329,17 @@ namespace Infragistics.Windows.DataPresenter
 
 				System.Collections.Generic.HashSet<Record> placed = new System.Collections.Generic.HashSet<Record>( );
 
-				// records fixed on top
+				// records fixed on top: in the root collection (whose header is fixed and comes first) right after the fixed
+				// special records on top, so that they stay fixed while a special record on top scrolls; elsewhere after the
+				// special records, below the header
+				int fixedDataStart = null == this._records.ParentRecord ? fixedSpecialOnTop : specialOnTop;
 				int fixedDataOnTop = 0;
 
 				foreach ( Record record in this._fixedRecordsOnTop )
 				{
 					if ( sparseArray.Contains( record ) && IsViewable( record ) && placed.Add( record ) )
 					{
-						list.Add( record );
+						list.Insert( fixedDataStart + fixedDataOnTop, record );
 						fixedDataOnTop++;
 					}
 				}
@@ -1377,7 +1380,7 @@ namespace Infragistics.Windows.DataPresenter
 						if ( record.FixedLocation == FixedRecordLocation.FixedToTop && IsViewable( record ) )
 						{
 							// fixed after the list above was built: put it after the others fixed on top
-							list.Insert( specialOnTop + fixedDataOnTop, record );
+							list.Insert( fixedDataStart + fixedDataOnTop, record );
 							fixedDataOnTop++;
 							nonSpecial++;
 						}
@@ -1430,7 +1433,7 @@ namespace Infragistics.Windows.DataPresenter
 				this._countOfNonSpecialRecords = nonSpecial;
 
 				// the fixed records on top are only fixed as a block starting at the edge
-				this._countOfFixedRecordsOnTop = fixedSpecialOnTop + ( fixedSpecialOnTop == specialOnTop ? fixedDataOnTop : 0 );
+				this._countOfFixedRecordsOnTop = fixedSpecialOnTop + ( fixedSpecialOnTop == fixedDataStart ? fixedDataOnTop : 0 );
 				this._countOfFixedRecordsOnBottom = fixedSpecialOnBottom + fixedDataOnBottom;
 
 				this._list = list;
