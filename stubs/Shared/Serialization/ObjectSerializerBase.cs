@@ -21,7 +21,7 @@ namespace Infragistics.Shared.Serialization
 	/// be written as text, and whose value has the property's own type, becomes an attribute; any other value becomes a child
 	/// element named after the property: with a Type attribute and the text of the value, or holding the element of the value.
 	/// The items of a collection ("[]") are written as child elements of the object's element.
-	/// <see cref="ConditionGroup"/> and <see cref="ComparisonCondition"/> are known without registration.</para>
+	/// <see cref="ConditionGroup"/>, <see cref="ComparisonCondition"/> and the special operands (by their name) are known without registration.</para>
 	/// </remarks>
 	public abstract class ObjectSerializerBase
 	{
@@ -45,6 +45,7 @@ namespace Infragistics.Shared.Serialization
 		{
 			this.RegisterInfo(typeof(ConditionGroup), new ConditionGroupSerializationInfo());
 			this.RegisterInfo(typeof(ComparisonCondition), new ComparisonConditionSerializationInfo());
+			this.RegisterInfo(typeof(SpecialFilterOperandBase), new SpecialFilterOperandSerializationInfo());
 		}
 
 		#endregion //Constructor
@@ -791,6 +792,40 @@ namespace Infragistics.Shared.Serialization
 		}
 
 		#endregion //ComparisonConditionSerializationInfo
+
+		#region SpecialFilterOperandSerializationInfo
+
+		private sealed class SpecialFilterOperandSerializationInfo : ObjectSerializationInfo
+		{
+			private static readonly PropertySerializationInfo[] _properties = new PropertySerializationInfo[]
+			{
+				new PropertySerializationInfo(typeof(string), "Name"),
+			};
+
+			public override IEnumerable<PropertySerializationInfo> SerializedProperties
+			{
+				get { return _properties; }
+			}
+
+			public override Dictionary<string, object> Serialize(object obj)
+			{
+				Dictionary<string, object> values = new Dictionary<string, object>();
+
+				values["Name"] = ((SpecialFilterOperandBase)obj).Name;
+
+				return values;
+			}
+
+			// the operand of the name (Blanks is the only special operand)
+			public override object Deserialize(Dictionary<string, object> values)
+			{
+				object name;
+
+				return values.TryGetValue("Name", out name) && SpecialFilterOperands.Blanks.Name == (string)name ? SpecialFilterOperands.Blanks : null;
+			}
+		}
+
+		#endregion //SpecialFilterOperandSerializationInfo
 	}
 
 	#endregion //ObjectSerializerBase
