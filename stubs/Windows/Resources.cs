@@ -29,6 +29,9 @@ namespace Infragistics.Windows
 			// {0} is the text of the conditions of a nested group
 			s["ConditionGroup_Group"] = "({0})";
 
+			// the text a special filter operand shows
+			s["SpecialFilterOperand_Blanks"] = "(Blanks)";
+
 			return s;
 		}
 

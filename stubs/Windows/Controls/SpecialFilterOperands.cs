@@ -1,5 +1,5 @@
 // Stand-in for the maker's Infragistics.Windows.Controls library: a small working replacement written from this project's callers.
-using System;
+using Infragistics.Windows.Editors.Internal;
 
 namespace Infragistics.Windows.Controls
 {
@@ -26,9 +26,15 @@ namespace Infragistics.Windows.Controls
 
 			public override bool IsMatch(ComparisonOperator comparisonOperator, object value)
 			{
-				bool isBlank = null == value || value is DBNull || (value is string && ((string)value).Length == 0);
+				bool isBlank = ValueConversionHelper.IsNullOrEmpty(value);
 
 				return ComparisonOperator.NotEquals == comparisonOperator ? !isBlank : isBlank;
+			}
+
+			// shown as the operand lists name it
+			public override string ToString()
+			{
+				return Resources.GetString("SpecialFilterOperand_Blanks");
 			}
 		}
 
