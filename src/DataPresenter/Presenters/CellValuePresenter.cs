@@ -1000,7 +1000,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (sender != this._editor || e.OriginalSource != this._editor || this._isSettingValue)
 				return;
 
-			// a value the editor takes outside edit mode (e.g. a check box click) goes to the cell right away, and so does
+			// a value the editor takes outside edit mode (e.g. one set by code) goes to the cell right away, and so does
 			// the operand typed in a filter cell whose field filters as the value changes
 			if (!this._editor.IsInEditMode)
 				this.CommitEditValue(e.NewValue);
@@ -1142,7 +1142,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region ReleaseEditor
 
-		private void ReleaseEditor()
+		internal virtual void ReleaseEditor()
 		{
 			ValueEditor editor = this._editor;
 
@@ -1158,9 +1158,6 @@ namespace Infragistics.Windows.DataPresenter
 			editor.RemoveHandler(ValueEditor.EditModeEndedEvent, new EventHandler<EditorEditModeEventArgs>(this.OnEditorEditModeEnded));
 			editor.RemoveHandler(ValueEditor.EditModeValidationErrorEvent, new EventHandler<EditorValidationErrorEventArgs>(this.OnEditorValidationError));
 			editor.RemoveHandler(ValueEditor.ValueChangedEvent, new RoutedPropertyChangedEventHandler<object>(this.OnEditorValueChanged));
-
-			if (this is FilterCellValuePresenter)
-				editor.RemoveHandler(ValueEditor.EditModeStartingEvent, new EventHandler<EditorEditModeEventArgs>(((FilterCellValuePresenter)this).OnOperandEditModeStarting));
 
 			this._editor = null;
 			this._editorType = null;

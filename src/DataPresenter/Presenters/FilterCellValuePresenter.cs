@@ -270,7 +270,7 @@ namespace Infragistics.Windows.DataPresenter
 		// Fills the operand drop down, before edit mode shows the operand's text (so "(Blanks)" is found), from the field's
 		// filter drop down loader: the values of the records that the other fields' filters keep (of all the records when
 		// the fields' filters are combined with Or, as the label's filter button).
-		internal void OnOperandEditModeStarting(object sender, EditorEditModeEventArgs e)
+		private void OnOperandEditModeStarting(object sender, EditorEditModeEventArgs e)
 		{
 			XamComboEditor comboEditor = sender as XamComboEditor;
 			ObservableCollectionExtended<FilterDropDownItem> items = null != comboEditor ? comboEditor.ItemsSource as ObservableCollectionExtended<FilterDropDownItem> : null;
@@ -305,6 +305,19 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //OnPropertyChanged
+
+		#region ReleaseEditor
+
+		// The editor let go of no longer loads the operand drop down.
+		internal override void ReleaseEditor()
+		{
+			if (null != this.Editor)
+				this.Editor.RemoveHandler(ValueEditor.EditModeStartingEvent, new EventHandler<EditorEditModeEventArgs>(this.OnOperandEditModeStarting));
+
+			base.ReleaseEditor();
+		}
+
+		#endregion //ReleaseEditor
 
 		#region SynchronizeOperator
 
