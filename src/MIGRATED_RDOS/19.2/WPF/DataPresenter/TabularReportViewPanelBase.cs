@@ -735,6 +735,8 @@ namespace Infragistics.Windows.DataPresenter
             if ( e.Property == DataPresenterBase.DataPresenterProperty )
             {
                 this._dataPresenter = e.NewValue as DataPresenterBase;
+
+                this._reportSettings = ( this._dataPresenter as DataPresenterReportControl ).Section.Report.ReportSettings;
             }
         }
 
@@ -899,7 +901,6 @@ namespace Infragistics.Windows.DataPresenter
 
         void IEmbeddedVisualPaginator.BeginPagination( ReportSection section )
         {
-            this._reportSettings = section.Report.ReportSettings;
             ReportViewBase reportView = this._dataPresenter.CurrentViewInternal as ReportViewBase;
             this._gridViewOrientation = reportView.LogicalOrientation;
             this._currentPagePosition = new TabularPagePosition();
