@@ -806,10 +806,13 @@ namespace Infragistics.Windows.DataPresenter
 			this.InternalSetDataChanged( false, true );
 			this._isDataChangedSinceLastCommitAttempt = false;
 
-			// the add record goes back to being the template (the record manager removes the record of the
-			// discarded item when the list reports the removal)
+			// the add record goes back to being the template, with none of the values entered in it (the record
+			// manager removes the record of the discarded item when the list reports the removal)
 			if ( wasAddRecord && null != rm && rm.CurrentAddRecordInternal == this )
+			{
 				this.SetDataItemHelper( null );
+				rm.ClearAddRecordCellData( );
+			}
 
 			this.RefreshCellValues( false, true );
 		}

@@ -1814,6 +1814,15 @@ namespace Infragistics.Windows.DataPresenter
 		}
 		#endregion //Clear
 
+		#region ClearAddRecordCellData
+
+		internal void ClearAddRecordCellData()
+		{
+			if (null != this._addRecordCellDataDictionary)
+				this._addRecordCellDataDictionary.Clear();
+		}
+		#endregion //ClearAddRecordCellData
+
 		#region ClearCachedRecordsAndReset
 
 		internal void ClearCachedRecordsAndReset()
