@@ -2485,7 +2485,7 @@ namespace Infragistics.Windows.DataPresenter
 			this.BumpUnderlyingDataVersion();
 
 			if (null != this._sortedRecords)
-				this._sortedRecords.ViewableRecords.DirtySpecialRecords(true);
+				this._sortedRecords.ViewableRecords.DirtySpecialRecords(false);
 		}
 		#endregion //PrepareForNewCurrentAddRecord
 
