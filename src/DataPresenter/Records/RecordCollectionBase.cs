@@ -665,7 +665,8 @@ namespace Infragistics.Windows.DataPresenter
 		#region OnCollectionChanged
 
 		/// <summary>
-		/// Raises <see cref="CollectionChanged"/> for a single record (or records a change if an update is in progress).
+		/// Raises <see cref="CollectionChanged"/> for a single record (or records a change if an update is in progress); the
+		/// group-by record that owns the collection raises its description again, which counts its child records.
 		/// </summary>
 		internal void OnCollectionChanged( NotifyCollectionChangedAction action, object item, int index )
 		{
@@ -684,6 +685,11 @@ namespace Infragistics.Windows.DataPresenter
 				args = new NotifyCollectionChangedEventArgs( action, item, index );
 
 			this.RaiseCollectionChangedHelper( args );
+
+			GroupByRecord parentGroup = this._parentRecord as GroupByRecord;
+
+			if ( null != parentGroup )
+				parentGroup.OnGroupingChanged( );
 		}
 
 		/// <summary>
