@@ -1814,6 +1814,15 @@ namespace Infragistics.Windows.DataPresenter
 		}
 		#endregion //Clear
 
+		#region ClearAddRecordCellData
+
+		internal void ClearAddRecordCellData()
+		{
+			if (null != this._addRecordCellDataDictionary)
+				this._addRecordCellDataDictionary.Clear();
+		}
+		#endregion //ClearAddRecordCellData
+
 		#region ClearCachedRecordsAndReset
 
 		internal void ClearCachedRecordsAndReset()
@@ -2476,7 +2485,7 @@ namespace Infragistics.Windows.DataPresenter
 			this.BumpUnderlyingDataVersion();
 
 			if (null != this._sortedRecords)
-				this._sortedRecords.ViewableRecords.DirtySpecialRecords(true);
+				this._sortedRecords.ViewableRecords.DirtySpecialRecords(false);
 		}
 		#endregion //PrepareForNewCurrentAddRecord
 
