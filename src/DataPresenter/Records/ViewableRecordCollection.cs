@@ -1346,14 +1346,14 @@ namespace Infragistics.Windows.DataPresenter
 
 				int nonSpecial = fixedDataOnTop;
 
-				// records added on top stay right below the records fixed on top
+				// records added on top stay right below the records fixed on top (a pending add record stays with the special records)
 				if ( null != this._recordsInsertedAtTop )
 				{
 					for ( int i = this._recordsInsertedAtTop.Count - 1; i >= 0; i-- )
 					{
 						DataRecord record = this._recordsInsertedAtTop[i];
 
-						if ( record.FixedLocation != FixedRecordLocation.Scrollable || !sparseArray.Contains( record ) )
+						if ( record.FixedLocation != FixedRecordLocation.Scrollable || record.IsSpecialRecord || !sparseArray.Contains( record ) )
 							continue;
 
 						if ( IsViewable( record ) && placed.Add( record ) )
