@@ -1768,8 +1768,10 @@ namespace Infragistics.Windows.DataPresenter
 
 			if ( wasAddRecord )
 			{
-				// the committed add record becomes a regular record and a new add record takes its place
+				// the committed add record becomes a regular record (no longer fixed with the add row) and a new add record
+				// takes its place
 				this._isAddRecord = false;
+				this.FixedRecordLocationOverride = FixedRecordLocationInternal.Default;
 
 				if ( rm.CurrentAddRecordInternal == this )
 					rm.PrepareForNewCurrentAddRecord( );
