@@ -1188,7 +1188,13 @@ namespace Infragistics.Windows.DataPresenter
 
 				int index = records.IndexOf( this );
 
-				return ( index == records.CountOfSpecialRecordsOnTop );
+				// the first record that isn't special (in the root collection the records fixed on top come before a special
+				// record on top that scrolls)
+				int first = 0;
+				while ( first < records.Count && records[first].IsSpecialRecord )
+					first++;
+
+				return ( index == first );
 			}
 		}
 
