@@ -1776,6 +1776,9 @@ namespace Infragistics.Windows.DataPresenter
 				if ( rm.CurrentAddRecordInternal == this )
 					rm.PrepareForNewCurrentAddRecord( );
 
+				// it now takes a scroll position of its own, which the root records' listeners hear of also from a child band
+				this.DirtyScrollCount( );
+
 				this.RaisePropertyChangedEvent( "IsAddRecord" );
 			}
 
