@@ -702,6 +702,7 @@ namespace Infragistics.Windows.DataPresenter
 			// no longer be the added record.
 			//
 			bool isNewRecord = record.IsAddRecord && !record.IsAddRecordTemplate;
+			bool hadFocus = this.IsKeyboardFocusWithin;
 
 			if (record.Update() && isNewRecord)
 			{
@@ -716,6 +717,12 @@ namespace Infragistics.Windows.DataPresenter
 				}
 
 				this.UpdateLayout();
+
+				// the committed record's presenter is generated again where a special record that scrolls lies between its
+				// old and new place (a fixed add record with the filter record on top or the summary record on the bottom):
+				// its active cell takes back the focus that went with the old presenter
+				if (hadFocus && !this.IsKeyboardFocusWithin && this.Focus() && null != this.ActiveCell)
+					this.ActiveCell.FocusIfActive();
 
 				if ( this.ScrollBehaviorOnListChange == ScrollBehaviorOnListChange.MaintainCurrentPosition )
 				{
