@@ -56,6 +56,9 @@ namespace Infragistics.Windows.DataPresenter
 			// initialized as a control set up in XAML is: the records of a report control load once it is initialized
 			this.BeginInit();
 			this.CurrentViewInternal = view;
+
+			// a printed page has no group-by area to drag a field to
+			this.GroupByAreaLocation = GroupByAreaLocation.None;
 			this.InitializeFromSource(source, view);
 			this.EndInit();
 		}
