@@ -272,6 +272,11 @@ namespace Infragistics.Windows.DataPresenter
 					continue;
 
 				Point topLeft = cvp.TranslatePoint(new Point(), this);
+				VirtualizingDataRecordCellPanel panel = Utilities.GetAncestorFromType(cvp, typeof(VirtualizingDataRecordCellPanel), true) as VirtualizingDataRecordCellPanel;
+
+				// the cell panels are arranged after this panel: a fixed field's cell is placed with its panel's current shift
+				if (null != panel)
+					topLeft += panel.GetPendingShift(field);
 
 				rect.Union(new Rect(topLeft, new Size(cvp.ActualWidth, cvp.ActualHeight)));
 			}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Infragistics.Controls.Layouts.Primitives;
 using Infragistics.Windows.DataPresenter.Internal;
@@ -686,6 +687,25 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //GetNearestCompatibleField
+
+		#region GetPendingShift
+
+		// How far the panel's next arrange moves the element of the field from where it was last arranged: after a scroll
+		// the elements of the fixed fields take the new offset's shift only when the panel is arranged again.
+		internal Vector GetPendingShift(FieldItem field)
+		{
+			FrameworkElement element;
+			Rect rect;
+
+			if (!this._elements.TryGetValue(field, out element) || !this._elementRects.TryGetValue(field, out rect))
+				return new Vector();
+
+			rect.Offset(this.GetFixedAreaOffset(field.ActualFixedLocation, false));
+
+			return rect.TopLeft - LayoutInformation.GetLayoutSlot(element).TopLeft;
+		}
+
+		#endregion //GetPendingShift
 
 		#region GetResizeLayoutManager
 
