@@ -735,7 +735,7 @@ namespace Infragistics.Windows.DataPresenter
 				int fCount = fields.Count;
 
 				// Sync any new fields between the two collections
-				if (fCount > this.Fields.Count)
+				if (fCount > fieldItems.Count)
 				{
 					for (int i = 0; i < fCount; i++)
 					{
