@@ -182,7 +182,7 @@ namespace Infragistics.Windows.Internal
 
 				if ( this._isAttribute )
 				{
-					XmlAttribute attribute = null != node.Attributes ? node.Attributes[this.Name] : null;
+					XmlAttribute attribute = this.FindAttribute( node );
 					return null != attribute ? attribute.Value : null;
 				}
 
@@ -193,6 +193,21 @@ namespace Infragistics.Windows.Internal
 				{
 					if ( child.NodeType == XmlNodeType.Element && child.LocalName == this.Name )
 						return child.InnerText;
+				}
+
+				return null;
+			}
+
+			// Finds the attribute of the node whose local name is the name of this property.
+			private XmlAttribute FindAttribute( XmlNode node )
+			{
+				if ( null == node.Attributes )
+					return null;
+
+				foreach ( XmlAttribute attribute in node.Attributes )
+				{
+					if ( attribute.LocalName == this.Name && attribute.Prefix != "xmlns" )
+						return attribute;
 				}
 
 				return null;
@@ -214,7 +229,7 @@ namespace Infragistics.Windows.Internal
 
 				if ( this._isAttribute )
 				{
-					XmlAttribute attribute = null != node.Attributes ? node.Attributes[this.Name] : null;
+					XmlAttribute attribute = this.FindAttribute( node );
 
 					if ( null == attribute )
 					{
