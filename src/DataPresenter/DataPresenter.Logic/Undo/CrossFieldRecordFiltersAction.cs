@@ -71,7 +71,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		protected internal override Helpers.ActionHistory.ActionBase Perform(object context)
 		{
-			if (!this.CanPerform(context))
+			if (!this.CanPerform(context) || null == this._recordManager)
 				return null;
 
 			CrossFieldRecordFilterGroup existing = this._recordManager.GetCrossFieldRecordFilters(this._fieldLayout);
@@ -86,7 +86,7 @@ namespace Infragistics.Windows.DataPresenter
 		// Use shared internal property
 		private bool RestoreWithUndelete
 		{
-			get { return null == this._recordManager || this._recordManager.IsRootManager; }
+			get { return null != this._recordManager && !this._recordManager.IsRootManager; }
 		}
 	}
 	#endregion //CrossFieldRecordFiltersAction 
