@@ -156,7 +156,7 @@ namespace Infragistics.Windows.DataPresenter
 		// Use shared internal property
 		private bool RestoreWithUndelete
 		{
-			get { return null == this._recordManager; }
+			get { return null != this._recordManagerDataItem || null != this._cellDataItem; }
 		}
 
 		private void CacheParentDataItem()
