@@ -666,7 +666,7 @@ namespace Infragistics.Windows.DataPresenter
 			// JJD 08/28/08 - Static Record support
 			// Examine which dimension is being resized and 
 			// make sure we are allowed to size in that dimension
-			if (isLabel && false == this.VerifyOperationIsAllowed(UIOperation.FieldResizing))
+			if ((isLabel || false == resizeDimIsFieldDim) && false == this.VerifyOperationIsAllowed(UIOperation.FieldResizing))
 			    return;
 
 			if (resizeDimIsFieldDim && false == this.VerifyOperationIsAllowed(UIOperation.RecordResizing))

@@ -8,7 +8,7 @@ namespace Infragistics.Windows.DataSources
 	/// </summary>
 	public enum AsyncPagingDataSourceStatus
 	{
-		/// <summary>The data source has not been set up; it is used like any other list.</summary>
+		/// <summary>The data source has not loaded its data yet; a consumer waits for <see cref="Success"/>.</summary>
 		Uninitialized,
 
 		/// <summary>The data source has loaded its data and can be enumerated.</summary>

@@ -406,10 +406,10 @@ namespace Infragistics.Windows.DataPresenter
 				if (record == null || field == null || this._pivotCell == null || this._endOfRangeCell == null)
 					return false;
 
-				if (field == this._pivotCell.Field && record == this._pivotCell.Record)
+				if (field == this.GetMappedField(this._pivotCell.Field) && record == this._pivotCell.Record)
 					return !excludePivot;
 
-				if (field == this._endOfRangeCell.Field && record == this._endOfRangeCell.Record)
+				if (field == this.GetMappedField(this._endOfRangeCell.Field) && record == this._endOfRangeCell.Record)
 					return !excludeEndRange;
 
 				if (field.VisibilityResolved != Visibility.Visible ||
