@@ -1328,7 +1328,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		protected internal virtual void ClearEditorProperties( Infragistics.Windows.Editors.ValueEditor editor, bool isInFilterCell )
 		{
-			if ( this._wasEverTreeField && 0L == ( this._editorPropsSetBits & 24L ) )
+			if ( this._wasEverTreeField && 0L == ( this._editorPropsSetBits & ( 1L << 24 ) ) )
 				this.ClearEditorProperty( editor, 24 );
 
 			if ( 0L == this._editorPropsSetBits )
@@ -1350,7 +1350,7 @@ namespace Infragistics.Windows.DataPresenter
 			while ( 0L != remainingBits )
 			{
 				long bit = 1L << index;
-				if ( this.GetIsEditorPropSet( bit ) )
+				if ( this.GetIsPropSet( remainingBits, bit ) )
 				{
 					remainingBits &= ~bit;
 					this.ClearEditorProperty( editor, index );
