@@ -587,10 +587,10 @@ namespace Infragistics.Windows.DataPresenter
 			Field field = target as Field;
 			if (null != field)
 			{
-				bool oldIsUnbound = (BindingType.Unbound != field._cachedBindingType);
+				bool oldIsUnbound = (BindingType.Unbound == field._cachedBindingType);
 				field._cachedBindingType = (BindingType)e.NewValue;
 				field._altBindingValueHolder = null;
-				bool isUnbound = (BindingType.Unbound != field._cachedBindingType);
+				bool isUnbound = (BindingType.Unbound == field._cachedBindingType);
 
 				if ( null != field._owner && oldIsUnbound != isUnbound )
 					field._owner.OnFieldIsUnboundChanged(field);

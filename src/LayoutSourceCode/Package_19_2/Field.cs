@@ -137,7 +137,7 @@ namespace Infragistics.Windows.DataPresenter
 		/// property and only initialize the properties if the property equals <see cref="FilterOperandUIType.UseFieldEditor"/></param>
 		protected internal virtual void InitializeEditorProperties( Infragistics.Windows.Editors.ValueEditor editor, bool isInFilterCell )
 		{
-			if (this._wasEverTreeField && (this._editorPropsSetBits & 24L) == 0L)
+			if (this._wasEverTreeField && (this._editorPropsSetBits & (1L << 24)) == 0L)
 			{
 				this.ClearEditorProperty(editor, 24);
 			}
@@ -176,7 +176,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				long propFlags = 1L << i;
 
-				if (this.GetIsEditorPropSet(propFlags))
+				if (this.GetIsPropSet(setBits, propFlags))
 				{
 					// Remove the flag that we process in this loop.
 					//
