@@ -122,6 +122,7 @@ namespace Infragistics.Windows.DataPresenter
 				{
 					this._fieldName = value;
 					this._field = null;
+					this._serializedFieldId = -1;
 
 					this.RaisePropertyChangedEvent( "FieldName" );
 					this.RaisePropertyChangedEvent( "Field" );
