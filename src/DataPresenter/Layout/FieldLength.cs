@@ -302,7 +302,18 @@ namespace Infragistics.Windows.DataPresenter
 			public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 			{
 				if (destinationType == typeof(string) && value is FieldLength)
-					return ((FieldLength)value).ToString();
+				{
+					FieldLength length = (FieldLength)value;
+					CultureInfo provider = culture ?? CultureInfo.InvariantCulture;
+
+					if (length.IsAbsolute)
+						return length.Value.ToString(provider);
+
+					if (length.IsStar && length.Value != 1d)
+						return length.Value.ToString(provider) + "*";
+
+					return length.ToString();
+				}
 
 				return base.ConvertTo(context, culture, value, destinationType);
 			}
