@@ -187,7 +187,9 @@ namespace Infragistics.Windows.DataPresenter
 			if (dp.RecordContainerRetentionMode == RecordContainerRetentionMode.DiscardDeactivatedContainers)
 				this.RemoveAllDeactivatedContainers();
 
-			bool scrollInfoChanged = perLine != this._cardsPerLine || start != this._firstItemIndex;
+			bool scrollInfoChanged = perLine != this._cardsPerLine || start != this._firstItemIndex
+				|| (count + perLine - 1) / perLine != this._lineCount
+				|| (rows ? CountInLine(height, cardHeight, spacingY) : CountInLine(width, cardWidth, spacingX)) != this._fullyVisibleLines;
 
 			this._cardSize = new Size(cardWidth, cardHeight);
 			this._cardsPerLine = perLine;
