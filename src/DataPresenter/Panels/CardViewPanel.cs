@@ -151,6 +151,7 @@ namespace Infragistics.Windows.DataPresenter
 			start -= start % this._cardsPerLine;
 
 			List<RecordPresenter> oldDisplayed = new List<RecordPresenter>(this._displayed);
+			List<Record> oldRecords = oldDisplayed.ConvertAll(rp => null != rp ? rp.Record : null);
 			double cardWidth = 0, cardHeight = 0;
 			int perLine = 1, lines = 1;
 
@@ -200,7 +201,7 @@ namespace Infragistics.Windows.DataPresenter
 			if (null != this._scrollOwner && scrollInfoChanged)
 				this._scrollOwner.InvalidateScrollInfo();
 
-			if (!GridViewPanel.AreSame(oldDisplayed, this._displayed))
+			if (!GridViewPanel.AreSame(oldDisplayed, this._displayed) || !GridViewPanel.AreSameRecords(oldRecords, this._displayed))
 				((IViewPanelInfo)dp).OnRecordsInViewChanged();
 
 			int linesInView = (this._displayed.Count + perLine - 1) / perLine;

@@ -202,6 +202,7 @@ namespace Infragistics.Windows.DataPresenter
 			int start = Math.Max(fixedTop, Math.Min(info.OverallScrollPosition, scrollEnd - 1));
 			int requestedStart = start;
 			List<RecordPresenter> oldDisplayed = new List<RecordPresenter>(this._displayed);
+			List<Record> oldRecords = oldDisplayed.ConvertAll(rp => null != rp ? rp.Record : null);
 			double used = 0, maxAcross = 0, scrollUsed = 0, bottomExtent = 0;
 			int fully = 0;
 
@@ -277,7 +278,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			this.MeasureMergedCells(dp, availableSize);
 
-			if (!AreSame(oldDisplayed, this._displayed))
+			if (!AreSame(oldDisplayed, this._displayed) || !AreSameRecords(oldRecords, this._displayed))
 				info.OnRecordsInViewChanged();
 
 			double desiredAlong = used + scrollUsed + bottomExtent;
@@ -522,6 +523,25 @@ namespace Infragistics.Windows.DataPresenter
 		}
 
 		#endregion //AreSame
+
+		#region AreSameRecords
+
+		// whether the presenters show the records, in order
+		internal static bool AreSameRecords(List<Record> records, List<RecordPresenter> list)
+		{
+			if (records.Count != list.Count)
+				return false;
+
+			for (int i = 0; i < records.Count; i++)
+			{
+				if (records[i] != (null != list[i] ? list[i].Record : null))
+					return false;
+			}
+
+			return true;
+		}
+
+		#endregion //AreSameRecords
 
 		#region Along
 
