@@ -1047,7 +1047,10 @@ namespace Infragistics.Windows.DataPresenter
 			}
 
 			if (null != this._editor && (null == newField || this.GetEditorType(newField) != this._editorType))
+			{
 				this.ReleaseEditor();
+				this.VerifyEditor();
+			}
 
 			this.InvalidateStyleSelector();
 			this.InitializeCellState();
