@@ -587,6 +587,7 @@ namespace Infragistics.Windows.DataPresenter
 				case "LabelTextWrappingResolved":
 					// the content template depends on these
 					this.ClearValue(ContentControl.ContentTemplateSelectorProperty);
+					this.SetCurrentValue(ContentControl.ContentTemplateSelectorProperty, null);
 					this.SetCurrentValue(ContentControl.ContentTemplateSelectorProperty, LPContentTemplateSelector.Instance);
 					break;
 			}
