@@ -34,7 +34,7 @@ public partial class Field : FieldItem, ISelectableItem
     /// <seealso cref="HorizontalContentAlignmentProperty"/>
     protected internal virtual void SynchronizeEditorProperty(string propertyName, ValueEditor editor, bool isInFilterCell )
 	{
-        if (this._wasEverTreeField && (this._editorPropsSetBits & (long)Field.EditorPropId.HorizontalContentAlignment) == (long)0)
+        if (this._wasEverTreeField && (this._editorPropsSetBits & (1L << (int)Field.EditorPropId.HorizontalContentAlignment)) == (long)0)
 			this.ClearEditorProperty(editor, (int)Field.EditorPropId.HorizontalContentAlignment);
 
 		// if nothing changed then return
@@ -64,7 +64,7 @@ public partial class Field : FieldItem, ISelectableItem
             long nextFlag = 1L << iPropId;
 
 			// if it changed..
-			if (this.GetIsEditorPropChanged(nextFlag) )
+			if (this.GetIsPropSet(clearFlags, nextFlag) )
 			{
 				// .. clear it
 				clearFlags &= ~nextFlag;
