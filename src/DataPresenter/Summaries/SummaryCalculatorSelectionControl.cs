@@ -151,7 +151,7 @@ namespace Infragistics.Windows.DataPresenter
 					{
 						existing = definition;
 
-						if (!item.IsChecked)
+						if (!item.IsChecked && definition.IsVisible)
 							removed.Add(definition);
 					}
 				}
