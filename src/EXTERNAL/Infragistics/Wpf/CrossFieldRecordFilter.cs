@@ -134,10 +134,14 @@ namespace Infragistics.Windows.DataPresenter
 					throw new InvalidOperationException(DataPresenterBase.GetString("LE_InvalidOperationException_36"));
 				}
 
+				CrossFieldRecordFilterGroup oldParentGroup = _parentGroup;
+
 				_parentGroup = parentGroup;
 
 				if (_parentGroup != null)
 					_parentGroup.BumpVersion();
+				else if (oldParentGroup != null)
+					oldParentGroup.BumpVersion();
 			}
 		}
 
@@ -226,6 +230,8 @@ namespace Infragistics.Windows.DataPresenter
 
             if ( cloneConditions )
                 newFilter._condition = (ComparisonCondition)(_condition as ICloneable).Clone();
+            else
+                newFilter._condition = _condition;
 			
 			return newFilter;
 		}
@@ -458,7 +464,10 @@ namespace Infragistics.Windows.DataPresenter
 			FieldLayout fieldLayout = this.FieldLayout;
 
 			if (fieldLayout == null)
+			{
+				_field = null;
 				return;
+			}
 
 			Field oldField = _field;
             FieldCollection fields = GridUtilities.GetFields(fieldLayout);
@@ -475,6 +484,8 @@ namespace Infragistics.Windows.DataPresenter
 				oldField.Name == _fieldName &&
 				oldField.Owner == fieldLayout)
 				return;
+
+			_field = null;
 
 			FieldLayout sharedFieldLayout = fieldLayout.AlignmentFieldLayout;
 
