@@ -143,8 +143,11 @@ namespace Infragistics.Windows.DataPresenter
 					_filterMenuItem.SetValue(FieldMenuItem._showKeyboardCuesProperty, KnownBoxes.TrueBox);
 			}
 
-			RecordFilterDropDownOpeningEventArgs args = new RecordFilterDropDownOpeningEventArgs(filterinfo.Field, filterinfo.RecordManager, rootMenuItem.Items, false);
-			filterinfo.RecordManager.DataPresenter.RaiseRecordFilterDropDownOpening(args);
+			if (rootMenuItem != null)
+			{
+				RecordFilterDropDownOpeningEventArgs args = new RecordFilterDropDownOpeningEventArgs(filterinfo.Field, filterinfo.RecordManager, rootMenuItem.Items, false);
+				filterinfo.RecordManager.DataPresenter.RaiseRecordFilterDropDownOpening(args);
+			}
 		}
 		#endregion OnChecked
 
