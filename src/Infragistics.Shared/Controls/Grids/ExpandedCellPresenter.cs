@@ -103,6 +103,9 @@ namespace Infragistics.Windows.DataPresenter
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
+
+			if (e.Property == RenderVersionProperty)
+				this.InvalidateStyleSelector();
 		}
 
 		#region OnRecordPropertyChanged
