@@ -349,7 +349,7 @@ namespace Infragistics.Windows.DataPresenter
 		//
 		private void ResyncIsExpandedState()
 		{
-			if (this.Record != null && this.Record.IsExpanded != this.IsExpanded)
+			if (this.Record != null && this.Record.IsExpanded != (bool)this.GetValue(IsExpandedProperty))
 				this.IsExpanded = this.Record.IsExpanded;
 		}
 
