@@ -64,8 +64,11 @@ namespace Infragistics.Windows.DataPresenter
 
             base.InitializeFrom(source);
 
-            this.BindingMode = field.BindingMode;
-            this.BindingPath = field.BindingPath;
+            if (field != null)
+            {
+                this.BindingMode = field.BindingMode;
+                this.BindingPath = field.BindingPath;
+            }
         }
 
         /// <summary>
