@@ -94,7 +94,7 @@ namespace Infragistics.Windows.DataPresenter
 
 				switch (this.UpdateMode)
 				{
-					case Infragistics.Windows.DataPresenter.UpdateMode.OnCellChange:
+					case Infragistics.Windows.DataPresenter.UpdateMode.OnRecordChangeOrLostFocus:
 					case Infragistics.Windows.DataPresenter.UpdateMode.OnCellChangeOrLostFocus:
 
 						DataRecord dr = this.ActiveRecord as DataRecord;
