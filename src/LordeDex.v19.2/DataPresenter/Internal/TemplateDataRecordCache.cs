@@ -1114,7 +1114,7 @@ namespace Infragistics.Windows.DataPresenter.Internal
 
 			if (fl.IsHorizontal)
 			{
-                nearOffset = point1.Y + recordContentSiteSize.Height;
+                nearOffset = point1.Y;
 				farOffset = rp.DesiredSize.Height - p2.Y;
 
 				if (GridUtilities.AreClose(farOffset, 0.0))
