@@ -1329,12 +1329,15 @@ namespace Infragistics.Windows.DataPresenter
 					return retVal;
 			}
 
-			if ( null != this._presenter && this._presenter.HasFieldLayoutSettings )
+			if ( null != this._presenter )
 			{
-				retVal = this._presenter.FieldLayoutSettings.LabelLocation;
+				if ( this._presenter.HasFieldLayoutSettings )
+				{
+					retVal = this._presenter.FieldLayoutSettings.LabelLocation;
 
-				if ( retVal != LabelLocation.Default )
-					return retVal;
+					if ( retVal != LabelLocation.Default )
+						return retVal;
+				}
 
 				// The view's default settings come after the settings on the DataPresenter.
 				// 
