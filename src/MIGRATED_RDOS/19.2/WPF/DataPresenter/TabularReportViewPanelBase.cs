@@ -663,7 +663,7 @@ namespace Infragistics.Windows.DataPresenter
 							totalSoFar.X += desiredSize.Width;
 							totalSoFar.Y += groupByHeaderExtent;
 
-							totalUsedBeforeScaling.Height = this._largestRecordExtentInPreviousMeasure;
+							totalUsedBeforeScaling.Height = Math.Max( this._largestRecordExtentInPreviousMeasure, adjustBy );
 						}
 
 						this._largestRecordExtentInPreviousMeasure = Math.Max( this._largestRecordExtentInPreviousMeasure, adjustBy );
@@ -1568,7 +1568,7 @@ namespace Infragistics.Windows.DataPresenter
                         if ( this._horizontalOptimization.Count == 0 )
                             return false;
 
-                        this._indexOfFirstRecordOnPage = this._horizontalOptimization[0].FirstRowOnPage + 1;
+                        this._indexOfFirstRecordOnPage = this._horizontalOptimization[0].FirstRowOnPage;
                         this._indexOfLastRecordOnPage = -1;
                         this._logicalColumn = this._horizontalOptimization[0].LogicalRow;
                         this._horizontalOptimization.RemoveAt( 0 );
