@@ -771,9 +771,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			foreach ( Field field in fieldsForMap )
 			{
-                if (field.IsExpandableResolved == false && field.Label != null)
+                if (field.IsExpandableResolved == false)
 				{
-					if (treeFieldsWithLabels.TryGetValue(field.Label, out temp))
+					if (field.Label != null && treeFieldsWithLabels.TryGetValue(field.Label, out temp))
 					{
 						field.MappedTreeField = temp as Field;
 
