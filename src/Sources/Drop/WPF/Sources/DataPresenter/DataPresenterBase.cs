@@ -540,6 +540,8 @@ namespace Infragistics.Windows.DataPresenter
 
 					if (mappedField == Field.UnMappedField)
 						return null;
+
+					field = mappedField as Field;
 				}
 
 				return field;
