@@ -632,7 +632,9 @@ namespace Infragistics.Windows.DataPresenter.Internal
                     continue;
                 Rect region = rects[ templateIndex ];
 
-                IList<FieldGroupLabelPresenterPageHolder> holders = table[ presenter.FieldGroup ];
+                IList<FieldGroupLabelPresenterPageHolder> holders;
+                if ( !table.TryGetValue( presenter.FieldGroup, out holders ) )
+                    continue;
 
                 foreach ( FieldGroupLabelPresenterPageHolder holder in holders )
                 {
@@ -987,23 +989,23 @@ namespace Infragistics.Windows.DataPresenter.Internal
                         {
                             offset = 0;
                         }
-
-                        // If we are told to extend the ending cells to fill the page and we are an ending cell,
-                        // we just set the extent to what would fill the entire page
-                        if ( extendEndingFieldsToFill && fieldInfo.EndSlot == _lastSlot )
-                        {
-                            // The remaining overall panel extent less the extent of the beginning blank row will give us
-                            // how much space in thte panel extent we are aloud to take up.
-                            double ourMaxExtent = _overallPanelExtent - offset;
-                            fieldInfo.InitializeExtent( ourMaxExtent );
-                        }
-
-                        fieldInfo.InitializeOffset( offset );
-
-                        // If we are a group we need to NOT include the extent in the "tally number" so as not to throw off the preferred page extent
-                        if ( !fieldInfo.IsGroup )
-                            _extentUsed = Math.Max( _extentUsed, offset + fieldInfo.Extent );
                     }
+
+                    // If we are told to extend the ending cells to fill the page and we are an ending cell,
+                    // we just set the extent to what would fill the entire page
+                    if ( extendEndingFieldsToFill && fieldInfo.EndSlot == _lastSlot )
+                    {
+                        // The remaining overall panel extent less the extent of the beginning blank row will give us
+                        // how much space in thte panel extent we are aloud to take up.
+                        double ourMaxExtent = _overallPanelExtent - offset;
+                        fieldInfo.InitializeExtent( ourMaxExtent );
+                    }
+
+                    fieldInfo.InitializeOffset( offset );
+
+                    // If we are a group we need to NOT include the extent in the "tally number" so as not to throw off the preferred page extent
+                    if ( !fieldInfo.IsGroup )
+                        _extentUsed = Math.Max( _extentUsed, offset + fieldInfo.Extent );
                     FieldItem fld = fieldInfo.FieldItem;
                     _finalFieldInfos.Add( fld, fieldInfo );
                     allFields.Add( fld, fieldInfo );
