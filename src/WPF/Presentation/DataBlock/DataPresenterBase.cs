@@ -653,7 +653,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			bool notSame = false == this.SelectNewSelection(item.GetType(), newSelection);
 
-			if (notSame == false)
+			if (notSame)
 				return false;
 
 			return true;
@@ -1001,8 +1001,8 @@ namespace Infragistics.Windows.DataPresenter
 
 						// Just check if the record is already within the viewport
                         bool inView =
-                            (false == fl.IsHorizontal && relativeLocation.Y + recordPresenter.ActualHeight <= scrollContentPresenter.ActualHeight ) ||
-                            (true == fl.IsHorizontal && relativeLocation.X + recordPresenter.ActualWidth <= scrollContentPresenter.ActualWidth );
+                            (false == fl.IsHorizontal && relativeLocation.Y >= 0 && relativeLocation.Y + recordPresenter.ActualHeight <= scrollContentPresenter.ActualHeight ) ||
+                            (true == fl.IsHorizontal && relativeLocation.X >= 0 && relativeLocation.X + recordPresenter.ActualWidth <= scrollContentPresenter.ActualWidth );
 
                         if (inView)
                             scrollIntoView = false;
