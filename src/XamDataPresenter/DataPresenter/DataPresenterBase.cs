@@ -501,7 +501,7 @@ namespace Infragistics.Windows.DataPresenter
 				//
 				IAsyncPagingDataSource newDataSource = e.NewValue as IAsyncPagingDataSource;
 
-				if (newDataSource != null && newDataSource.Status != AsyncPagingDataSourceStatus.Uninitialized)
+				if (newDataSource != null && newDataSource.Status == AsyncPagingDataSourceStatus.Uninitialized)
 				{
 					if (e.NewValue != e.OldValue)
 					{
