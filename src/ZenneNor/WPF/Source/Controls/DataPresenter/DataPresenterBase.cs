@@ -857,9 +857,10 @@ namespace Infragistics.Windows.DataPresenter
 
 				if (foundItemInVisibleRPs)
 				{
-					if (vrp.Record.FixedRecordLocationOverride != FixedRecordLocationInternal.Top &&
+					if (null != vrp.Record &&
+						vrp.Record.FixedRecordLocationOverride != FixedRecordLocationInternal.Top &&
 						vrp.Record.FixedRecordLocationOverride != FixedRecordLocationInternal.Bottom &&
-						null != vrp.Record && ((ISelectableItem)vrp.Record).IsSelectable && this.IsItemSelectableWithCurrentSelection(vrp.Record))
+						((ISelectableItem)vrp.Record).IsSelectable && this.IsItemSelectableWithCurrentSelection(vrp.Record))
 					{
 						rp = vrp;
 
