@@ -1888,7 +1888,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				FieldLayout clonedFl = dp.GetClonedFieldLayout( kv.Key );
 				if ( null != clonedFl )
-					this._crossFieldRecordFilterMap[clonedFl] = kv.Value.Clone( true ) as CrossFieldRecordFilterGroup;
+					this._crossFieldRecordFilterMap[clonedFl] = null != kv.Value ? kv.Value.Clone( true ) as CrossFieldRecordFilterGroup : null;
 			}
 		}
 
