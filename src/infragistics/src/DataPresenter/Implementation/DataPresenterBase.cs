@@ -1093,7 +1093,7 @@ namespace Infragistics.Windows.DataPresenter
             }
 
 			bool hasRecordAndFieldPanning = 
-				null != record && ( record.NestingDepth >= 0 || !record.IsFixed );
+				null != record && ( record.NestingDepth > 0 || !record.IsFixed );
 			bool hasFieldPanning =
 				(null == field && null != record)
 				 || ( null != field && !field.IsFixed );
