@@ -95,6 +95,8 @@ namespace Infragistics.Windows.DataPresenter
 
 			for (int len = blocks.Count; i < list.Count; i++)
 				list[i].ClearLists();
+
+			list.RemoveRange(blocks.Count, list.Count - blocks.Count);
 		}
 
 		#endregion //CacheVisibleBlockInfo
