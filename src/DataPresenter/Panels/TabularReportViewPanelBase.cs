@@ -148,13 +148,13 @@ namespace Infragistics.Windows.DataPresenter
             double offsetY = - this._currentPagePosition.VerticalOffset;
             double offsetX = - this._currentPagePosition.HorizontalOffset;
             double pre, post;
-            bool harvestedMode = (_gridViewOrientation == Orientation.Vertical);
+            bool isVertical = (_gridViewOrientation == Orientation.Vertical);
             bool scaleToFitPage = this._reportSettings.HorizontalPaginationMode == HorizontalPaginationMode.Scale && this._scaleFactor < 1;
 			Vector currentPositionBeforeGroupBy = new Vector( 0, 0 );
                 
             Stack<Vector> extraOffsetStack = null;
             int arrangedCount = 0;
-            if ( false == harvestedMode )
+            if ( false == isVertical )
             {
                 extraOffsetStack = this._currentPagePosition.ExtraOffsetStack;
                 if ( extraOffsetStack.Count > 0 )
@@ -195,12 +195,12 @@ namespace Infragistics.Windows.DataPresenter
                     {
                         // for a groupby, the indentation is applied relative to the offsets for groupbys so far
                         offsetX = ( nestingLevelsIndentation * this._scaleFactor ) + currentPositionBeforeGroupBy.X;
-                        if ( false == harvestedMode )
+                        if ( false == isVertical )
                         {
                             offsetY = -_currentPagePosition.VerticalOffset + currentPositionBeforeGroupBy.Y;
                         }
                     }
-                    else if ( harvestedMode )
+                    else if ( isVertical )
                     {
                         // for a standard record, need to take into account the offsets for groupbys so far
                         offsetX = -_currentPagePosition.HorizontalOffset + ( nestingLevelsIndentation * this._scaleFactor ) + currentPositionBeforeGroupBy.X;    // nested items should be indented all the time
@@ -216,7 +216,7 @@ namespace Infragistics.Windows.DataPresenter
 
                 if ( isGroupByRecordPresenter )
                 {
-                    if ( harvestedMode )
+                    if ( isVertical )
                     {
                         if ( false == scaleToFitPage )
                         {
@@ -257,8 +257,8 @@ namespace Infragistics.Windows.DataPresenter
                 // even if the arrangement attempts to put it outside the viewport. Any other presenter
                 // that would end up outside the viewport is arranged out of view.
                 if ( arrangedCount > 0
-                    && ( ( ( ( offsetY + pre ) > finalSize.Height ) && harvestedMode )
-                      || ( ( ( offsetX + post ) > finalSize.Width ) && !harvestedMode ) ) )
+                    && ( ( ( ( offsetY + pre ) > finalSize.Height ) && isVertical )
+                      || ( ( ( offsetX + post ) > finalSize.Width ) && !isVertical ) ) )
                 {
                     // Mark the RecordPresenter as not visible. We might need to use this
                     // in the ItemsContainerGenerator.
@@ -286,7 +286,7 @@ namespace Infragistics.Windows.DataPresenter
 				}
 				else
 				{
-					if ( harvestedMode )
+					if ( isVertical )
 					{
 						offsetY += pre;
 					}
@@ -397,7 +397,7 @@ namespace Infragistics.Windows.DataPresenter
             this._scaleFactor = 1d;
 
             Vector totalSoFar = new Vector( 0, 0 );
-            bool harvestedMode = (_gridViewOrientation == Orientation.Vertical);
+            bool isVertical = (_gridViewOrientation == Orientation.Vertical);
             FieldLayoutNestingLevelKey tempKey = null;
             bool forceMeasure = false;
 
@@ -406,8 +406,8 @@ namespace Infragistics.Windows.DataPresenter
             this.BeginGeneration( ScrollDirection.None );
 			GeneratorPosition genPosition = this.GetGeneratorPositionFromItemIndex(recordsPerPageIndex, out indexForChild);
 
-            IItemContainerGenerator activegeneratorWhichAlwaysReturnsTemporaryGenerator = this.ActiveItemContainerGenerator;
-            using (IDisposable iStartAt = activegeneratorWhichAlwaysReturnsTemporaryGenerator.StartAt(genPosition, GeneratorDirection.Forward, true))
+            IItemContainerGenerator generator = this.ActiveItemContainerGenerator;
+            using (IDisposable iStartAt = generator.StartAt(genPosition, GeneratorDirection.Forward, true))
 			{
 				// "Lightweight" reused var(s)
                 int numItems = this.RecordListControl.Items.Count;
@@ -423,7 +423,7 @@ namespace Infragistics.Windows.DataPresenter
 
 				while ( recordsPerPageIndex < numItems )
 				{
-					UIElement container = activegeneratorWhichAlwaysReturnsTemporaryGenerator.GenerateNext( out anyAreCurrentlyRealized ) as UIElement;
+					UIElement container = generator.GenerateNext( out anyAreCurrentlyRealized ) as UIElement;
                     container.Visibility = Visibility.Visible;
 
 					if ( anyAreCurrentlyRealized )
@@ -445,7 +445,7 @@ namespace Infragistics.Windows.DataPresenter
 						numRealizedChildren++;
 
 						// inform the generator you're ready for the container
-						activegeneratorWhichAlwaysReturnsTemporaryGenerator.PrepareItemContainer( container );
+						generator.PrepareItemContainer( container );
 					}
 
 					RecordPresenter recordPresenter = RecordListControl.GetRecordPresenterFromContainer( container );
@@ -570,7 +570,7 @@ namespace Infragistics.Windows.DataPresenter
 					desiredSize = container.DesiredSize;
 
                     #region MeasurePerRecordControlActuallyMeasures
-                    if ( harvestedMode )
+                    if ( isVertical )
                     {
                         #region Harvested Mode/Measure
                         // for harvested mode we don't scale items as they are really all the same width, thus
