@@ -312,13 +312,13 @@ namespace Infragistics.Windows.DataPresenter
 
                     // Since records can be nested we need to ask our parent collection's viewable records
                     // instance to update its fixed records
-                    ViewableRecordCollection knownToBeFixed = this._parentCollection != null ? this._parentCollection.ViewableRecords : null;
+                    ViewableRecordCollection parentViewableRecords = this._parentCollection != null ? this._parentCollection.ViewableRecords : null;
 
 					_fixedRecordLocationOverride = FixedRecordLocationInternal.Default;
 					this._fixedLocation = value;
 
-                    if (knownToBeFixed != null)
-                        knownToBeFixed.OnFixedStatusChanged(this);
+                    if (parentViewableRecords != null)
+                        parentViewableRecords.OnFixedStatusChanged(this);
 
 					this.RaisePropertyChangedEvent("IsFixed");
 					this.RaisePropertyChangedEvent("FixedLocation");

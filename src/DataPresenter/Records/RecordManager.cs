@@ -3514,7 +3514,7 @@ namespace Infragistics.Windows.DataPresenter
 							this._dataPresenter.BumpAlternateIndexOrderVersion( );
 
 						RecordSparseArrayBase sparseSourceArray = this._unsortedRecords.SparseArray;
-						RecordSparseArrayBase sparseUnsortedArray = this._sortedRecords.SparseArray;
+						RecordSparseArrayBase sparseSortedArray = this._sortedRecords.SparseArray;
 
 						Record prevActiveRecord = dp != null ? dp.ActiveRecordInternal : null;
 						bool activeRecordWasInResetCollection = prevActiveRecord != null ? sparseSourceArray.Contains(prevActiveRecord) : false;
@@ -3540,7 +3540,7 @@ namespace Infragistics.Windows.DataPresenter
 							this.Clear(false, false);
 
 							sparseSourceArray.Expand(newCount);
-							sparseUnsortedArray.Expand(newCount);
+							sparseSortedArray.Expand(newCount);
 
 							// If we are discarding the existing records then skip this step
 							if (DataSourceResetBehavior.DiscardExistingRecords != dataSourceResetBehavior)
@@ -3556,7 +3556,7 @@ namespace Infragistics.Windows.DataPresenter
 									if (index >= 0)
 									{
 										sparseSourceArray[index] = record;
-										sparseUnsortedArray[index] = record;
+										sparseSortedArray[index] = record;
 										record.InitializeDataItem(item, index);
 										record.FieldLayout.OnDataRecordLoaded();
 
@@ -3605,7 +3605,7 @@ namespace Infragistics.Windows.DataPresenter
 											hadMultipleFieldLayouts = true;
 
 										sparseSourceArray[oldIndex] = record;
-										sparseUnsortedArray[oldIndex] = record;
+										sparseSortedArray[oldIndex] = record;
 										record.FireInitializeRecord();
 									}
 								}
@@ -3646,7 +3646,7 @@ namespace Infragistics.Windows.DataPresenter
 							int index = 0;
 
 							sparseSourceArray.Expand(newCount);
-							sparseUnsortedArray.Expand(newCount);
+							sparseSortedArray.Expand(newCount);
 
 							if (initializeRecords || oldItemMap != null || this._inAddNew)
 							{
@@ -3720,7 +3720,7 @@ namespace Infragistics.Windows.DataPresenter
 												hadMultipleFieldLayouts = true;
 
 										sparseSourceArray[index] = record;
-										sparseUnsortedArray[index] = record;
+										sparseSortedArray[index] = record;
 
 										if ( null == drh )
 											record.FireInitializeRecord( );

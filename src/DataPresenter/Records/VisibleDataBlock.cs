@@ -116,7 +116,7 @@ namespace Infragistics.Windows.DataPresenter
 		internal static List<VisibleDataBlock> Create(List<RecordPresenter> recordPresenters)
 		{
 			List<VisibleDataBlock> blocks = new List<VisibleDataBlock>();
-			Dictionary<RecordManager, VisibleDataBlock> dataBlockToRecordManager = new Dictionary<RecordManager, VisibleDataBlock>();
+			Dictionary<RecordManager, VisibleDataBlock> recordManagerToDataBlock = new Dictionary<RecordManager, VisibleDataBlock>();
 
 			VisibleDataBlock lastBlock = null;
 
@@ -137,13 +137,13 @@ namespace Infragistics.Windows.DataPresenter
 
 						if (null == lastBlock || lastBlock._recordManager != cm)
 						{
-							if (!dataBlockToRecordManager.TryGetValue(cm, out lastBlock))
+							if (!recordManagerToDataBlock.TryGetValue(cm, out lastBlock))
 							{
 								lastBlock = new VisibleDataBlock();
 								lastBlock._recordManager = cm;
 
 								blocks.Add(lastBlock);
-								dataBlockToRecordManager[cm] = lastBlock;
+								recordManagerToDataBlock[cm] = lastBlock;
 							}
 						}
 
