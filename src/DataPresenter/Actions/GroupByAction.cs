@@ -106,9 +106,9 @@ namespace Infragistics.Windows.DataPresenter
 
 			if (null != this._sortDescription && !this._sortDescription.IsGroupBy)
 			{
-				bool existingSortDescIndex = fl.SortedFields.Contains(this._field, false);
+				bool isAlreadySorted = fl.SortedFields.Contains(this._field, false);
 
-				if ( false == existingSortDescIndex )
+				if ( false == isAlreadySorted )
 				{
 					FieldSortDescription capturedSortDescription = this._sortDescription.Clone();
 					capturedSortDescription.Seal();

@@ -91,9 +91,9 @@ namespace Infragistics.Windows.DataPresenter
 			if (null == dp)
 				return null;
 
-            IViewPanelInfo pausable = dp;
+            IViewPanelInfo panelInfo = dp;
 
-			if ( null != pausable && !pausable.IsOkToScroll() )
+			if ( null != panelInfo && !panelInfo.IsOkToScroll() )
 				return null;
 
 			FieldSortDescriptionCollection sortedFields = fieldLayout.SortedFields;
