@@ -677,7 +677,7 @@ namespace Infragistics.Windows.DataPresenter
 
 				Panel panel = this.CurrentPanel;
 
-				bool incrementedVersion = layout.IsInitialized;
+				bool incrementVersion = layout.IsInitialized;
 				if (null != panel)
 				{
 					// Invalidate the ItemsHost so it is re-measured
@@ -688,12 +688,12 @@ namespace Infragistics.Windows.DataPresenter
 					if (fieldLayoutGenerator != null)
 					{
 						layout.Initialize(fieldLayoutGenerator);
-						incrementedVersion = false;
+						incrementVersion = false;
 					}
 				}
 
 				// Do not increment since we would have incremented it in the Initialize.
-				if (incrementedVersion)
+				if (incrementVersion)
 					layout.InternalVersion++;
 
 				layout.BumpSpecialRecordsVersion();

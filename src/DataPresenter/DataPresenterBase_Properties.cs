@@ -1034,13 +1034,13 @@ namespace Infragistics.Windows.DataPresenter
 
 											DataView ieAsDataView = ie as DataView;
 
-											object dsrcwpras = dp._dataSourceRootChildListWrappers[i].Items;
+											object childListWrapperItems = dp._dataSourceRootChildListWrappers[i].Items;
 											
-											DataView dsrcwprasAsDataView = dsrcwpras as DataView;
+											DataView childListWrapperItemsAsDataView = childListWrapperItems as DataView;
 
-											if ( ie != dsrcwpras )
+											if ( ie != childListWrapperItems )
 											{
-												if ( null == ieAsDataView || ! ieAsDataView.Equals( dsrcwprasAsDataView ) )
+												if ( null == ieAsDataView || ! ieAsDataView.Equals( childListWrapperItemsAsDataView ) )
 												{
 													bool found = false;
 													for ( int j = i + 1; j < childTypedListPropertiesCount; j++ )

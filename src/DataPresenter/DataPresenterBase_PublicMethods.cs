@@ -334,9 +334,9 @@ namespace Infragistics.Windows.DataPresenter
 
 				if ( foundVisibleRecord )
 				{
-					FrameworkElement scssfe = rp.GetRecordContentSite();
+					FrameworkElement contentSite = rp.GetRecordContentSite();
 
-					if ( scssfe != null )
+					if ( contentSite != null )
 					{
 						if (ignoreAnimations && tilesPanel != null)
 						{
@@ -351,11 +351,11 @@ namespace Infragistics.Windows.DataPresenter
 						}
 						else
 						{
-							transform = scssfe.TransformToAncestor(topLevelPanel);
+							transform = contentSite.TransformToAncestor(topLevelPanel);
 							if (transform != null)
-								rcChild = new Rect(transform.Transform(new Point(0, 0)), new Size(scssfe.ActualWidth, scssfe.ActualHeight));
+								rcChild = new Rect(transform.Transform(new Point(0, 0)), new Size(contentSite.ActualWidth, contentSite.ActualHeight));
 							else
-								rcChild = new Rect(scssfe.TranslatePoint(new Point(0, 0), topLevelPanel), new Size(scssfe.ActualWidth, scssfe.ActualHeight));
+								rcChild = new Rect(contentSite.TranslatePoint(new Point(0, 0), topLevelPanel), new Size(contentSite.ActualWidth, contentSite.ActualHeight));
 
 							if (onlyFullyInViewInXDimension)
 							{

@@ -1051,16 +1051,16 @@ namespace Infragistics.Windows.DataPresenter
                 }
             }
 
-            AutoScrollInfo scrollInfo2 = new AutoScrollInfo(this, canScrollDown, canScrollLeft, canScrollRight, canScrollUp);
+            AutoScrollInfo autoScrollInfo = new AutoScrollInfo(this, canScrollDown, canScrollLeft, canScrollRight, canScrollUp);
 
             // SSP 6/18/09 
             // If fixed fields are enabled, we need to set AdjustScrollInfoCallback to account
             // for the fixed fields since the scrollable area is now different and smaller.
             // 
             if ( canScrollDown || canScrollLeft || canScrollRight || canScrollUp )
-                scrollInfo2.AdjustScrollInfoCallback = new AdjustScrollInfoCallback( _fixedScrollHelper.AdjustScrollInfoCallback );
+                autoScrollInfo.AdjustScrollInfoCallback = new AdjustScrollInfoCallback( _fixedScrollHelper.AdjustScrollInfoCallback );
 
-            return scrollInfo2;
+            return autoScrollInfo;
         }
 
         #endregion //GetAutoScrollInfo

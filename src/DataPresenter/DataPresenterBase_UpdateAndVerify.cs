@@ -784,12 +784,12 @@ namespace Infragistics.Windows.DataPresenter
 			this._contentSiteDataAreaContent = recordListControl;
 
 			Grid oldParent = null;
-			GroupByAreaBase gbab1 = this.GetGroupByAreaResolved(false);
-			if (null != gbab1)
-				oldParent = gbab1.Parent as Grid;
+			GroupByAreaBase groupByArea = this.GetGroupByAreaResolved(false);
+			if (null != groupByArea)
+				oldParent = groupByArea.Parent as Grid;
 
             if (null != oldParent && oldParent != this._contentSiteGrid && oldParent == originalContentSiteGrid)
-                oldParent.Children.Remove(gbab1);
+                oldParent.Children.Remove(groupByArea);
 
             this.VerifyGroupByAreaLocation();
 
@@ -901,20 +901,20 @@ namespace Infragistics.Windows.DataPresenter
 
 				SelectedRecordCollection selectedRecords = this._selectedItems.Records;
 				int selectedCount = selectedRecords.Count;
-				bool foundDifference = selectedCount == selectedGridRows.Length;
-				if (foundDifference == true)
+				bool isSame = selectedCount == selectedGridRows.Length;
+				if (isSame == true)
 				{
 					for (int i = 0; i < selectedCount; i++)
 					{
 						DataRecord dr = selectedRecords[i] as DataRecord;
 						if (null == dr || selectedGridRows[i] != dr.DataItem)
 						{
-							foundDifference = false;
+							isSame = false;
 							break;
 						}
 					}
 				}
-				return foundDifference;
+				return isSame;
 			}
 
 			if (selectedGridRows != null && selectedGridRows.Length > 0)
