@@ -434,20 +434,20 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-                AddNewRecordLocation licocationResolved;
+                AddNewRecordLocation locationResolved;
                 if (null != this._settings )
                 {
-                    licocationResolved = this._settings.AddNewRecordLocation;
-                    if (licocationResolved != AddNewRecordLocation.Default)
-                        return licocationResolved;
+                    locationResolved = this._settings.AddNewRecordLocation;
+                    if (locationResolved != AddNewRecordLocation.Default)
+                        return locationResolved;
                 }
 
                 if (null != this.DataPresenter && this.DataPresenter.HasFieldLayoutSettings)
                 {
-                    licocationResolved = this.DataPresenter.FieldLayoutSettings.AddNewRecordLocation;
+                    locationResolved = this.DataPresenter.FieldLayoutSettings.AddNewRecordLocation;
 
-                    if (licocationResolved != AddNewRecordLocation.Default)
-                        return licocationResolved;
+                    if (locationResolved != AddNewRecordLocation.Default)
+                        return locationResolved;
                 }
 
 				return AddNewRecordLocation.OnTopFixed;

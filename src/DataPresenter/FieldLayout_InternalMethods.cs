@@ -1195,21 +1195,21 @@ namespace Infragistics.Windows.DataPresenter
 
         internal HeaderPresenter GetHeaderPresenterFromCache()
         {
-            HeaderPresenter preseterFromCache = null;
+            HeaderPresenter headerPresenter = null;
             if (this._headerPresenterCache != null && this._headerPresenterCache.Count > 0)
             {
-                preseterFromCache = this._headerPresenterCache[0];
+                headerPresenter = this._headerPresenterCache[0];
                               
                 // remove the item from the cache
                 this._headerPresenterCache.RemoveAt(0);
                 
-                this.InitializeHeaderPresenter(preseterFromCache);
-                return preseterFromCache;
+                this.InitializeHeaderPresenter(headerPresenter);
+                return headerPresenter;
             }
 
-            preseterFromCache = new HeaderPresenter();
-            this.InitializeHeaderPresenter(preseterFromCache);
-            return preseterFromCache;
+            headerPresenter = new HeaderPresenter();
+            this.InitializeHeaderPresenter(headerPresenter);
+            return headerPresenter;
         }
         #endregion //GetHeaderPresenterFromCache	
 

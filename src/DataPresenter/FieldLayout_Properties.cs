@@ -1360,10 +1360,10 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-				FieldLayout ftlt = this.AlignmentFieldLayout;
+				FieldLayout alignmentFieldLayout = this.AlignmentFieldLayout;
 
-				if ( null != ftlt )
-					return ftlt.AutoArrangeCellsResolved;
+				if ( null != alignmentFieldLayout )
+					return alignmentFieldLayout.AutoArrangeCellsResolved;
 
                 // first check our local
                 AutoArrangeCells val = AutoArrangeCells.Default;

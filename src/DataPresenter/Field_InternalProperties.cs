@@ -964,12 +964,12 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			get
 			{
-                Nullable<bool> dummy;
+                Nullable<bool> setting;
 
 				if ( -1 == this._cachedSupportDataErrorInfoResolved )
 				{
-                    dummy = this.GetResolvedValue<Nullable<bool>>( FieldSettings.SupportDataErrorInfoProperty, null, null );
-                    this._cachedSupportDataErrorInfoResolved = dummy.HasValue ? ( dummy.Value ? 1 : 2 ) : 0;
+                    setting = this.GetResolvedValue<Nullable<bool>>( FieldSettings.SupportDataErrorInfoProperty, null, null );
+                    this._cachedSupportDataErrorInfoResolved = setting.HasValue ? ( setting.Value ? 1 : 2 ) : 0;
 				}
 
 				if ( 0 != this._cachedSupportDataErrorInfoResolved )
