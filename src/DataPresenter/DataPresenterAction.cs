@@ -158,7 +158,7 @@ namespace Infragistics.Windows.DataPresenter
         #region OnRecordsUndeleted
 
         // NA 2008 Vol 3
-        internal protected virtual void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataTimeToRecords)
+        internal protected virtual void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataItemToRecords)
         {
         } 
         #endregion //OnRecordsUndeleted
@@ -178,11 +178,11 @@ namespace Infragistics.Windows.DataPresenter
         // NA 2008 Vol 3
         // Helper method for getting new recordmanager during undelete process.
         //
-        internal static bool ProcessRecordUndeleted(Dictionary<object, DataRecord> oldDataTimeToRecords, ref object dataItem, ref Record record)
+        internal static bool ProcessRecordUndeleted(Dictionary<object, DataRecord> oldDataItemToRecords, ref object dataItem, ref Record record)
         {
             // see if the data item is currently associated with a record that was undeleted
             DataRecord newRecord;
-            if (dataItem != null && oldDataTimeToRecords.TryGetValue(dataItem, out newRecord))
+            if (dataItem != null && oldDataItemToRecords.TryGetValue(dataItem, out newRecord))
             {
                 if (record is FilterRecord)
                 {

@@ -51,7 +51,7 @@ namespace Infragistics.Windows.DataPresenter
 			return base.OnCustomizationsChanged(fieldLayout, customizationType);
 		}
 
-		protected internal override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataTimeToRecords)
+		protected internal override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataItemToRecords)
 		{
 			// Use shared internal property
 			if (!this.RestoreWithUndelete)
@@ -61,7 +61,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				Record record = this._recordManager.ParentRecord;
 
-				if (ProcessRecordUndeleted(oldDataTimeToRecords, ref this._recordManagerDataItem, ref record))
+				if (ProcessRecordUndeleted(oldDataItemToRecords, ref this._recordManagerDataItem, ref record))
 				{
 					ExpandableFieldRecord exRecord = (ExpandableFieldRecord)record;
 					this._recordManager = exRecord.ChildRecordManager;

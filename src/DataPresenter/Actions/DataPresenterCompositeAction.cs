@@ -100,10 +100,10 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region OnRecordsUndeleted
 
-		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataTimeToRecords )
+		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataItemToRecords )
 		{
 			foreach ( DataPresenterAction action in _actions )
-				action.OnRecordsUndeleted(oldDataTimeToRecords );
+				action.OnRecordsUndeleted(oldDataItemToRecords );
 		} 
 
 		#endregion //OnRecordsUndeleted

@@ -56,11 +56,11 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region OnRecordsUndeleted
 
-		internal protected override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataTimeToRecords)
+		internal protected override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataItemToRecords)
 		{
 			Record record = this._record;
 
-			if (ProcessRecordUndeleted(oldDataTimeToRecords, ref _recordDataItem, ref record))
+			if (ProcessRecordUndeleted(oldDataItemToRecords, ref _recordDataItem, ref record))
 			{
 				// we really should have a DataRecord but for robustness,
 				// just assign it back anyway

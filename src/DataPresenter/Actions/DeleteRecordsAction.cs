@@ -84,12 +84,12 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region OnRecordsUndeleted
 
-		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataTimeToRecords )
+		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataItemToRecords )
 		{
 			foreach ( KeyValuePair<object, int> kv in this._dataItemToIndexMap )
 			{
 				DataRecord record;
-				if ( oldDataTimeToRecords.TryGetValue( kv.Key, out record ) )
+				if ( oldDataItemToRecords.TryGetValue( kv.Key, out record ) )
 				{
 					this._records[kv.Value] = record;
 					this._indexToDataItemMap[kv.Value] = record.DataItem;
@@ -244,7 +244,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region OnRecordsUndeleted
 
-		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataTimeToRecords )
+		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataItemToRecords )
 		{
 			foreach ( UndeleteRecordsStrategy.RecordInfo recordInfo in this._oldRecords )
 			{
@@ -263,7 +263,7 @@ namespace Infragistics.Windows.DataPresenter
 
 				object dataItemKey = parentDataRecord.DataItem;
 				if ( null != dataItemKey 
-					&& oldDataTimeToRecords.TryGetValue( dataItemKey, out oldREcord )
+					&& oldDataItemToRecords.TryGetValue( dataItemKey, out oldREcord )
 					&& oldREcord.FieldLayout == field.Owner )
 				{
 					ExpandableFieldRecord efr = (ExpandableFieldRecord)oldREcord.ChildRecords[field];

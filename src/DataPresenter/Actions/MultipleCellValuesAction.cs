@@ -107,7 +107,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region OnRecordsUndeleted
 
-		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataTimeToRecords )
+		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataItemToRecords )
 		{
 			for ( int i = 0, count = _originalDataItems.Count; i < count; i++ )
 			{
@@ -116,7 +116,7 @@ namespace Infragistics.Windows.DataPresenter
 					continue;
 
 				Record r = _values.GetRecord( i );
-				if ( DataPresenterAction.ProcessRecordUndeleted( oldDataTimeToRecords, ref dataItemKey, ref r ) )
+				if ( DataPresenterAction.ProcessRecordUndeleted( oldDataItemToRecords, ref dataItemKey, ref r ) )
 				{
 					_values.ReplaceRecord( i, (DataRecord)r );
 

@@ -70,7 +70,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region OnRecordsUndeleted
 
-		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataTimeToRecords )
+		protected internal override void OnRecordsUndeleted( Dictionary<object, DataRecord> oldDataItemToRecords )
 		{
 			for ( int i = 0; i < _records.Length; i ++ )
 			{
@@ -83,7 +83,7 @@ namespace Infragistics.Windows.DataPresenter
 				if ( dataItem is GroupByContext )
 					continue;
 
-				if ( ProcessRecordUndeleted( oldDataTimeToRecords, ref dataItem, ref record ) )
+				if ( ProcessRecordUndeleted( oldDataItemToRecords, ref dataItem, ref record ) )
 				{
 					_dataItems[i] = dataItem;
 					_records[i] = record;

@@ -62,7 +62,7 @@ namespace Infragistics.Windows.DataPresenter
 			return base.OnCustomizationsChanged(fieldLayout, customizationType);
 		}
 
-		protected internal override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataTimeToRecords)
+		protected internal override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataItemToRecords)
 		{
 			if (!this.RestoreWithUndelete)
 				return;
@@ -71,7 +71,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				Record record = this._recordManager.ParentRecord;
 
-				if (ProcessRecordUndeleted(oldDataTimeToRecords, ref this._recordManagerDataItem, ref record))
+				if (ProcessRecordUndeleted(oldDataItemToRecords, ref this._recordManagerDataItem, ref record))
 				{
 					ExpandableFieldRecord exRecord = (ExpandableFieldRecord)record;
 					this._recordManager = exRecord.ChildRecordManager;
@@ -83,7 +83,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				Record record = this._cell.Record;
 
-				if (ProcessRecordUndeleted(oldDataTimeToRecords, ref this._cellDataItem, ref record))
+				if (ProcessRecordUndeleted(oldDataItemToRecords, ref this._cellDataItem, ref record))
 				{
 					FilterRecord fr = (FilterRecord)record;
 					this._cell = fr.Cells[this._cell.Field];

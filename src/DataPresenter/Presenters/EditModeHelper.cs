@@ -179,9 +179,9 @@ namespace Infragistics.Windows.DataPresenter
 				return null != action ? new CommitEditAction(action, this._record, this._field) : null;
 			}
 
-			protected internal override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataTimeToRecords)
+			protected internal override void OnRecordsUndeleted(Dictionary<object, DataRecord> oldDataItemToRecords)
 			{
-				this._action.OnRecordsUndeleted(oldDataTimeToRecords);
+				this._action.OnRecordsUndeleted(oldDataItemToRecords);
 
 				SingleCellAction cellAction = this._action as SingleCellAction;
 
