@@ -428,7 +428,7 @@ namespace Infragistics.Windows.DataPresenter
 				new Field.EditorPropertyInfo(EditorPropId.BaseUri, ImageEditor.BaseUriProperty, ImageField.BaseUriProperty, true),
 			};
 
-			_EditorPropInfos = new EditorPropertyInfo[60];
+			_EditorPropInfos = new EditorPropertyInfo[(int)EditorPropId.LastValueMarker];
 
 			_EquatabilityPropsBitMask = 0;
 

@@ -137,9 +137,9 @@ namespace Infragistics.Windows.DataPresenter
 		/// property and only initialize the properties if the property equals <see cref="FilterOperandUIType.UseFieldEditor"/></param>
 		protected internal virtual void InitializeEditorProperties( Infragistics.Windows.Editors.ValueEditor editor, bool isInFilterCell )
 		{
-			if (this._wasEverTreeField && (this._editorPropsSetBits & (1L << 24)) == 0L)
+			if (this._wasEverTreeField && (this._editorPropsSetBits & (1L << (int)EditorPropId.HorizontalContentAlignment)) == 0L)
 			{
-				this.ClearEditorProperty(editor, 24);
+				this.ClearEditorProperty(editor, (int)EditorPropId.HorizontalContentAlignment);
 			}
 
 			// most likely not, but check for efficiency
@@ -162,7 +162,7 @@ namespace Infragistics.Windows.DataPresenter
 				if ( this.FilterOperandUITypeResolved != FilterOperandUIType.UseFieldEditor )
 					return;
 
-				long propKey = 1073741824L;
+				long propKey = 1L << (int)EditorPropId.IsReadOnly;
 
 				if ( this.GetIsEditorPropSet(propKey) )
 					setBits &= ~propKey;

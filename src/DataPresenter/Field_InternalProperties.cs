@@ -1328,8 +1328,8 @@ namespace Infragistics.Windows.DataPresenter
 
 		protected internal virtual void ClearEditorProperties( Infragistics.Windows.Editors.ValueEditor editor, bool isInFilterCell )
 		{
-			if ( this._wasEverTreeField && 0L == ( this._editorPropsSetBits & ( 1L << 24 ) ) )
-				this.ClearEditorProperty( editor, 24 );
+			if ( this._wasEverTreeField && 0L == ( this._editorPropsSetBits & ( 1L << (int)EditorPropId.HorizontalContentAlignment ) ) )
+				this.ClearEditorProperty( editor, (int)EditorPropId.HorizontalContentAlignment );
 
 			if ( 0L == this._editorPropsSetBits )
 				return;
@@ -1341,7 +1341,7 @@ namespace Infragistics.Windows.DataPresenter
 				if ( FilterOperandUIType.UseFieldEditor != this.FilterOperandUITypeResolved )
 					return;
 
-				long excludedBit = 1L << 30;
+				long excludedBit = 1L << (int)EditorPropId.IsReadOnly;
 				if ( this.GetIsEditorPropSet( excludedBit ) )
 					remainingBits &= ~excludedBit;
 			}
