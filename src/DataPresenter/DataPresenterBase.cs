@@ -359,9 +359,9 @@ namespace Infragistics.Windows.DataPresenter
 				case Key.Down:
 					if ( false == e.Handled )
 					{
-						long currentState = ((ICommandHost)this).GetCurrentState( 0x100100000L );
+						long currentState = ((ICommandHost)this).GetCurrentState( (long)(States.IsInEditMode | States.EditorAcceptsArrowKeys) );
 
-						if ( currentState != 0x100000L )
+						if ( currentState != (long)States.IsInEditMode )
 							break;
 
 						bool processed = Commands.ProcessKeyboardInput( e, this );

@@ -324,7 +324,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
                 if (null != panel)
                 {
-					States dpState = (States)((Infragistics.Windows.Commands.ICommandHost)this).GetCurrentState(96L);
+					States dpState = (States)((Infragistics.Windows.Commands.ICommandHost)this).GetCurrentState((long)(States.RecordFirstDisplayed | States.RecordLastDisplayed));
 					bool movedToEdgeRecord = false;
 
                     if (DataPresenterCommands.RecordPageBelow == command || DataPresenterCommands.RecordPageRight == command)

@@ -548,13 +548,13 @@ public partial class Field : FieldItem, ISelectableItem
             ComparisonOperatorFlags defaultOpFlag = ComparisonCondition.GetComparisonOperatorFlag(this.FilterOperatorDefaultValueResolved);
             this._cachedDefaultFilterOperatorDropDownItems |= defaultOpFlag;
 
-            const int autoCompleteCompatibleOps = 0x300000;
+            const ComparisonOperatorFlags autoCompleteCompatibleOps = ComparisonOperatorFlags.StartsWith | ComparisonOperatorFlags.Contains;
 
-            if ((autoCompleteCompatibleOps & (int)this._cachedDefaultFilterOperatorDropDownItems) != 0 &&
+            if ((autoCompleteCompatibleOps & this._cachedDefaultFilterOperatorDropDownItems) != 0 &&
                 FilterOperandUIType.UseFieldEditor == this.FilterOperandUITypeResolved &&
                 typeof(XamTextEditor) != this.EditorTypeResolved)
             {
-                this._cachedDefaultFilterOperatorDropDownItems &= ~(ComparisonOperatorFlags)(autoCompleteCompatibleOps);
+                this._cachedDefaultFilterOperatorDropDownItems &= ~autoCompleteCompatibleOps;
             }
 
             ComparisonOperatorFlags flags = this.FilterOperatorDropDownItemsResolved;
