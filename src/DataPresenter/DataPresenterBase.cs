@@ -364,7 +364,7 @@ namespace Infragistics.Windows.DataPresenter
 						if ( currentState != (long)States.IsInEditMode )
 							break;
 
-						bool processed = Commands.ProcessKeyboardInput( e, this );
+						Commands.ProcessKeyboardInput( e, this );
 						e.Handled = true;
 						return;
 					}

@@ -286,7 +286,7 @@ namespace Infragistics.Windows.DataPresenter
 
 			FieldLayout fl = pivotRecord.FieldLayout;
 
-            IViewPanelInfo viewPanelInfo = (IViewPanelInfo)this;
+            IViewPanelInfo viewPanelInfo = this;
             ViewBase curView = this.CurrentViewInternal;
 
             if ( false == curView.HasLogicalOrientation )

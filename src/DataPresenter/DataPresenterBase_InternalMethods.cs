@@ -633,17 +633,11 @@ namespace Infragistics.Windows.DataPresenter
 	        SelectedItemHolder newSelection = this.CalculateNewSelection(item, clearExistingSelection, select);
 
 	        if ( null != this._selectedItems &&
-	             null != this._selectedItems &&
                  null != item &&
                  this._selectedItems.IsSelectionSameForItemType(item.GetType(), newSelection))
 	            return true;
 
-	        bool notSame = false == this.SelectNewSelection(item.GetType(), newSelection);
-
-	        if (notSame)
-	            return false;
-
-	        return true;
+	        return this.SelectNewSelection(item.GetType(), newSelection);
 		}
 
 	    internal bool InternalSelectRange(ISelectableItem item, bool clearExistingSelection, bool select)
@@ -651,12 +645,7 @@ namespace Infragistics.Windows.DataPresenter
             SelectedItemHolder newSelection =
 				this.CalculateNewSelectionRange(item, clearExistingSelection, select);
 
-			bool notSame = false == this.SelectNewSelection(item.GetType(), newSelection);
-
-			if (notSame)
-				return false;
-
-			return true;
+			return this.SelectNewSelection(item.GetType(), newSelection);
 		}
 
 		internal void InvalidateFormatSettings()

@@ -178,11 +178,10 @@ namespace Infragistics.Windows.DataPresenter
                 // The filter state only changes in logical mode when there are active filters.
                 //
                 #region Filter State Change Restricted to Logical Mode and Active Filters
-                FieldLayout fl = this.FieldLayout;
                 RecordManager rm = this.RecordManager;
-                FieldLayout flFilters = this.FieldLayout;
+                FieldLayout fl = this.FieldLayout;
                 ResolvedRecordFilterCollection filters = null != rm ? rm.RecordFiltersResolved : null;
-                bool hasActiveFilters = null != filters && null != flFilters && filters.HasActiveFilters(flFilters);
+                bool hasActiveFilters = null != filters && null != fl && filters.HasActiveFilters(fl);
                 FilterEvaluationMode mode = null != rm ? rm.FilterEvaluationModeResolved : FilterEvaluationMode.Auto;
 
                 FilterState state;
