@@ -880,8 +880,7 @@ namespace Infragistics.Windows.DataPresenter
 
         IEmbeddedVisualPaginator IEmbeddedVisualPaginatorFactory.Create()
         {
-            DataPresenterReportControl control = new DataPresenterReportControl( this );
-            return control;
+            return new DataPresenterReportControl( this );
         }
 
     #endregion // IEmbeddedVisualPaginator Members

@@ -1210,8 +1210,7 @@ namespace Infragistics.Windows.DataPresenter
 			if ( fieldLayout == alignerLayout )
 				return mappedTreeField as Field;
 
-			FieldItem alignerLayoutField = fieldLayout.GetFieldFromMappedField( mappedTreeField );
-			return alignerLayoutField as Field;
+			return fieldLayout.GetFieldFromMappedField( mappedTreeField ) as Field;
 		}
 
 		/// <summary>

@@ -1885,9 +1885,7 @@ namespace Infragistics.Windows.DataPresenter
 			if ( this.IsAddRecordTemplate )
 			{
 				RecordManager rm = this.RecordManager;
-				object pending = null != rm ? rm.GetAddRecordCellData( field ) : null;
-
-				return pending;
+				return null != rm ? rm.GetAddRecordCellData( field ) : null;
 			}
 
 			if ( IsFieldUnbound( field ) )

@@ -2235,9 +2235,7 @@ namespace Infragistics.Windows.DataPresenter
 			if ( null == dpb )
 				return false;
 
-            bool stateChanged = dpb.OnRecordExpandStateChanged( this, expand, addToUndo );
-
-			return stateChanged ;
+            return dpb.OnRecordExpandStateChanged( this, expand, addToUndo );
 		}
 
         #endregion //ExpandCollapse

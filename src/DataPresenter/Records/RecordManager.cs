@@ -803,8 +803,7 @@ namespace Infragistics.Windows.DataPresenter
 			{
 				if ( null == this._dataPresenter )
 				{
-					IEqualityComparer<object> equalityComparer = ReferenceEqualityComparer.Instance;
-					return equalityComparer;
+					return ReferenceEqualityComparer.Instance;
 				}
 
 				return this._dataPresenter.DataItemEqualityComparerResolved;
