@@ -24,7 +24,7 @@ namespace Infragistics.Windows.DataPresenter
 
 		#region Constructor
 
-		// VUtils (first commit) passes the synchronizer that produced the groups; the records need nothing of it.
+		// VUtils passes the synchronizer that produced the groups; the records need nothing of it.
 		internal GroupsSynchronizer( SortedFieldsToCollectionViewSynchronizer collectionViewSynchronizer,
 			RecordCollectionBase groupByRecordsColl, IList<object> groupObjects, Disposable disposable )
 			: base( groupObjects, new CoreUtilities.TypedList<GroupByRecord>( groupByRecordsColl.SparseArray ), disposable )
