@@ -183,6 +183,12 @@ namespace Infragistics.Windows.DataPresenter
 		/// </summary>
 		public override string ToString()
 		{
+			return this.ToString(CultureInfo.InvariantCulture);
+		}
+
+		// the length as written in XAML, its number in the given culture
+		internal string ToString(CultureInfo culture)
+		{
 			switch (this._kind)
 			{
 				case LengthKind.Auto:
@@ -190,9 +196,9 @@ namespace Infragistics.Windows.DataPresenter
 				case LengthKind.InitialAuto:
 					return "InitialAuto";
 				case LengthKind.Star:
-					return this._value == 1d ? "*" : this._value.ToString(CultureInfo.InvariantCulture) + "*";
+					return this._value == 1d ? "*" : this._value.ToString(culture) + "*";
 				case LengthKind.Absolute:
-					return this._value.ToString(CultureInfo.InvariantCulture);
+					return this._value.ToString(culture);
 				default:
 					return string.Empty;
 			}
@@ -302,18 +308,7 @@ namespace Infragistics.Windows.DataPresenter
 			public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 			{
 				if (destinationType == typeof(string) && value is FieldLength)
-				{
-					FieldLength length = (FieldLength)value;
-					CultureInfo provider = culture ?? CultureInfo.InvariantCulture;
-
-					if (length.IsAbsolute)
-						return length.Value.ToString(provider);
-
-					if (length.IsStar && length.Value != 1d)
-						return length.Value.ToString(provider) + "*";
-
-					return length.ToString();
-				}
+					return ((FieldLength)value).ToString(culture ?? CultureInfo.InvariantCulture);
 
 				return base.ConvertTo(context, culture, value, destinationType);
 			}
