@@ -252,7 +252,7 @@ namespace Infragistics.Windows.DataPresenter
 		{
 			if (this._wasAssumedFilteredOutTimerStarted)
 			{
-				if (dr.GetAreAllUnboundFormulaCellsSet(false))
+				if (false == dr.GetAreAllUnboundFormulaCellsSet(false))
 					this.AddAssumedFilteredOutRecord(dr);
 			}
 		}
